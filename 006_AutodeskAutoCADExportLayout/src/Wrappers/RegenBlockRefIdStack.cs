@@ -1,0 +1,26 @@
+using Autodesk.AutoCAD.Runtime;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+
+namespace Autodesk.AutoCAD.ExportLayout.Wrappers
+{
+    public sealed class RegenBlockRefIdStack
+    {
+        /// <summary>
+        /// Drops the top entry of the shared native stack by decrementing its count; popping an
+        /// empty stack does nothing.
+        /// </summary>
+        public static unsafe void Pop()
+        {
+            global::RegenBlockRefIdStack* singletonStackPtr = Module1.regenBlockRefIdStack();
+            int size = singletonStackPtr->count;
+            if (size != 0)
+            {
+                if (size != 0)
+                {
+                    singletonStackPtr->count = size - 1;
+                }
+            }
+        }
+    }
+}

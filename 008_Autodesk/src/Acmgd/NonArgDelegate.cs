@@ -1,0 +1,6 @@
+namespace Acmgd;
+
+/// <summary>
+/// Internal counterpart for callbacks that take no arguments and return nothing.
+/// </summary>
+internal delegate void NonArgDelegate();

@@ -1,0 +1,8 @@
+namespace Autodesk.AutoCAD.Internal;
+
+/// <summary>
+/// An empty type with no members.
+/// </summary>
+public class AcWorkItemUtils
+{
+}

@@ -1,0 +1,6 @@
+namespace Autodesk.AutoCAD.Internal
+{
+  public class CertificationUtil
+  {
+  }
+}

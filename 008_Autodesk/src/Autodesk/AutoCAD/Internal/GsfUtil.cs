@@ -1,0 +1,9 @@
+namespace Autodesk.AutoCAD.Internal
+{
+  /// <summary>
+  /// Holds no members of its own.
+  /// </summary>
+  public class GsfUtil
+  {
+  }
+}

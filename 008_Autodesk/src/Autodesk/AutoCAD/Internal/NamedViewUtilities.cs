@@ -1,0 +1,9 @@
+namespace Autodesk.AutoCAD.Internal;
+
+/// <summary>
+/// Carries no members beyond its constructor.
+/// </summary>
+public sealed class NamedViewUtilities
+{
+	public NamedViewUtilities() { }
+}

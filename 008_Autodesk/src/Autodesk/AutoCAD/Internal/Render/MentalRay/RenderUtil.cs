@@ -1,0 +1,9 @@
+namespace Autodesk.AutoCAD.Internal.Render.MentalRay
+{
+	/// <summary>
+	/// Sealed and declares no members here.
+	/// </summary>
+	public sealed class RenderUtil
+	{
+	}
+}

@@ -1,0 +1,14 @@
+using Autodesk.AutoCAD;
+using Autodesk.AutoCAD.Internal;
+using Autodesk.AutoCAD.Runtime;
+using Autodesk.AutoCAD.DatabaseServices;
+using System.Windows;
+using System.Windows.Forms;
+using Autodesk.AutoCAD.Windows;
+using System.Security;
+
+using Autodesk.AutoCAD.ApplicationServices;
+
+namespace Autodesk.AutoCAD.Internal
+{
+}

@@ -1,0 +1,16 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+namespace BlockStreamLog
+{
+    /// <summary>
+    /// Size equals the one long field, so no padding is added.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Size = 8)]
+    [NativeCppClass]
+    internal struct BlockStreamLogSysvarReactor
+    {
+        // Fields
+        private long nativeData;
+    }
+}
