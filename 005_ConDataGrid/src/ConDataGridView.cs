@@ -3545,10 +3545,12 @@ namespace ConDataGrid {
             this.RowsRemoved -= this.ehRowsRemoved;
             this.RowDividerHeightChanged -= this.ehRowDividerHeightChanged;
             this.HorizontalScrollBar.VisibleChanged -= this.ehHScrollBarVisibleChanged;
+            this.ColumnHeadersHeightChanged -= this.ehColumnHeadersHeightChanged;
             this.ColumnWidthChanged -= this.ehColumnWidthChanged;
             this.ColumnDividerWidthChanged -= this.ehColumnDividerWidthChanged;
             this.ColumnStateChanged -= this.ehColumnStateChanged;
             this.ColumnDisplayIndexChanged -= this.ehColumnDisplayIndexChanged;
+            this.RowHeadersWidthChanged -= this.ehRowHeadersWidthChanged;
 
             this.isScrollBarsInit = false;
         }

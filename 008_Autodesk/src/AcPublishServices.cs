@@ -1,3 +1,5 @@
+using Acmgd;
+
 /// <summary>
 /// Holds one process-wide dialog callback. It is null until set, and each set replaces the previous
 /// callback.

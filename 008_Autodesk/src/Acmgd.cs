@@ -186,7 +186,7 @@ internal struct AcEdInputContextReactor
 [DebugInfoInPDB]
 [MiscellaneousBits(64)]
 [NativeCppClass]
-public struct AcEdJig
+public partial struct AcEdJig
 {
     long dummy;
 };
@@ -240,7 +240,7 @@ internal struct AcMgJigEntity
 [DebugInfoInPDB]
 [MiscellaneousBits(64)]
 [NativeCppClass]
-internal struct AcPlDSDEntry
+internal partial struct AcPlDSDEntry
 {
     long dummy;
 };

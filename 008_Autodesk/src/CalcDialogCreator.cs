@@ -8,9 +8,7 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.Internal.Calculator;
-using ats = Autodesk.AutoCAD.Interop.AcadStateHelper;
 using Autodesk.AutoCAD.EditorInput;
-using Autodesk.AutoCAD.Interop;
 /// <summary>
 /// Returns the entered property name and value through out parameters; SelectedVariable is read and
 /// may be replaced.

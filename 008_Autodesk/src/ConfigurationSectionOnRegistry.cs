@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 /// <summary>
 /// ConfigurationSection_on_Registry
 /// </summary>
-internal sealed class ConfigurationSectionOnRegistry : IConfigurationSection
+internal sealed partial class ConfigurationSectionOnRegistry : IConfigurationSection
 {
     private unsafe HKEY__* m_hKey;
     private bool m_readOnly;

@@ -46,7 +46,7 @@ class DialogTraceListener : DefaultTraceListener
       // within the dialog.
       if (lines.Length > 20)
       {
-        composedMessage = String.Join('\n', lines, 0, 20);
+        composedMessage = String.Join("\n", lines, 0, 20);
       }
 
       // The ignore check compares the truncated text. Two asserts whose first 20 lines match are

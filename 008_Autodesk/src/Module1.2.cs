@@ -30,7 +30,7 @@ internal unsafe partial class Module1
   {
   }
 
-    internal static void ihx(q.BlockStreamLogSysvarReactor* reactor)
+    internal static void ihx(k.BlockStreamLogSysvarReactor* reactor)
     {
     }
 

@@ -13,6 +13,8 @@ using Autodesk.AutoCAD.Internal;
 using Autodesk.AutoCAD.Internal.Calculator;
 using Autodesk.AutoCAD.Internal.Reactors;
 using Autodesk.AutoCAD.Internal.PreviousInput;
+using Acmgd;
+using Trace = System.Diagnostics.Trace;
 
 internal partial class Module1
 {

@@ -6,6 +6,7 @@ using System.Diagnostics.CodeAnalysis;
 using Autodesk.AutoCAD.AcLTAppLoader;
 using Autodesk.AutoCAD.AcSmStrings;
 using Autodesk.AutoCAD.Runtime;
+using ExtensionLoader = Autodesk.AutoCAD.Runtime.ExtensionLoader;
 using Autodesk.AutoCAD.ApplicationServices;
 using System.Runtime.InteropServices;
 using System.Drawing;

@@ -169,7 +169,7 @@ namespace Autodesk.AutoCAD.Ribbon
         /// </summary>
         private Boolean CheckObjectsOnLockedLayer()
         {
-            Int32 numberOnLockedLayers = Application.UIBindings.Collections.Selection.RemoveNonEditableObjects(Autodesk.AutoCAD.Windows.Data.Selection.NonEditableType.LockedLayer);
+            Int32 numberOnLockedLayers = Application.UIBindings.Collections.Selection.RemoveNonEditableObjects(Autodesk.AutoCAD.Windows.Data.Selection.NonEditableType.Locked);
             // During hatch creation the locked-layer objects are still stripped from the
             // selection, but no notice is shown and the command proceeds.
             if ((numberOnLockedLayers > 0) && (!Application.UIBindings.HatchCommands.IsHatchCreation))

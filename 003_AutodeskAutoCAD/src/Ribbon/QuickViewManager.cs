@@ -395,7 +395,7 @@ namespace Autodesk.AutoCAD.Ribbon
 
             // Only plot preview hides the frame, since the preview window would otherwise sit
             // under it. Other plot types leave it as it is.
-            if (e.PlotType != PlotType.Preview)
+            if (e.PlotType != PlottingServices.PlotType.Preview)
                 return;
 
             if (mQVFrame != null)

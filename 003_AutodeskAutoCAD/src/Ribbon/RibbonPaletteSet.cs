@@ -17,7 +17,7 @@ namespace Autodesk.AutoCAD.Ribbon {
     using Autodesk.AutoCAD.Internal.Windows;
     using Autodesk.AutoCAD.Runtime;
     using Autodesk.AutoCAD.Internal.Reactors;
-    using Autodesk.AutoCAD.Internal.IPEWrapper;
+    using static Autodesk.AutoCAD.Internal.IPEWrapper;
     using Autodesk.AutoCAD.ApplicationServices;
     using Autodesk.AutoCAD.DatabaseServices;
     using Autodesk.AutoCAD.Geometry;
@@ -30,7 +30,7 @@ namespace Autodesk.AutoCAD.Ribbon {
     /// <summary>
     /// Ribbon palette set class
     /// </summary>
-    public class RibbonPaletteSet : PaletteSet, IRibbonControlHostWindow {
+    public partial class RibbonPaletteSet : PaletteSet, IRibbonControlHostWindow {
 
         private const int mnDefaultPaletteSetStyle = 1574;
 
@@ -234,7 +234,7 @@ namespace Autodesk.AutoCAD.Ribbon {
                 Application.UIBindings.Collections.Selection.CollectionChanged += OnSelectionChanged;
                 Application.BeginDoubleClick += OnBeginDoubleClick;
             }
-            Application.UIBindings.SystemVariables.PropertyChanged += OnSystemVariableChanged;
+            ((System.ComponentModel.INotifyPropertyChanged)Application.UIBindings.SystemVariables).PropertyChanged += OnSystemVariableChanged;
 
             // Content is loaded before HostWindow is set and before the control is added as a
             // visual.
@@ -289,7 +289,7 @@ namespace Autodesk.AutoCAD.Ribbon {
             Application.DocumentManager.DocumentDestroyed += new DocumentDestroyedEventHandler(DocumentManager_DocumentDestroyed);
             Application.SystemVariableChanged += new SystemVariableChangedEventHandler(AcadApplication_SystemVariableChanged);
             LayoutManager.Current.LayoutSwitched += new LayoutEventHandler(Current_LayoutSwitched);
-            IPEEventManager.UpdateUI += new UpdateUIEventHandler(IPEEventManager_UpdateUI);
+            IPEWrapper.IPEEventManager.UpdateUI += new UpdateUIEventHandler(IPEEventManager_UpdateUI);
             TableSubSelectFilter.Instance().CellSelected += new TableSubSelectFilterEventHandler(TableSubSelectFilter_CellSelected);
             CuiEventManager.Instance().WorkspaceRestore += new WorkspaceRestoreEventHandler(CuiEventManager_WorkspaceRestore);
             CuiEventManager.Instance().WorkspaceRibbonSave += new WorkspaceRibbonSaveEventHandler(CuiEventManager_WorkspaceRibbonSave);
@@ -403,9 +403,9 @@ namespace Autodesk.AutoCAD.Ribbon {
             MenuGroupData aliasData = null;
             // When several groups have the same type, the last one in the list wins.
             foreach (MenuGroupData data in menuGroupDataList) {
-                if (data.MenuGroupType == MenuGroupTypeEnum.Regular) {
+                if (data.MenuGroupType == MenuGroupTypeEnum.Main) {
                     mainData = data;
-                } else if (data.MenuGroupType == MenuGroupTypeEnum.Alias) {
+                } else if (data.MenuGroupType == MenuGroupTypeEnum.Enterprise) {
                     aliasData = data;
                 }
             }
@@ -1860,7 +1860,7 @@ namespace Autodesk.AutoCAD.Ribbon {
             Application.DocumentManager.DocumentDestroyed -= new DocumentDestroyedEventHandler(DocumentManager_DocumentDestroyed);
             Application.SystemVariableChanged -= new SystemVariableChangedEventHandler(AcadApplication_SystemVariableChanged);
             LayoutManager.Current.LayoutSwitched -= new LayoutEventHandler(Current_LayoutSwitched);
-            IPEEventManager.UpdateUI -= new UpdateUIEventHandler(IPEEventManager_UpdateUI);
+            IPEWrapper.IPEEventManager.UpdateUI -= new UpdateUIEventHandler(IPEEventManager_UpdateUI);
             TableSubSelectFilter.Instance().CellSelected -= new TableSubSelectFilterEventHandler(TableSubSelectFilter_CellSelected);
             CuiEventManager.Instance().WorkspaceRestore -= new WorkspaceRestoreEventHandler(CuiEventManager_WorkspaceRestore);
             CuiEventManager.Instance().WorkspaceRibbonSave -= new WorkspaceRibbonSaveEventHandler(CuiEventManager_WorkspaceRibbonSave);

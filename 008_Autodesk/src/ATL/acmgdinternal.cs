@@ -467,7 +467,7 @@ namespace Autodesk.AutoCAD.Publishing
 
 namespace Autodesk.AutoCAD.Publishing
 {
-    internal class PublishEventConnection : Autodesk.AutoCAD.Runtime.DeferredEventConnection
+    internal partial class PublishEventConnection : Autodesk.AutoCAD.Runtime.DeferredEventConnection
     {
         /// <summary>
         /// A raw pointer into native memory. The garbage collector neither tracks nor frees what it

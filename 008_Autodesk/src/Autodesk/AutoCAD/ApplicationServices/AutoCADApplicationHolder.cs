@@ -8,7 +8,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
     /// <summary>
     /// AutoCAD_ApplicationHolder
     /// </summary>
-    internal class AutoCADApplicationHolder : IDisposable
+    internal partial class AutoCADApplicationHolder : IDisposable
     {
         private List<CommandClass> m_commandClasses;
         /// <summary>
@@ -63,6 +63,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
         /// </summary>
         public AutoCADApplicationHolder()
         {
+            m_commandClasses = new List<CommandClass>();
         }
 
         #region Dispose

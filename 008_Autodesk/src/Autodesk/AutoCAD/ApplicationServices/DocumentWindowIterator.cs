@@ -7,7 +7,7 @@ using Autodesk.AutoCAD.Windows;
 namespace Autodesk.AutoCAD.ApplicationServices
 {
     [Wrapper("AcApDocWindowIterator")]
-    internal class DocumentWindowIterator : DisposableWrapper, IEnumerator
+    internal partial class DocumentWindowIterator : DisposableWrapper, IEnumerator
     {
         /// <summary>
         /// True until the first MoveNext, which then reads the current position without advancing.

@@ -6,6 +6,7 @@ using Autodesk.AutoCAD.Colors;
 
 namespace Autodesk.AutoCAD.ApplicationServices
 {
+    using Interop = Autodesk.AutoCAD.Runtime.Interop;
     [Wrapper("AcEdInplaceTextEditor")]
     public partial class InplaceTextEditor : TextEditor
     {

@@ -5,6 +5,7 @@ using Autodesk.AutoCAD.Runtime;
 
 namespace Autodesk.AutoCAD.ApplicationServices
 {
+    using Interop = Autodesk.AutoCAD.Runtime.Interop;
     [Wrapper("AcEdInplaceTextEditorSettings")]
     public partial class InplaceTextEditorSettings : DisposableWrapper
     {

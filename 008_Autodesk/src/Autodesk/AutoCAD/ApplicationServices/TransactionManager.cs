@@ -8,7 +8,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
   using Autodesk.AutoCAD.ApplicationServices;
 
   [Wrapper("AcTransactionManager")]
-  public sealed class TransactionManager : Autodesk.AutoCAD.DatabaseServices.TransactionManager
+  public sealed partial class TransactionManager : Autodesk.AutoCAD.DatabaseServices.TransactionManager
   {
     /// <summary>
     /// bAutoDelete goes straight to the base wrapper. Its own DeleteUnmanagedObject is empty, so

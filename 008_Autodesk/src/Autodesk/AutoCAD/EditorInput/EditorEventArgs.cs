@@ -240,7 +240,7 @@ namespace Autodesk.AutoCAD.EditorInput
 
 
   //Arguments for the selection prompt ending/ended events
-  public sealed class PromptSelectionOptionsEventArgs: EventArgs
+  public sealed partial class PromptSelectionOptionsEventArgs: EventArgs
   {
     PromptSelectionOptions m_options;
     geo.Point3d[] m_points;
@@ -522,7 +522,7 @@ namespace Autodesk.AutoCAD.EditorInput
     public String Prompt { get { return m_prompt; } }
   }
 
-  public sealed class DraggingEndedEventArgs: EventArgs
+  public sealed partial class DraggingEndedEventArgs: EventArgs
   {
     PromptStatus m_status;
     Geometry.Point3d m_pickPoint;

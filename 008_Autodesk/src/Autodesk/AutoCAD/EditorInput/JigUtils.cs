@@ -62,7 +62,7 @@ namespace Autodesk.AutoCAD.EditorInput
         }
     }
 
-    public abstract class EntityJig : Jig
+    public abstract partial class EntityJig : Jig
     {
         private Entity m_entity;
 
@@ -86,7 +86,7 @@ namespace Autodesk.AutoCAD.EditorInput
         abstract protected internal bool Update();
     }
 
-    public abstract class DrawJig : Jig
+    public abstract partial class DrawJig : Jig
     {
         protected internal DrawJig() : base()
         {

@@ -17,7 +17,7 @@ namespace Autodesk.AutoCAD.EditorInput
             GC.KeepAlive(this);
         }
     }
-    public sealed class LivePreviewAction : LivePreviewActionBase
+    public sealed partial class LivePreviewAction : LivePreviewActionBase
     {
 
         private object[] mArgs;

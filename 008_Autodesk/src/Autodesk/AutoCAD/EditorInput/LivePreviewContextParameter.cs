@@ -6,7 +6,7 @@ using global::System.Runtime.InteropServices;
 namespace Autodesk.AutoCAD.EditorInput;
 
 [Wrapper("AcEdLivePreviewContextParameter")]
-public sealed class LivePreviewContextParameter
+public sealed partial class LivePreviewContextParameter
 {
 	/// <summary>
 	/// Type, Value and LivePreview only return these stored fields; no native state is read again

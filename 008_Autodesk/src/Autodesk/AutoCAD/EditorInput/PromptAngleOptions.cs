@@ -9,7 +9,7 @@ namespace Autodesk.AutoCAD.EditorInput
   ///   options for an angle selection prompt
   /// </summary>
 
-  public sealed class PromptAngleOptions : PromptEditorOptions
+  public sealed partial class PromptAngleOptions : PromptEditorOptions
   {
     /// <summary>
     /// By default the angle is not measured from a base point.

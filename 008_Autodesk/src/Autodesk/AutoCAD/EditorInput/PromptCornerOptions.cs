@@ -8,7 +8,7 @@ namespace Autodesk.AutoCAD.EditorInput
   ///   options for a corner point selection prompt
   /// </summary>
 
-  public class PromptCornerOptions : PromptEditorOptions
+  public partial class PromptCornerOptions : PromptEditorOptions
   {
     /// <summary>
     /// The corner is measured from this point, which is given at construction and can be changed

@@ -8,7 +8,7 @@ namespace Autodesk.AutoCAD.EditorInput
   ///   This class encapsulates options for distance selection prompt.
   /// </summary>
 
-  public sealed class PromptDistanceOptions : PromptNumericalOptions
+  public sealed partial class PromptDistanceOptions : PromptNumericalOptions
   {
     /// <summary>
     /// UseBasePoint starts false and BasePoint starts at the origin until a caller sets them.

@@ -5,7 +5,7 @@ namespace Autodesk.AutoCAD.EditorInput
   ///   numerical selection prompt.
   /// </summary>
 
-  public sealed class PromptDoubleOptions : PromptNumericalOptions
+  public sealed partial class PromptDoubleOptions : PromptNumericalOptions
   {
     /// <summary>
     ///   set the default value to be used when just <Enter> is hit

@@ -5,7 +5,7 @@ namespace Autodesk.AutoCAD.EditorInput
 	/// Every editor option object derived from this (some exceptions of which are file options)
 	/// must maintain the editor input flags.
 	/// </summary>
-	public abstract class PromptEditorOptions : PromptOptions
+	public abstract partial class PromptEditorOptions : PromptOptions
 	{
 		/// <summary>
 		/// Bit flags passed to the editor. Managed constructors start with only NoNil set; options

@@ -10,7 +10,7 @@ namespace Autodesk.AutoCAD.EditorInput
   ///   options for an entity selection prompt
   /// </summary>
 
-  public sealed class PromptEntityOptions : PromptEditorOptions
+  public sealed partial class PromptEntityOptions : PromptEditorOptions
   {
     /// <summary>
     /// Starts false, so objects on locked layers are not selectable unless a caller opts in.

@@ -9,7 +9,7 @@ namespace Autodesk.AutoCAD.EditorInput
   ///   options base class for a file selection prompt
   /// </summary>
 
-  public abstract class PromptFileOptions
+  public abstract partial class PromptFileOptions
   {
     /// <summary>
     /// A bit set that is shared with subclasses through Flags; each bool property below maps to one

@@ -4,7 +4,7 @@ namespace Autodesk.AutoCAD.EditorInput
   ///   This class encapsulates options for a integer selection prompt.
   /// </summary>
 
-  public sealed class PromptIntegerOptions : PromptNumericalOptions
+  public sealed partial class PromptIntegerOptions : PromptNumericalOptions
   {
     /// <summary>
     /// Both limits start at 0, and nothing here checks that LowerLimit is not greater than

@@ -15,7 +15,7 @@ namespace Autodesk.AutoCAD.EditorInput
   ///         keyword list was entered
   /// </remarks>
 
-  public sealed class PromptKeywordOptions : PromptEditorOptions
+  public sealed partial class PromptKeywordOptions : PromptEditorOptions
   {
     /// <summary>
     ///   Construct a keyword prompt with message, keywords and global keywords

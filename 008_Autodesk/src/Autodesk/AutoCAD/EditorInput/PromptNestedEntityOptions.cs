@@ -8,7 +8,7 @@ namespace Autodesk.AutoCAD.EditorInput
   ///   options for nested entity selection
   /// </summary>
 
-  public sealed class PromptNestedEntityOptions : PromptEditorOptions
+  public sealed partial class PromptNestedEntityOptions : PromptEditorOptions
   {
     /// <summary>
     /// This point is used only when UseNonInteractivePickPoint is true; otherwise the user is

@@ -7,7 +7,7 @@ namespace Autodesk.AutoCAD.EditorInput
   ///   options for a point selection prompt
   /// </summary>
 
-  public class PromptPointOptions : PromptCornerOptions
+  public partial class PromptPointOptions : PromptCornerOptions
   {
     /// <summary>
     /// Defaults to false, so returned points stay in their usual coordinates unless a caller opts

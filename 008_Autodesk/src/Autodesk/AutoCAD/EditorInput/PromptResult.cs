@@ -13,10 +13,10 @@ namespace Autodesk.AutoCAD.EditorInput
 
 		/// <summary>
 		/// Copies the native null-terminated text into a managed string, so the caller's buffer may
-		/// be released once this returns. The status is cast by numeric value from the Runtime
-		/// enum, so both PromptStatus enums must keep the same values.
+		/// be released once this returns. The status is cast by numeric value from the native
+		/// return code.
 		/// </summary>
-		internal unsafe PromptResult( Autodesk.AutoCAD.Runtime.PromptStatus retcode, char* stringResult )
+		internal unsafe PromptResult( int retcode, char* stringResult )
 		{
 			m_status = (PromptStatus)retcode;
 			m_stringResult = new string( stringResult );
@@ -91,7 +91,7 @@ namespace Autodesk.AutoCAD.EditorInput
 	/// which is returned by the <see cref="Editor.GetPoint(PromptPointOptions)"/> method, along with some
 	/// status information regarding the results of the prompt.
 	/// </summary>
-	public sealed class PromptPointResult : PromptResult
+	public sealed partial class PromptPointResult : PromptResult
 	{
 		private Geometry.Point3d	m_value;
 
@@ -143,7 +143,7 @@ namespace Autodesk.AutoCAD.EditorInput
 	/// <see cref="Editor.GetAngle(PromptAngleOptions)"/> method, along with
 	/// some status information regarding the results of the prompt.
 	/// </summary>
-	public sealed class PromptDoubleResult : PromptResult
+	public sealed partial class PromptDoubleResult : PromptResult
 	{
 		private double m_value;
 
@@ -384,7 +384,7 @@ namespace Autodesk.AutoCAD.EditorInput
 	/// <summary>
 	/// Summary description for PromptFileNameResult.
 	/// </summary>
-	public class PromptFileNameResult : PromptResult
+	public partial class PromptFileNameResult : PromptResult
 	{
 		private bool m_readOnly;
 		private string[] m_files;

@@ -8,7 +8,7 @@ namespace Autodesk.AutoCAD.EditorInput
 {
 	/// <summary> Describes options to PromptSelectionOptions
 	///</summary>
-	public sealed class PromptSelectionOptions {
+	public sealed partial class PromptSelectionOptions {
 		///<summary>Constructor</summary>
 		public PromptSelectionOptions() {
 		}

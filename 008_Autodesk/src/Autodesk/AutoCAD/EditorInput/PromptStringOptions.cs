@@ -7,7 +7,7 @@ namespace Autodesk.AutoCAD.EditorInput
   ///   options for a string selection prompt
   /// </summary>
 
-  public sealed class PromptStringOptions : PromptEditorOptions
+  public sealed partial class PromptStringOptions : PromptEditorOptions
   {
     /// <summary>
     /// Defaults to false, so spaces are not accepted unless a caller opts in.

@@ -8,7 +8,7 @@ namespace Autodesk.AutoCAD.EditorInput
 {
 	/// <summary>Determines the entities that are acceptable as selections
 	/// in a prompt. The filter is described as a sequence of typed key value pairs.</summary>
-    public sealed class SelectionFilter
+    public sealed partial class SelectionFilter
     {
 		///<summary>Constructor for the SelectionFilter object</summary>
 	    public SelectionFilter(TypedValue[] value) 

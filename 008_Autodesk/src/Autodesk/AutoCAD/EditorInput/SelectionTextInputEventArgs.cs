@@ -8,7 +8,7 @@ namespace Autodesk.AutoCAD.EditorInput
   ///   EventArgs for selection text input
   /// </summary>
 
-  public sealed class SelectionTextInputEventArgs : EventArgs
+  public sealed partial class SelectionTextInputEventArgs : EventArgs
   {
     private String m_msg;
     private ObjectId[] m_ids;

@@ -235,7 +235,7 @@ namespace Autodesk.AutoCAD.EditorInput
       this.raise_Captured((object) this, e);
     }
 
-    protected internal sealed override int SubViewportDrawLogicalFlags(ViewportDraw vd)
+    protected sealed override int SubViewportDrawLogicalFlags(ViewportDraw vd)
     {
       // Sealed so derived transients cannot provide viewport logical flags; any call throws.
       throw new NotSupportedException();

@@ -6,7 +6,7 @@ namespace Autodesk.AutoCAD.Internal;
 /// <summary>
 /// The default service; its dispose has nothing to release.
 /// </summary>
-public class AcNavisworksService : INavisworksService, IDisposable
+public partial class AcNavisworksService : INavisworksService, IDisposable
 {
 	protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
 	{

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using Autodesk.Windows;
 using Autodesk.AutoCAD.Runtime;
-using Autodesk.AutoCAD.Interop.Common;
 using Acad = Autodesk.AutoCAD.ApplicationServices.Application;
 
 #pragma warning disable 1591

@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 
 namespace Autodesk.AutoCAD.Internal
 {
-    public sealed class AttachUtil : IDisposable
+    public sealed partial class AttachUtil : IDisposable
     {
         static bool bISMUIDbxLoaded = false;
 

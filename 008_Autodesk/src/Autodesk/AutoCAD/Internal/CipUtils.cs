@@ -4,7 +4,7 @@ namespace Autodesk.AutoCAD.Internal
     /// Lazy singleton with no locking; two threads racing on the first call can each create an
     /// instance.
     /// </summary>
-    public class CipUtils
+    public partial class CipUtils
     {
         public static Autodesk.AutoCAD.Internal.CipUtils Instance()
         {

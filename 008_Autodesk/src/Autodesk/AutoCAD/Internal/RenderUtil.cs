@@ -8,7 +8,7 @@ namespace Autodesk.AutoCAD.Internal
     /// Sealed and with no instance members shown, so it is reached through static calls such as
     /// GetCustomOutputSize.
     /// </summary>
-    public sealed class RenderUtil
+    public sealed partial class RenderUtil
     {
     }
 }

@@ -3,7 +3,7 @@ using Autodesk.AutoCAD.Runtime;
 
 namespace Autodesk.AutoCAD.Internal
 {
-    public class SMManager
+    public partial class SMManager
     {
         public SMManager()
         {

@@ -241,7 +241,7 @@ namespace Autodesk.AutoCAD.Internal
 		}
 	}
 
-	public class mgBlockPreviewInfo
+	public partial class mgBlockPreviewInfo
 	{
 		public string fileName;
 

@@ -5,7 +5,7 @@ namespace Autodesk.AutoCAD.Internal
 	/// Static-only facade; each command works on whichever text editor the native layer reports as
 	/// active at the time of the call.
 	/// </summary>
-	public class TextIPEUtils
+	public partial class TextIPEUtils
 	{
 		/// <summary>
 		/// Limits are read from native code on every access, never cached, so repeated reads call

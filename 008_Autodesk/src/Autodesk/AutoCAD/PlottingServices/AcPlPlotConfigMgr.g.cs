@@ -4,7 +4,7 @@ namespace Autodesk.AutoCAD.PlottingServices
     /// PlotConfigManager
     /// </summary>
     [Autodesk.AutoCAD.Runtime.Wrapper("AcPlPlotConfigManager")]
-    public sealed class PlotConfigManager
+    public sealed partial class PlotConfigManager
     {
         #region Hidden Constructors
         private PlotConfigManager()

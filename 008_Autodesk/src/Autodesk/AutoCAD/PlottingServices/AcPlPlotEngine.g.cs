@@ -11,7 +11,7 @@ namespace Autodesk.AutoCAD.PlottingServices
     ///</para>
     ///</summary>
     [Autodesk.AutoCAD.Runtime.Wrapper("AcPlPlotEngine")]
-    public sealed class PlotEngine : Autodesk.AutoCAD.Runtime.DisposableWrapper
+    public sealed partial class PlotEngine : Autodesk.AutoCAD.Runtime.DisposableWrapper
     {
         #region Methods
         internal unsafe AcPlPlotEngine* GetImpObj()

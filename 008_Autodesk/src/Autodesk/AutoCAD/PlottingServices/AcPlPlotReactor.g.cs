@@ -8,7 +8,7 @@ namespace Autodesk.AutoCAD.PlottingServices
     ///The manager for the AcPlPlotReactors.
     ///</summary>
     [Autodesk.AutoCAD.Runtime.Wrapper("AcPlPlotReactorMgr")]
-    public sealed class PlotReactorManager
+    public sealed partial class PlotReactorManager
     {
         /// <summary>
         /// PlotReactorManager

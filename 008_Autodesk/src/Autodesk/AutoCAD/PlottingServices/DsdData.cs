@@ -25,12 +25,20 @@ namespace Autodesk.AutoCAD.PlottingServices
             {
                 return new String(Interop.AcPlDSDData_GetProjectPath(GetImpObj()));
             }
+            set
+            {
+                Interop.AcPlDSDData_SetProjectPath(GetImpObj(), value);
+            }
         }
         public unsafe String DestinationName
         {
             get
             {
                 return new String(Interop.AcPlDSDData_GetDestinationName(GetImpObj()));
+            }
+            set
+            {
+                Interop.AcPlDSDData_SetDestinationName(GetImpObj(), value);
             }
         }
         /// <summary>
@@ -59,6 +67,10 @@ namespace Autodesk.AutoCAD.PlottingServices
             get
             {
                 return new String(Interop.AcPlDSDData_GetPassword(GetImpObj()));
+            }
+            set
+            {
+                Interop.AcPlDSDData_SetPassword(GetImpObj(), value);
             }
         }
         /// <summary>
@@ -95,6 +107,10 @@ namespace Autodesk.AutoCAD.PlottingServices
             get
             {
                 return new String(Interop.AcPlDSDData_GetSheetSetName(GetImpObj()));
+            }
+            set
+            {
+                Interop.AcPlDSDData_SetSheetSetName(GetImpObj(), value);
             }
         }
         /// <summary>
@@ -171,12 +187,20 @@ namespace Autodesk.AutoCAD.PlottingServices
             {
                 return new String(Interop.AcPlDSDData_GetSelectionSetName(GetImpObj()));
             }
+            set
+            {
+                Interop.AcPlDSDData_SetSelectionSetName(GetImpObj(), value);
+            }
         }
         public unsafe String CategoryName
         {
             get
             {
                 return new String(Interop.AcPlDSDData_GetCategoryName(GetImpObj()));
+            }
+            set
+            {
+                Interop.AcPlDSDData_SetCategoryName(GetImpObj(), value);
             }
         }
         public unsafe String LogFilePath
@@ -185,6 +209,10 @@ namespace Autodesk.AutoCAD.PlottingServices
             {
                 return new String(Interop.AcPlDSDData_GetLogFilePath(GetImpObj()));
             }    
+            set
+            {
+                Interop.AcPlDSDData_SetLogFilePath(GetImpObj(), value);
+            }
         }
 
         /// <summary>

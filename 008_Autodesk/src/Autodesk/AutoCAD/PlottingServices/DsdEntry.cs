@@ -25,12 +25,20 @@ namespace Autodesk.AutoCAD.PlottingServices
                 // null native pointer yields an empty string, not null.
                 return new String(Interop.AcPlDSDEntry_GetDwgName(GetImpObj()));
             }
+            set
+            {
+                Interop.AcPlDSDEntry_SetDwgName(GetImpObj(), value);
+            }
         }
         public unsafe String Layout
         {
             get
             {
                 return new String(Interop.AcPlDSDEntry_GetLayout(GetImpObj()));
+            }
+            set
+            {
+                Interop.AcPlDSDEntry_SetLayout(GetImpObj(), value);
             }
         }
         public unsafe String Title
@@ -39,6 +47,10 @@ namespace Autodesk.AutoCAD.PlottingServices
             {
                 return new String(Interop.AcPlDSDEntry_GetTitle(GetImpObj()));
             }
+            set
+            {
+                Interop.AcPlDSDEntry_SetTitle(GetImpObj(), value);
+            }
         }
         public unsafe String Nps
         {
@@ -46,12 +58,20 @@ namespace Autodesk.AutoCAD.PlottingServices
             {
                 return new String(Interop.AcPlDSDEntry_GetNps(GetImpObj()));
             }
+            set
+            {
+                Interop.AcPlDSDEntry_SetNps(GetImpObj(), value);
+            }
         }
         public unsafe String NpsSourceDwg
         {
             get
             {
                 return new String(Interop.AcPlDSDEntry_GetNpsSourceDwg(GetImpObj()));
+            }
+            set
+            {
+                Interop.AcPlDSDEntry_SetNpsSourceDwg(GetImpObj(), value);
             }
         }
 

@@ -15,5 +15,19 @@ namespace Autodesk.AutoCAD.PlottingServices
         {
             m_dsdData = value;
         }
+
+        /// <summary>Whether the 3D DWF's object tree is grouped by the xrefs' hierarchy; kept in the DsdData.</summary>
+        public unsafe bool GroupByXrefHierarchy
+        {
+            get { return Interop.AcPlDSDData_GetDwf3dOption(m_dsdData.GetImpObj(), "GroupByXrefHierarchy"); }
+            set { Interop.AcPlDSDData_SetDwf3dOption(m_dsdData.GetImpObj(), "GroupByXrefHierarchy", value); }
+        }
+
+        /// <summary>Whether the 3D DWF carries the materials; kept in the DsdData.</summary>
+        public unsafe bool PublishWithMaterials
+        {
+            get { return Interop.AcPlDSDData_GetDwf3dOption(m_dsdData.GetImpObj(), "PublishWithMaterials"); }
+            set { Interop.AcPlDSDData_SetDwf3dOption(m_dsdData.GetImpObj(), "PublishWithMaterials", value); }
+        }
     }
 }

@@ -7,7 +7,6 @@ using Autodesk.AutoCAD.GraphicsSystem;
 using Autodesk.AutoCAD.Internal;
 using Autodesk.AutoCAD.PlottingServices;
 using Autodesk.AutoCAD.Runtime;
-using Autodesk.AutoCAD.Interop.Common;
 
 namespace Autodesk.AutoCAD.PlottingServices
 {

@@ -4,7 +4,7 @@ using Autodesk.AutoCAD.Runtime;
 namespace Autodesk.AutoCAD.PlottingServices
 {
     [Autodesk.AutoCAD.Runtime.WrapperAttribute("AcPlPlotConfig")]
-    public sealed class PlotConfig : RXObject
+    public sealed partial class PlotConfig : RXObject
     {
         /// <summary>
         /// Casts the pointer held by the RXObject base.

@@ -4,7 +4,7 @@ using Autodesk.AutoCAD.Runtime;
 namespace Autodesk.AutoCAD.PlottingServices
 {
     [Autodesk.AutoCAD.Runtime.WrapperAttribute("AcPlPlotLogger")]
-    public sealed class PlotLogger : DisposableWrapper
+    public sealed partial class PlotLogger : DisposableWrapper
     {
         internal unsafe AcPlPlotLogger* GetImpObj()
         {

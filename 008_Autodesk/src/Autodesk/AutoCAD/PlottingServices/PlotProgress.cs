@@ -4,7 +4,7 @@ using Autodesk.AutoCAD.Runtime;
 namespace Autodesk.AutoCAD.PlottingServices
 {
     [Autodesk.AutoCAD.Runtime.WrapperAttribute("AcPlPlotProgress")]
-    public class PlotProgress : DisposableWrapper
+    public partial class PlotProgress : DisposableWrapper
     {
         internal unsafe AcPlPlotProgress* GetImpObj()
         {

@@ -4,7 +4,7 @@ using Autodesk.AutoCAD.Runtime;
 namespace Autodesk.AutoCAD.PlottingServices
 {
     [Autodesk.AutoCAD.Runtime.WrapperAttribute("AcPlPlotProgressDialog")]
-    public sealed class PlotProgressDialog : PlotProgress
+    public sealed partial class PlotProgressDialog : PlotProgress
     {
         /// <summary>
         /// Reinterprets the base progress pointer as the dialog type.

@@ -53,6 +53,13 @@ namespace Autodesk.AutoCAD.Publishing
 			// Returns the password string as it was supplied, possibly null or empty.
 			get { return m_dwfpassword; }
 		}
+		/// <summary>
+		/// Adds properties that belong to the whole published file.
+		/// </summary>
+		public unsafe void AddGlobalProperties(EPlotPropertyCollection properties)
+		{
+			PlottingServices.Interop.AcDMMReactorInfo_AddProperties(GetImpObj(), "global", properties);
+		}
 		private unsafe AcPublishAggregationInfo* GetImpObj()
 		{
 			return (AcPublishAggregationInfo*)((System.IntPtr)m_pPublishAggregationInfo).ToPointer();

@@ -87,6 +87,14 @@ namespace Autodesk.AutoCAD.Publishing
 			get { return m_effectiveblocklayerid; }
 		}
 
+		/// <summary>
+		/// Adds the bag's properties to the entity being published, under its unique id.
+		/// </summary>
+		public unsafe void AddPropertyBag(EPlotPropertyBag bag)
+		{
+			PlottingServices.Interop.AcDMMReactorInfo_AddProperties(GetImpObj(), m_uniqueentityid, bag.Properties);
+		}
+
 		private unsafe AcDMMEntityReactorInfo* GetImpObj()
 		{
 			return (AcDMMEntityReactorInfo*)((IntPtr)m_pDMMEntityReactorInfo).ToPointer();

@@ -4,6 +4,7 @@ using Autodesk.AutoCAD.DatabaseServices;
 
 using Autodesk.AutoCAD.PlottingServices;
 using Autodesk.AutoCAD.Runtime;
+using PlotType = Autodesk.AutoCAD.DatabaseServices.PlotType; // the layout's plot area, not the plot engine's PlotType
 
 namespace Autodesk.AutoCAD.Publishing
 {
@@ -91,6 +92,13 @@ namespace Autodesk.AutoCAD.Publishing
         public PlotPaperUnit PlotPaperUnit
         {
             get { return m_plotpaperunit; }
+        }
+        /// <summary>
+        /// Adds the bag's properties to the sheet being published.
+        /// </summary>
+        public unsafe void AddPropertyBag(EPlotPropertyBag bag)
+        {
+            PlottingServices.Interop.AcDMMReactorInfo_AddProperties(GetImpObj(), bag.Id, bag.Properties);
         }
         private unsafe AcDMMSheetReactorInfo* GetImpObj()
 		{

@@ -29,8 +29,9 @@ namespace Autodesk.AutoCAD.Publishing
 
 		/// <summary>
 		/// Gives callers the raw pointer unchanged; its lifetime is governed by the native side.
+		/// Internal: C# cannot show the assembly's native IUnknown type in a public signature.
 		/// </summary>
-		public unsafe IUnknown** IUnknown
+		internal unsafe IUnknown** IUnknown
 		{
 			get { return m_pUnk; }
 		}

@@ -88,7 +88,7 @@ namespace Autodesk.AutoCAD.Runtime
                 {
                     m_pCommandClass.Invoke(m_method, false /* bLispFunction */);
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     // Exceptions must not pass back through the native callback, so they are shown
                     // in a dialog instead.

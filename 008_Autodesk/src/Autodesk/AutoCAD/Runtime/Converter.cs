@@ -5,7 +5,7 @@ namespace Autodesk.AutoCAD.Runtime
 	/// <summary>
 	/// Provides distance and angle format conversion functions.
 	/// </summary>
-	public sealed class Converter
+	public sealed partial class Converter
 	{
 		/// <summary>
 		/// Private, so the class is used only through its static methods.

@@ -6,7 +6,7 @@ namespace Autodesk.AutoCAD.Runtime
 	/// May be applied repeatedly to one method, with one file name each.
 	/// </summary>
 	[AttributeUsage(AttributeTargets.Method, AllowMultiple=true, Inherited=false)]
-	public sealed class FileExistsConditionAttribute : Attribute , ICondition
+	public sealed partial class FileExistsConditionAttribute : Attribute , ICondition
 	{
 		private string m_fileName;
 		public FileExistsConditionAttribute(string fileName)

@@ -36,7 +36,7 @@ namespace Autodesk.AutoCAD.Runtime
     /// - returns true if the Exception was thrown from managed code or mscorlib.
     /// - returns false if the Exception was thrown from unmanaged code.
     /// </summary>
-    private static bool IsManagedException(Exception e)
+    private static bool IsManagedException(System.Exception e)
     {
       // These two exception types are classed as unmanaged before TargetSite is looked at.
       if (e is System.Runtime.InteropServices.SEHException)
@@ -74,7 +74,7 @@ namespace Autodesk.AutoCAD.Runtime
     private static void ThreadExceptionEventHandler(object sender, ThreadExceptionEventArgs e)
     {
       // Windows forms exceptions.
-      Exception exception = e.Exception;
+      System.Exception exception = e.Exception;
       // CerAndExitIfNeeded runs first, so the dialog is reached only when it returns.
       CerAndExitIfNeeded(exception);
       ShowExceptionDialog(exception);
@@ -87,7 +87,7 @@ namespace Autodesk.AutoCAD.Runtime
       Application.ThreadException += new ThreadExceptionEventHandler(ThreadExceptionEventHandler);
     }
 
-    public static void CerOrShowExceptionDialog(Exception e)
+    public static void CerOrShowExceptionDialog(System.Exception e)
     {
       CerAndExitIfNeeded(e);
       ShowExceptionDialog(e);
@@ -96,7 +96,7 @@ namespace Autodesk.AutoCAD.Runtime
     static public void UnhandledExceptionEventHandler(object sender, UnhandledExceptionEventArgs e)
     {
       // A thrown object that is not an Exception becomes null here and is still passed on.
-      Exception exception = e.ExceptionObject as Exception;
+      System.Exception exception = e.ExceptionObject as System.Exception;
       CerAndExitIfNeeded(exception);
       ShowExceptionDialog(exception);
     }

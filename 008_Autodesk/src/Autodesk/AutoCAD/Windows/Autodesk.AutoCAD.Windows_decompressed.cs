@@ -8,8 +8,8 @@ using Autodesk.AutoCAD.Geometry;
 namespace Autodesk.AutoCAD.Windows
 {
 	/// <summary>
-	/// Members are single bits meant to be OR-ed together. No member uses 1, 0x100, 0x2000 or
-	/// 0x4000, so those bits give no named style.
+	/// Members are single bits meant to be OR-ed together. No member uses 1, 0x100 or 0x4000, so
+	/// those bits give no named style.
 	/// </summary>
 	[Flags]
 	public enum PaletteSetStyles
@@ -25,6 +25,7 @@ namespace Autodesk.AutoCAD.Windows
 		Notify = 0x400,
 		SingleRowNoVertResize = 0x800,
 		SingleColDock = 0x1000,
+		OpacityEnabled = 0x2000,
 		NoTitleBar = 0x8000,
 		PauseAutoRollupForChildModalDialog = 0x10000
 	}

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using Autodesk.AutoCAD.Internal.Interop;
 using Autodesk.AutoCAD.Runtime;
 
 namespace Autodesk.AutoCAD.Windows {
@@ -160,7 +159,7 @@ namespace Autodesk.AutoCAD.Windows {
     }
   }
 
-  unsafe public class ContextMenuExtension :
+  unsafe public partial class ContextMenuExtension :
                                Menu,
                                IDisposable {
     private System.EventHandler m_pPopupEvent;

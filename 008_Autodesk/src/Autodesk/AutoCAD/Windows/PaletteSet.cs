@@ -211,11 +211,16 @@ namespace Autodesk.AutoCAD.Windows
 		}
 
 		/// <summary>
-		/// Write-only: the permitted dock sides are sent to native code and cannot be read back
-		/// here.
+		/// The permitted dock sides, kept by native code.
 		/// </summary>
 		public unsafe DockSides DockEnabled
 		{
+			get
+			{
+				DockSides result = (DockSides)((CAdUiPaletteSet*)this.GetImpObj())->GetDockEnabled();
+				System.GC.KeepAlive(this);
+				return result;
+			}
 			set
 			{
 				Module1.msp((CAdUiPaletteSet*)this.GetImpObj(), (uint)value);
@@ -364,7 +369,13 @@ namespace Autodesk.AutoCAD.Windows
 					System.GC.KeepAlive(this);
 					return DockSides.None;
 				}
-				return DockSides.Bottom | DockSides.Right | DockSides.Top | DockSides.Left;
+				// The side it is docked at (this returned all four sides, so no side ever matched).
+				return (DockSides)((CAdUiDockControlBar*)this.GetImpObj())->GetDockSide();
+			}
+			set
+			{
+				((CAdUiDockControlBar*)this.GetImpObj())->DockTo((uint)value);
+				System.GC.KeepAlive(this);
 			}
 		}
 

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 namespace Autodesk.AutoCAD.Windows
 {
 [Autodesk.AutoCAD.Runtime.WrapperAttribute("AcStatusBarItem")]
-public class StatusBarItem : DisposableWrapper
+public partial class StatusBarItem : DisposableWrapper
 {
 	protected StatusBarItem(IntPtr unmanagedPointer, bool autoDelete) : base(unmanagedPointer, autoDelete)
 	{
@@ -90,7 +90,7 @@ public class StatusBarItem : DisposableWrapper
             System.Reflection.BindingFlags.NonPublic | 
             System.Reflection.BindingFlags.Instance).GetValue(menuItem, null);
       }
-      catch (Exception ex)
+      catch (System.Exception ex)
       {
         return 0;
       }
@@ -99,7 +99,7 @@ public class StatusBarItem : DisposableWrapper
 
 
 [Autodesk.AutoCAD.Runtime.WrapperAttribute("AcPane")]
-public sealed class Pane: StatusBarItem
+public sealed partial class Pane: StatusBarItem
 {
 	protected Pane(IntPtr unmanagedPointer, bool autoDelete) : base(unmanagedPointer, autoDelete)
 	{
@@ -277,8 +277,12 @@ public sealed partial class PaneCollection: System.Collections.IList
             this[index] = tmp_Value;
         }
 	}
-	public int Count
+	public unsafe int Count
 	{
+        get
+        {
+			return m_statusbarImpl->GetPaneCount();
+        }
         // Count cannot be assigned; any write throws.
         set
         {
@@ -319,7 +323,7 @@ public sealed partial class PaneCollection: System.Collections.IList
 };
 
 [Autodesk.AutoCAD.Runtime.WrapperAttribute("AcTrayItem")]
-public sealed class TrayItem: StatusBarItem
+public sealed partial class TrayItem: StatusBarItem
 {		
 	protected TrayItem(IntPtr unmanagedPointer, bool autoDelete) : base(unmanagedPointer, autoDelete)
 	{
@@ -452,8 +456,12 @@ public sealed partial class TrayItemCollection: System.Collections.IList
             this[index] = tmp_Value;
         }
 	}
-	public int Count
+	public unsafe int Count
 	{
+        get
+        {
+			return m_statusbarImpl->GetTrayItemCount();
+        }
         set
         {
 			throw new System.InvalidOperationException();

@@ -21,7 +21,7 @@ public sealed class TrayItemBubbleWindowClosedEventArgs : EventArgs
 };
 
 [Autodesk.AutoCAD.Runtime.WrapperAttribute("AcTrayItemBubbleWindowControl")]
-public sealed class TrayItemBubbleWindow : DisposableWrapper
+public sealed partial class TrayItemBubbleWindow : DisposableWrapper
 {
 	public event TrayItemBubbleWindowClosedEventHandler Closed
 	{

@@ -50,7 +50,7 @@ namespace Autodesk.AutoCAD.Windows
     using Autodesk.AutoCAD.Runtime;
     using Autodesk.AutoCAD.DatabaseServices;
 
-    public sealed class OpenFileDialog
+    public sealed partial class OpenFileDialog
     {
         /// <summary>
         /// Null strings become empty so later reads never see null; no file list exists until the
@@ -113,7 +113,7 @@ namespace Autodesk.AutoCAD.Windows
     /// OpenFileOrFolderDialog class
     /// ////////////////////////////////////////////////////
     /// </summary>
-    public sealed class OpenFileOrFolderDialog
+    public sealed partial class OpenFileOrFolderDialog
     {
         public OpenFileOrFolderDialog(string title, string defaultName, string extension,
             string dialogName, OpenFileDialog.OpenFileDialogFlags flags)
@@ -142,7 +142,7 @@ namespace Autodesk.AutoCAD.Windows
     /// SaveFileDialog class
     /// ////////////////////////////////////////////////////
     /// </summary>
-    public sealed class SaveFileDialog
+    public sealed partial class SaveFileDialog
     {
         /// <summary>
         /// Null strings become empty, and the result starts as an empty string, so Filename never
@@ -192,7 +192,7 @@ namespace Autodesk.AutoCAD.Windows
     /// ColorDialog class
     /// ////////////////////////////////////////////////////
     /// </summary>
-    public sealed class ColorDialog
+    public sealed partial class ColorDialog
     {
         /// <summary>
         /// By default ByBlock and ByLayer are offered, all three tabs are shown, and no color is
@@ -257,7 +257,7 @@ namespace Autodesk.AutoCAD.Windows
     /// LinetypeDialog class
     /// ////////////////////////////////////////////////////
     /// </summary>
-    public sealed class LinetypeDialog
+    public sealed partial class LinetypeDialog
     {
         /// <summary>
         /// Starts with no linetype chosen; ByBlock and ByLayer are offered by default.
@@ -299,7 +299,7 @@ namespace Autodesk.AutoCAD.Windows
     /// LineWeightDialog class
     /// ////////////////////////////////////////////////////
     /// </summary>
-    public sealed class LineWeightDialog
+    public sealed partial class LineWeightDialog
     {
         public LineWeightDialog()
         {
@@ -341,7 +341,7 @@ namespace Autodesk.AutoCAD.Windows
     /// PlotStyleDialog class
     /// ////////////////////////////////////////////////////
     /// </summary>
-    public sealed class PlotStyleDialog
+    public sealed partial class PlotStyleDialog
     {
         public PlotStyleDialog()
         {
@@ -383,7 +383,7 @@ namespace Autodesk.AutoCAD.Windows
     /// LayerTransparencyDialog class
     /// ////////////////////////////////////////////////////
     /// </summary>
-    public sealed class LayerTransparencyDialog
+    public sealed partial class LayerTransparencyDialog
     {
         public LayerTransparencyDialog()
         {

@@ -2,7 +2,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Autodesk.AutoCAD.Runtime;
 using Autodesk.AutoCAD.ApplicationServices;
-using AcBr = Autodesk.AutoCAD.Internal.Models.Browser;
 using System.Windows.Interop;
 using System.Windows;
 using Win32 = Autodesk.AutoCAD.Runtime.Win32;
@@ -10,7 +9,7 @@ using Autodesk.AutoCAD.Internal.Windows;
 
 namespace Autodesk.AutoCAD.Windows
 {
-    public static class WindowExtension
+    public static partial class WindowExtension
     {
         /// <summary>
         /// Throws NullReferenceException if window is null.

@@ -6,11 +6,13 @@ using System.Windows.Interop;
 
 namespace Autodesk.AutoCAD.Windows
 {
+  // WinForms' IWin32Window (the same Handle member): the WPF one lives in PresentationCore, which
+  // Mono cannot load, and every palette set and document window derives from this class.
   /// <summary>
   /// Represents a panel of the AutoCAD user-interface.
   /// </summary>
 
-  public partial class Window : DisposableWrapper, System.Windows.Interop.IWin32Window
+  public partial class Window : DisposableWrapper, System.Windows.Forms.IWin32Window
   {
     internal unsafe virtual CWnd* GetWnd()
     {
@@ -42,6 +44,7 @@ namespace Autodesk.AutoCAD.Windows
     /// </summary>
     public virtual unsafe bool Visible
     {
+      get { return GetWnd()->IsWindowVisible() != 0; }
       set
       {
         CWnd* cwnd = GetWnd();
@@ -57,6 +60,7 @@ namespace Autodesk.AutoCAD.Windows
     /// </summary>
     public virtual unsafe System.Drawing.Size Size
     {
+      get { return GetWnd()->GetWindowRect().Size; }
       set
       {
         // SWP_NOMOVE makes the 0, 0 position ignored, SWP_NOZORDER the zero insert-after handle,
@@ -70,6 +74,7 @@ namespace Autodesk.AutoCAD.Windows
     /// </summary>
     public virtual unsafe System.Drawing.Point Location
     {
+      get { return GetWnd()->GetWindowRect().Location; }
       set
       {
         // SWP_NOSIZE makes the 0, 0 size ignored, so only the position changes.

@@ -17,7 +17,7 @@ public sealed class StatusBar
     {
         return this.m_pImpObj;
     }
-    protected unsafe StatusBar(global::AcApStatusBar* impObj)
+    private unsafe StatusBar(global::AcApStatusBar* impObj)
     {
         this.m_pImpObj = impObj;
     }

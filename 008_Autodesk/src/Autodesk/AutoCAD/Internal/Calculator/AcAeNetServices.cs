@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Autodesk.AutoCAD.Runtime;
-using Autodesk.AutoCAD.Interop;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
@@ -9,6 +8,7 @@ using Autodesk.AutoCAD.PlottingServices;
 using Autodesk.AutoCAD.Windows;
 using Autodesk.Windows;
 using Autodesk.AutoCAD.Internal;
+using Acmgd;
 
 /// <summary>
 /// Static slots where the host registers dialog callbacks for block parameters; each getter returns
@@ -277,7 +277,7 @@ namespace Autodesk.AutoCAD.Internal.Calculator
         /// </summary>
         public string ToString(IFormatProvider provider)
         {
-            if (m_Type == ValueTypeEnum.Point)
+            if (m_Type == ValueTypeEnum.VectorType)
                 return string.Format(provider, "[{0},{1},{2}]", m_V.X, m_V.Y, m_V.Z);
             else
                 return string.Format(provider, "{0}", m_R);
@@ -632,7 +632,7 @@ namespace Autodesk.AutoCAD.Internal.Calculator
 namespace Autodesk.AutoCAD.Internal.Calculator
 {
     [global::Autodesk.AutoCAD.Runtime.WrapperAttribute("AcCalEvaluator")]
-    public class CalcEngine : global::Autodesk.AutoCAD.Runtime.DisposableWrapper
+    public partial class CalcEngine : global::Autodesk.AutoCAD.Runtime.DisposableWrapper
     {
         private CalcGlobalVariableServices m_GlobalVariableServices;
         private CalcGlobalVariableBag m_GlobalVariableBag;

@@ -13,7 +13,7 @@ namespace Autodesk.AutoCAD.Internal.DatabaseServices
   /// Native wrapper whose items live in a managed ArrayList, not in the native array.
   /// </summary>
   [Wrapper("AcDbLookupColumnDescArray") ]
-  public class LookupColumnDescriptorCollection
+  public partial class LookupColumnDescriptorCollection
     : DisposableWrapper, ICollection
   { 
     internal unsafe new AcDbLookupColumnDescArray* GetImpObj()

@@ -5,7 +5,7 @@ namespace Autodesk.AutoCAD.Internal.Reactors
     /// <summary>
     /// The ApplicationMainWindowStateChangedEventArgs class defines the predefined event data for the MainWindowStateChanged event.
     /// </summary>
-    public sealed class ApplicationMainWindowStateChangedEventArgs : EventArgs
+    public sealed partial class ApplicationMainWindowStateChangedEventArgs : EventArgs
     {
         /// <summary>
         /// Values are implicit, so Minimize is 0, Maximize 1 and Restore 2, and reordering them

@@ -6,7 +6,7 @@ using Autodesk.AutoCAD.Runtime;
 namespace Autodesk.AutoCAD.Internal.Windows;
 
 [Wrapper("")]
-public class MenuGroupData : IDisposable
+public partial class MenuGroupData : IDisposable
 {
 	private MenuGroupTypeEnum mnMenuGroupType;
 

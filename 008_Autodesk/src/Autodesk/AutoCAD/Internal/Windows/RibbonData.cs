@@ -6,7 +6,7 @@ using Autodesk.AutoCAD.Runtime;
 namespace Autodesk.AutoCAD.Internal.Windows;
 
 [Wrapper("")]
-public class RibbonData
+public partial class RibbonData
 {
 	private static List<MenuGroupData> mMenuGroupDataItems;
 

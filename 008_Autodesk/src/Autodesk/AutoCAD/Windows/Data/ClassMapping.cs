@@ -214,7 +214,7 @@ namespace Autodesk.AutoCAD.Windows.Data
         {
         }
     }
-    public sealed class DataItemCollections : ILookup<DataItemCollection>, IDisposable
+    public sealed partial class DataItemCollections : ILookup<DataItemCollection>, IDisposable
     {
         private Dictionary<string, DataItemCollection> mItems 
             = new Dictionary<string, DataItemCollection>(StringComparer. InvariantCultureIgnoreCase);

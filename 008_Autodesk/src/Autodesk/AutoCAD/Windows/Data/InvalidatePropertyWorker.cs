@@ -6,7 +6,7 @@ namespace Autodesk.AutoCAD.Windows.Data
     /// <summary>
     /// Our worker that determines what DataItems are invalid and need to be updated
     /// </summary>
-    internal class InvalidatePropertyWorker
+    internal partial class InvalidatePropertyWorker
     {
         HashSet<KeyValuePair<WeakReference, string>> mInvalidatingProperties;
 

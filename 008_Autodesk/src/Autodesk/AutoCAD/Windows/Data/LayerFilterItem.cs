@@ -3,6 +3,7 @@ using System.Runtime.InteropServices;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Collections.Generic;
+using System.Reflection;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.EditorInput;
 

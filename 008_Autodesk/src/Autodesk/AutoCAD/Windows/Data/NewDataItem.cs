@@ -18,7 +18,7 @@ namespace Autodesk.AutoCAD.Windows.Data
   /// <intf>IDataItem</intf>
   /// <intf>IInvalidateProperty</intf>
   /// </intfs>
-  internal class NewDataItem : DynamicObject, IInvalidateProperty, INamedValue, IDataItem
+  internal partial class NewDataItem : DynamicObject, IInvalidateProperty, INamedValue, IDataItem
   {
     private string mDataItemName;
     private object mValue;

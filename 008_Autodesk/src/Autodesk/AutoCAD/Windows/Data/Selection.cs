@@ -12,7 +12,7 @@ using System.Collections.Generic;
     using Autodesk.AutoCAD.DatabaseServices;
 
     [DefaultMember("Item")]
-    public sealed class Selection : DbObjectCollection
+    public sealed partial class Selection : DbObjectCollection
     {
     private
 

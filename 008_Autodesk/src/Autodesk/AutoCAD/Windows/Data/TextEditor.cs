@@ -217,6 +217,7 @@ namespace Autodesk.AutoCAD.Windows.Data
 
         public bool Annotative
         {
+            get { return State.m_annotative; }
             set
             {
                 // The native call toggles the setting, so it is sent only when the requested value
@@ -274,6 +275,7 @@ namespace Autodesk.AutoCAD.Windows.Data
         }
         public bool AutoCAPS
         {
+            get { return State.m_autoCaps; }
             set
             {
                 // Toggle command as well: it is sent only when the value actually changes.
@@ -286,6 +288,7 @@ namespace Autodesk.AutoCAD.Windows.Data
 
         public IPEParagraphAlignmentType ParagraphAlignment
         {
+            get { return (IPEParagraphAlignmentType)State.m_paragraphAlignment; }
             set
             {
                 // An alignment equal to the current one is not sent again.
@@ -535,12 +538,12 @@ namespace Autodesk.AutoCAD.Windows.Data
             {
                 if(updateUIFlag == 1)
                 {
-                    Autodesk.AutoCAD.ApplicationServices.Application.UIBindings.TextEditor.ClearCollections();
+                    Autodesk.AutoCAD.ApplicationServices.Application.UIBindings.InplaceTextEditor.ClearCollections();
                 }
 
                 // Notifies through the application's shared binding instance, not through this
                 // object.
-                Autodesk.AutoCAD.ApplicationServices.Application.UIBindings.TextEditor.OnTextEditorChanged(null, null);
+                Autodesk.AutoCAD.ApplicationServices.Application.UIBindings.InplaceTextEditor.OnTextEditorChanged(null, null);
                 Module1.IPESetUpdateUIFlag(0);
             }
         }

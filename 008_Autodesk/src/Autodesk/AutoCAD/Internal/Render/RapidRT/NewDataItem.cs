@@ -33,7 +33,7 @@ namespace Autodesk.AutoCAD.Internal.Render.RapidRT
 /// Wraps another property descriptor so a binding sees the same property, except that an
 /// ObjectId-typed property is reported as NewDataItem.
 /// </summary>
-internal class NewDataItemPropertyDescriptor : PropertyDescriptor
+internal partial class NewDataItemPropertyDescriptor : PropertyDescriptor
 { 
   private PropertyDescriptor mPropertyDescriptor;
 
@@ -75,7 +75,7 @@ internal class NewDataItemPropertyDescriptor : PropertyDescriptor
   
   public override bool Equals(object obj)
   {
-    DataItemPropertyDescriptor property = obj as DataItemPropertyDescriptor;
+    NewDataItemPropertyDescriptor property = obj as NewDataItemPropertyDescriptor;
     bool ret = ( property != null && property.PropertyDesc.Equals(PropertyDesc) );
     GC.KeepAlive(this);
     return ret;
@@ -111,7 +111,7 @@ internal class NewDataItemPropertyDescriptor : PropertyDescriptor
   /// </summary>
   protected override void FillAttributes(IList attributeList) 
   {
-    AttributeCollection attributes = PropertyDesc.Attributes;
+    System.ComponentModel.AttributeCollection attributes = PropertyDesc.Attributes;
     for (int i = 0; i < attributes.Count; i++)
     {
       attributeList.Add(attributes[i]);

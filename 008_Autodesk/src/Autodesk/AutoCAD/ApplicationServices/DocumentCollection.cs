@@ -6,7 +6,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
     /// Provides access to the documents maintained by AutoCAD.
     /// </summary>
     [Wrapper("AcApDocManager")]
-    public class DocumentManager : DisposableWrapper
+    public sealed partial class DocumentCollection : DisposableWrapper, System.Collections.IEnumerable
     {
         /// <summary>
         /// The native pointer is read back from UnmanagedObject and cast to the doc manager reactor
