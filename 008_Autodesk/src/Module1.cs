@@ -786,7 +786,7 @@ internal partial class Module1
         {
             string parentKey = productRootKey.Substring(0, productRootKey.LastIndexOf('\\'));
             string updateKeyPath = string.Format("{0}\\Update", parentKey);
-            Autodesk.AutoCAD.Runtime.RegistryKey updateKey = Autodesk.AutoCAD.Runtime.Registry.CurrentUser.OpenSubKey(updateKeyPath, true);
+            Microsoft.Win32.RegistryKey updateKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(updateKeyPath, true);
             if (updateKey != null)
             {
                 // Only the existence of the key matters. It is closed straight away without being
@@ -807,7 +807,7 @@ internal partial class Module1
         if (!string.IsNullOrEmpty(productRootKey))
         {
             string customizationKeyPath = string.Format("{0}\\Customization", productRootKey);
-            Autodesk.AutoCAD.Runtime.RegistryKey customizationKey = Autodesk.AutoCAD.Runtime.Registry.CurrentUser.OpenSubKey(customizationKeyPath, true);
+            Microsoft.Win32.RegistryKey customizationKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(customizationKeyPath, true);
             if (customizationKey != null)
             {
                 customizationKey.SetValue("FirstRunDone", 1, Microsoft.Win32.RegistryValueKind.DWord);

@@ -85,7 +85,7 @@ internal static unsafe partial class NativeMethods
     private static readonly Dictionary<uint, string> s_strings = new Dictionary<uint, string>
     {
         { 5987, "None" }, { 5988, "Bulleted" }, { 5989, "Numbered" }, { 5991, "Lettered, lower case" }, { 5992, "Lettered, upper case" },
-        { 2589, "At least" }, { 2590, "Exactly" }, { 2591, "Multiple" },
+        { 2589, "At least" }, { 2590, "Exactly" }, { 2591, "Multiple" }, { 4257, "Color" },
     };
 
     /// <summary>The native functions that a binding can run by name ("module|function").</summary>

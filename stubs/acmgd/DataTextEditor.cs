@@ -66,7 +66,7 @@ internal sealed class IpeSession
 
     internal int SelectionStart, SelectionLength;
     internal bool SpellerEnabled = true, RulerHidden, OpaqueBackground, ToolbarHidden, ToolbarOptionHidden, CanExitEditor = true, Wysiwyg = true, UndoRecordingDisabled, AutoCaps;
-    internal int Alignment, Numbering, LineSpacing;
+    internal int Alignment;
 
     private IpeSession(MText text, IpeSettings settings)
     {
@@ -223,7 +223,7 @@ internal sealed class IpeSession
         Changed();
     }
 
-    /// <summary>A ribbon tool, as IPESendCommand sends it.</summary>
+    /// <summary>A ribbon tool, as IPESendCommand sends it; numbering and line spacing types are not kept here.</summary>
     internal void Send(IPETools tool, long value, long extra)
     {
         switch (tool)
@@ -242,8 +242,6 @@ internal sealed class IpeSession
                 break;
             case IPETools.PARAGRAPH: Alignment = (int)value; break;
             case IPETools.ATTACHMENT: SetAttachment((AttachmentPoint)(extra + 1)); break;
-            case IPETools.NUMBERING: Numbering = (int)value; break;
-            case IPETools.LINESPACING: LineSpacing = (int)extra; break;
         }
         Changed();
     }

@@ -298,3 +298,9 @@ internal unsafe partial struct CAdUiTabExtensionManager
         }
     }
 }
+
+internal unsafe partial struct CWnd
+{
+    internal bool IsIconic() => Control is System.Windows.Forms.Form form && form.WindowState == System.Windows.Forms.FormWindowState.Minimized;
+    internal bool IsZoomed() => Control is System.Windows.Forms.Form form && form.WindowState == System.Windows.Forms.FormWindowState.Maximized;
+}

@@ -5,7 +5,6 @@ using Autodesk.AutoCAD.Windows.Data;
 using Autodesk.AutoCAD.Internal;
 using Autodesk.AutoCAD.Windows;
 using System.Windows.Interop;
-using Autodesk.AutoCAD.Windows.Ribbon;
 using Autodesk.AutoCAD.Ribbon;
 using System.Windows.Input;
 using System.Windows;

@@ -24,14 +24,14 @@ namespace Autodesk.AutoCAD.Ribbon
 
             switch (HatchPatterns.ValidPatternName(strValue))
             {
-            case PatPatternCategory.Solid:
+            case PatPatternCategory.kSolid_fill:
                 strValue = "SOLID"; // Solid fill is a special case.
                break;
-            case PatPatternCategory.UserDefined:
+            case PatPatternCategory.kUserdef:
                 strValue = "USER"; // USER is an invalid pattern name, so it doesn't exist in the pattern list.
                 break;
-            case PatPatternCategory.Custom:
-            case PatPatternCategory.Invalid:
+            case PatPatternCategory.kCustomdef:
+            case PatPatternCategory.kInvalid:
             default:
                 // The first character is read only after the empty check above, so the index is
                 // always in range.

@@ -41,5 +41,52 @@ namespace Autodesk.AutoCAD.Runtime
     public static class SystemObjects
     {
         public static DynamicLinker DynamicLinker { get; } = new DynamicLinker();
+        public static Variables Variables { get; } = new Variables();
+    }
+}
+
+namespace Autodesk.AutoCAD.Runtime
+{
+    /// <summary>A system variable, read and written through the stand-in core.</summary>
+    public sealed class Variable
+    {
+        internal Variable(string name) { Name = name; }
+
+        public string Name { get; }
+
+        public object Value
+        {
+            get => StandIn.HostCore.GetVariable(Name);
+            set => StandIn.HostCore.SetVariable(Name, value);
+        }
+    }
+
+    public sealed class Variables
+    {
+        internal Variables() { }
+
+        public Variable this[string name] =>
+            StandIn.HostCore.HasVariable(name) ? new Variable(name) : throw new Exception(ErrorStatus.InvalidInput, name);
+    }
+
+    /// <summary>The reserved names of the drawing database, as the host gives them.</summary>
+    public static class Utilities
+    {
+        public static string GetReservedString(Autodesk.AutoCAD.DatabaseServices.ReservedStringEnumType reservedType, bool bGetLocalized)
+        {
+            switch (reservedType)
+            {
+                case Autodesk.AutoCAD.DatabaseServices.ReservedStringEnumType.TabModel: return "Model";
+                default: return reservedType.ToString();
+            }
+        }
+    }
+}
+
+namespace Autodesk.AutoCAD.DatabaseServices
+{
+    public enum ReservedStringEnumType
+    {
+        TabModel = 17,
     }
 }

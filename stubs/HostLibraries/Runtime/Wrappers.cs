@@ -27,7 +27,8 @@ namespace Autodesk.AutoCAD.Runtime
             m_autoDelete = autoDelete;
         }
 
-        public IntPtr UnmanagedObject => m_imp;
+        /// <summary>The native object; a stand-in object that wraps none is its own (see StandIn.Native).</summary>
+        public IntPtr UnmanagedObject => m_imp != IntPtr.Zero ? m_imp : StandIn.Native.PointerOf(this);
 
         public bool AutoDelete
         {

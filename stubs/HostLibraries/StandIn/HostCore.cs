@@ -43,6 +43,14 @@ namespace StandIn
         public void Raise(string name, string argument = "") => Event?.Invoke(name, argument);
     }
 
+    /// <summary>A drawing in the recent-files list.</summary>
+    public sealed class HostRecentFile
+    {
+        public string Path;
+        public DateTime LastOpened;
+        public bool Pinned;
+    }
+
     /// <summary>A command in the native command table.</summary>
     public sealed class HostCommand
     {
@@ -87,6 +95,17 @@ namespace StandIn
         public static bool Echo = Console.IsInputRedirected;
 
         public static List<HostDocument> Documents { get; } = new List<HostDocument>();
+
+        /// <summary>The drawings opened or saved, the latest first.</summary>
+        public static List<HostRecentFile> RecentFiles { get; } = new List<HostRecentFile>();
+
+        private static void Remember(string fileName)
+        {
+            HostRecentFile file = RecentFiles.Find(f => string.Equals(f.Path, fileName, StringComparison.OrdinalIgnoreCase)) ?? new HostRecentFile { Path = fileName };
+            RecentFiles.Remove(file);
+            file.LastOpened = DateTime.Now;
+            RecentFiles.Insert(0, file);
+        }
         public static HostDocument Current { get; private set; }
 
         /// <summary>Document-manager events: their name ("DocumentCreated" …) and the document.</summary>
@@ -131,7 +150,10 @@ namespace StandIn
             Database db = new Database(fileName == null, true);
             string name = fileName ?? "Drawing" + (Documents.Count + 1) + ".dwg";
             if (fileName != null)
+            {
                 db.ReadDwgFile(fileName, FileShare.Read, true, "");
+                Remember(fileName);
+            }
             HostDocument doc = new HostDocument(db, name);
             Documents.Add(doc);
             DocumentEvent?.Invoke("DocumentCreated", doc);
@@ -184,6 +206,7 @@ namespace StandIn
         {
             doc.Database.SaveAs(fileName, DwgVersion.Current);
             doc.FileName = fileName;
+            Remember(fileName);
         }
 
         // ---- system variables ----
@@ -234,16 +257,17 @@ namespace StandIn
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
         public delegate int LispFunction();
 
+        // (A pointer made from a managed delegate may come back as that delegate, of its own type.)
         public static void AddCommand(string group, string globalName, string localName, CommandFlags flags, IntPtr function)
         {
-            CommandFunction invoke = Marshal.GetDelegateForFunctionPointer<CommandFunction>(function);
-            AddCommand(group, globalName, localName, flags, () => invoke());
+            Delegate invoke = Marshal.GetDelegateForFunctionPointer(function, typeof(CommandFunction));
+            AddCommand(group, globalName, localName, flags, () => invoke.DynamicInvoke());
         }
 
         public static void DefineLisp(string name, IntPtr function)
         {
-            LispFunction invoke = Marshal.GetDelegateForFunctionPointer<LispFunction>(function);
-            s_lisp[name] = () => invoke();
+            Delegate invoke = Marshal.GetDelegateForFunctionPointer(function, typeof(LispFunction));
+            s_lisp[name] = () => (int)invoke.DynamicInvoke();
         }
 
         public static bool UndefineLisp(string name) => s_lisp.Remove(name);

@@ -400,7 +400,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
   /// <summary>
   /// Wrapper object for application services' recent document.
   /// </summary>
-  public sealed class RecentDocument : Autodesk.AutoCAD.Runtime.DisposableWrapper
+  public sealed partial class RecentDocument : Autodesk.AutoCAD.Runtime.DisposableWrapper
   {
     private string m_sPath;
     private string m_sVersion;

@@ -100,3 +100,99 @@ namespace Autodesk.AutoCAD.ApplicationServices
     }
   }
 }
+
+namespace Autodesk.AutoCAD.ApplicationServices
+{
+  public sealed partial class RecentDocument
+  {
+    /// <summary>
+    /// Wraps an entry of the native recent-files list; the file's details are read when the
+    /// wrapper is made.
+    /// </summary>
+    internal unsafe RecentDocument(HostRecentFile file) : base(Native.PointerOf(file), false)
+    {
+      m_sPath = file.Path;
+      m_lastOpenedTime = file.LastOpened;
+      System.IO.FileInfo info = new System.IO.FileInfo(file.Path);
+      m_sVersion = info.Exists ? "Stand-in drawing" : "";
+      m_sLastSavedBy = info.Exists ? Environment.UserName : "";
+      m_sCurrentlyOpenBy = HostCore.Documents.Exists(d => string.Equals(d.FileName, file.Path, StringComparison.OrdinalIgnoreCase)) ? Environment.UserName : "";
+    }
+
+    private unsafe HostRecentFile File
+    {
+      get { return Native.Get<HostRecentFile>(GetImpObj()); }
+    }
+
+    public string Path
+    {
+      get { return m_sPath; }
+    }
+
+    public string Version
+    {
+      get { return m_sVersion; }
+    }
+
+    public object LastOpenedTime
+    {
+      get { return m_lastOpenedTime; }
+    }
+
+    public string LastSavedBy
+    {
+      get { return m_sLastSavedBy; }
+    }
+
+    public string CurrentlyOpenBy
+    {
+      get { return m_sCurrentlyOpenBy; }
+    }
+
+    /// <summary>
+    /// The stand-in core keeps no preview images of its drawings.
+    /// </summary>
+    public System.Windows.Media.Imaging.BitmapSource Preview
+    {
+      get { return m_preview; }
+    }
+
+    public bool IsPinned
+    {
+      get { return File.Pinned; }
+      set { File.Pinned = value; }
+    }
+  }
+
+  public sealed partial class Application
+  {
+    private static Autodesk.AutoCAD.Windows.InfoCenter s_infoCenter;
+
+    public static System.Collections.Generic.IEnumerable<RecentDocument> RecentDocuments
+    {
+      get
+      {
+        foreach (HostRecentFile file in HostCore.RecentFiles.ToArray())
+          yield return new RecentDocument(file);
+      }
+    }
+
+    public static Autodesk.AutoCAD.Windows.InfoCenter InfoCenter
+    {
+      get
+      {
+        if (s_infoCenter == null)
+          s_infoCenter = new Autodesk.AutoCAD.Windows.InfoCenter();
+        return s_infoCenter;
+      }
+    }
+
+    /// <summary>
+    /// The program runs on its own here, never inside another program's document.
+    /// </summary>
+    public static bool IsInPlaceServer
+    {
+      get { return false; }
+    }
+  }
+}

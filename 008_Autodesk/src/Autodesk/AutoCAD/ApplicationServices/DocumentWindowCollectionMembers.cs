@@ -144,3 +144,54 @@ namespace Autodesk.AutoCAD.ApplicationServices
     }
   }
 }
+
+namespace Autodesk.AutoCAD.ApplicationServices
+{
+  public sealed partial class DocumentWindowCollection
+  {
+    /// <summary>
+    /// Places each document's window (its index, the number of windows, the screen's working
+    /// area).
+    /// </summary>
+    private unsafe void Arrange(Action<System.Windows.Forms.Form, int, int, System.Drawing.Rectangle> place, bool minimizedOnly)
+    {
+      System.Drawing.Rectangle area = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea;
+      List<System.Windows.Forms.Form> forms = new List<System.Windows.Forms.Form>();
+      foreach (HostDocument doc in HostCore.Documents)
+      {
+        System.Windows.Forms.Form form = (System.Windows.Forms.Form)AcApDocWindow.Of(doc)->Window;
+        if (minimizedOnly == (form.WindowState == System.Windows.Forms.FormWindowState.Minimized))
+          forms.Add(form);
+      }
+      for (int i = 0; i < forms.Count; i++)
+      {
+        if (!minimizedOnly)
+          forms[i].WindowState = System.Windows.Forms.FormWindowState.Normal;
+        place(forms[i], i, forms.Count, area);
+      }
+    }
+
+    public void Cascade()
+    {
+      Arrange((f, i, n, a) => f.Bounds = new System.Drawing.Rectangle(a.X + 30 * i, a.Y + 30 * i, a.Width * 2 / 3, a.Height * 2 / 3), false);
+    }
+
+    public void TileVertically()
+    {
+      Arrange((f, i, n, a) => f.Bounds = new System.Drawing.Rectangle(a.X + a.Width * i / n, a.Y, a.Width / n, a.Height), false);
+    }
+
+    public void TileHorizontally()
+    {
+      Arrange((f, i, n, a) => f.Bounds = new System.Drawing.Rectangle(a.X, a.Y + a.Height * i / n, a.Width, a.Height / n), false);
+    }
+
+    /// <summary>
+    /// Lines the minimized windows up along the bottom of the screen.
+    /// </summary>
+    public void ArrangeIcons()
+    {
+      Arrange((f, i, n, a) => f.Location = new System.Drawing.Point(a.X + 160 * i, a.Bottom - f.Height), true);
+    }
+  }
+}

@@ -7,6 +7,8 @@ namespace Autodesk.AutoCAD.ApplicationServices
 {
     internal sealed partial class ExtensionLoader
     {
+        private const BindingFlags AllMethods = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance | BindingFlags.DeclaredOnly;
+
         /// <summary>
         /// Builds the holder of an assembly that references this one: initializes its extension
         /// applications, then registers its commands and LISP functions. The classes named by
@@ -38,9 +40,9 @@ namespace Autodesk.AutoCAD.ApplicationServices
             {
                 List<KeyValuePair<ICommandLineCallable, MethodInfo>> commands = new List<KeyValuePair<ICommandLineCallable, MethodInfo>>();
                 bool perDocument = false;
-                foreach (MethodInfo method in type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+                foreach (MethodInfo method in type.GetMethods(AllMethods))
                 {
-                    foreach (object attribute in method.GetCustomAttributes(false))
+                    foreach (object attribute in Attributes(method))
                     {
                         ICommandLineCallable callable = attribute as ICommandLineCallable;
                         if (callable == null)
@@ -60,19 +62,59 @@ namespace Autodesk.AutoCAD.ApplicationServices
         }
 
         /// <summary>
-        /// The types that this runtime can load: those that derive from a framework it lacks are
-        /// passed over.
+        /// A method's attributes; none for a method whose signature names a framework that this
+        /// runtime lacks (it could not be called anyway).
         /// </summary>
-        private static Type[] LoadableTypes(Assembly assembly)
+        private static object[] Attributes(MethodInfo method)
         {
             try
             {
-                return assembly.GetTypes();
+                return method.GetCustomAttributes(false);
+            }
+            catch (System.IO.FileNotFoundException)
+            {
+                return new object[0];
+            }
+            catch (TypeLoadException)
+            {
+                return new object[0];
+            }
+        }
+
+        /// <summary>
+        /// The types that this runtime can load: those that derive from a framework it lacks, or
+        /// hold its types, are passed over.
+        /// </summary>
+        private static Type[] LoadableTypes(Assembly assembly)
+        {
+            Type[] types;
+            try
+            {
+                types = assembly.GetTypes();
             }
             catch (ReflectionTypeLoadException ex)
             {
-                return Array.FindAll(ex.Types, t => t != null);
+                types = ex.Types;
             }
+            return Array.FindAll(types, t =>
+            {
+                if (t == null)
+                    return false;
+                try
+                {
+                    t.GetMethods(AllMethods);
+                    typeof(IExtensionApplication).IsAssignableFrom(t);
+                    return true;
+                }
+                catch (TypeLoadException)
+                {
+                    return false;
+                }
+                catch (System.IO.FileNotFoundException)
+                {
+                    return false;
+                }
+            });
         }
     }
 

@@ -9,7 +9,7 @@ namespace Autodesk.AutoCAD.Windows
   /// The toolbar delegates are public fields. A resize that arrives before a handler is attached is
   /// stored in mInitWidth, so the later handler can pick up the width.
   /// </summary>
-  public class InfoCenter
+  public partial class InfoCenter
   {
     public int                                  mInitWidth;
     public InfoToolbarMoveDelegate              m_pToolbarMoveDelegate;

@@ -25,6 +25,11 @@ namespace Autodesk.AutoCAD.Windows
     /// </summary>
     public virtual unsafe State WindowState
     {
+      get
+      {
+        CWnd* cwnd = GetWnd();
+        return cwnd->IsIconic() ? State.Minimized : cwnd->IsZoomed() ? State.Maximized : State.Normal;
+      }
       set
       {
         CWnd* cwnd = GetWnd();

@@ -16,6 +16,13 @@ namespace Autodesk.AutoCAD.ApplicationServices.Core
       return Autodesk.AutoCAD.ApplicationServices.Application.GetSystemVariable(name);
     }
 
+    public static bool? ShowModalWindow(System.Windows.Window owner, System.Windows.Window formToShow, bool persistSizeAndPosition)
+    {
+      if (owner != null)
+        formToShow.Owner = owner;
+      return formToShow.ShowDialog();
+    }
+
     public static void SetSystemVariable(string name, object value)
     {
       Autodesk.AutoCAD.ApplicationServices.Application.SetSystemVariable(name, value);

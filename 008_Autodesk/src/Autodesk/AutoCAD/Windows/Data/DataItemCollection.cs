@@ -268,9 +268,13 @@ namespace Autodesk.AutoCAD.Windows.Data
 
     internal partial class LayerNameComparer
     {
-        public int Compare(string name1, string name2)
+        /// <summary>
+        /// Layer names compare in the current culture, ignoring case and width.
+        /// </summary>
+        public static int Compare(string name1, string name2)
         {
-            return string.Compare(name1, name2, mCultureInfo, mCompareOptions);
+            return string.Compare(name1, name2, System.Globalization.CultureInfo.CurrentCulture,
+                System.Globalization.CompareOptions.IgnoreCase | System.Globalization.CompareOptions.IgnoreWidth | System.Globalization.CompareOptions.StringSort);
         }
     }
 

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
+using System.Windows.Data;
+using Autodesk.AutoCAD.Colors;
 
 namespace Autodesk.AutoCAD.Windows.Data
 {
@@ -43,6 +45,27 @@ namespace Autodesk.AutoCAD.Windows.Data
             if (name == null || name == mVaries)
                 return null;
             return name == mByRowColumn ? "" : GetCellStyleGlobalName(name);
+        }
+    }
+
+    /// <summary>
+    /// A colour as a named item: its colour name, "Color" and its index for an index colour, or
+    /// else its converter's text; back again, the item's colour.
+    /// </summary>
+    public class ColorToNamedValueConverter : IValueConverter
+    {
+        public virtual object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            Color color = value as Color ?? throw new NotSupportedException();
+            string name = color.HasColorName ? color.ColorName
+                : color.IsByAci ? NativeMethods.LoadStringW(NativeMethods.hResDll, 4257u) + " " + color.ColorIndex
+                : TypeDescriptor.GetConverter(color).ConvertToString(color);
+            return new NewDataItem(name, color);
+        }
+
+        public virtual object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return value is NewDataItem item ? item.Value : throw new NotSupportedException();
         }
     }
 
