@@ -41,6 +41,8 @@ namespace StandIn
             HostCore.AddCommand("HOST", "SAVEAS", null, CommandFlags.Modal, () =>
                 HostCore.SaveDocument(HostCore.Current, Path.GetFullPath(Ask("Save drawing as: "))));
             HostCore.AddCommand("HOST", "CLOSE", null, CommandFlags.Session, () => HostCore.CloseDocument(HostCore.Current, null));
+            HostCore.AddCommand("HOST", "NETLOAD", null, CommandFlags.Modal, () =>
+                ExtensionLoader.Load(Path.GetFullPath(Ask("Assembly file name: "))));
         }
 
         private static string Ask(string prompt)

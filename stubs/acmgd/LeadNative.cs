@@ -35,13 +35,17 @@ internal unsafe partial struct AcApDocument
 
     internal static AcApDocument* Of(HostDocument doc) => (AcApDocument*)Native.ToPointer(doc);
 
-    /// <summary>Moves the innermost lock from a read lock to a write lock.</summary>
+    // The lock modes as DocumentLockMode numbers them.
+    private const int WriteLock = 4, ReadLock = 32;
+
+    /// <summary>Turns the innermost lock into a write lock; a read-only drawing can't be written.</summary>
     internal Acad.ErrorStatus upgradeDocOpen()
     {
         HostDocument doc = Host;
         if (doc.Locks.Count == 0 || doc.IsReadOnly)
             return Acad.ErrorStatus.eLockViolation;
-        doc.Locks.Push(doc.Locks.Pop() | 4);
+        doc.Locks.Pop();
+        doc.Locks.Push(WriteLock);
         return Acad.ErrorStatus.eOk;
     }
 
@@ -50,7 +54,8 @@ internal unsafe partial struct AcApDocument
         HostDocument doc = Host;
         if (doc.Locks.Count == 0)
             return Acad.ErrorStatus.eLockViolation;
-        doc.Locks.Push((doc.Locks.Pop() & ~(4 | 16 | 64)) | 32);
+        doc.Locks.Pop();
+        doc.Locks.Push(ReadLock);
         return Acad.ErrorStatus.eOk;
     }
 

@@ -1,0 +1,132 @@
+using System;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Runtime;
+
+[assembly: CommandClass(typeof(TestPlugin.DocumentCommands))]
+
+namespace TestPlugin
+{
+    /// <summary>Commands that use documents, locks, transactions and settings as a part would.</summary>
+    public static class DocumentCommands
+    {
+        private static bool s_watching;
+        private static readonly System.Collections.Generic.HashSet<Document> s_watched = new System.Collections.Generic.HashSet<Document>();
+
+        private static void Say(string text)
+        {
+            Document doc = Application.DocumentManager.MdiActiveDocument;
+            if (doc != null)
+                doc.Editor.WriteMessage("\n" + text + "\n");
+        }
+
+        private static string Name(Document doc) => System.IO.Path.GetFileNameWithoutExtension(doc.Name);
+
+        /// <summary>Reports the document manager's events, and the current document's command events.</summary>
+        [CommandMethod("TESTWATCH")]
+        public static void Watch()
+        {
+            DocumentCollection docs = Application.DocumentManager;
+            if (!s_watching)
+            {
+                s_watching = true;
+                docs.DocumentCreated += (s, e) => Say("created " + Name(e.Document));
+                docs.DocumentToBeDeactivated += (s, e) => Say("to be deactivated " + Name(e.Document));
+                docs.DocumentToBeActivated += (s, e) => Say("to be activated " + Name(e.Document));
+                docs.DocumentActivated += (s, e) => Say("activated " + Name(e.Document));
+            }
+            Document doc = docs.MdiActiveDocument;
+            if (!s_watched.Add(doc))
+                return;
+            doc.CommandWillStart += (s, e) => Say("will start " + e.GlobalCommandName);
+            doc.CommandEnded += (s, e) => Say("ended " + e.GlobalCommandName);
+            doc.UnknownCommand += (s, e) => Say("unknown " + e.GlobalCommandName);
+        }
+
+        /// <summary>Makes the first document that isn't current the current one.</summary>
+        [CommandMethod("TESTSWITCH", CommandFlags.Session)]
+        public static void Switch()
+        {
+            foreach (Document doc in Application.DocumentManager)
+            {
+                if (doc != Application.DocumentManager.MdiActiveDocument)
+                {
+                    Application.DocumentManager.MdiActiveDocument = doc;
+                    return;
+                }
+            }
+        }
+
+        [CommandMethod("TESTLOCK")]
+        public static void Lock()
+        {
+            Document doc = Application.DocumentManager.MdiActiveDocument;
+            bool veto = doc.Editor.GetKeywords("\nVeto the lock?", "Yes", "No").StringResult == "Yes";
+            DocumentLockModeChangedEventHandler handler = (s, e) => { if (veto) e.Veto(); };
+            Application.DocumentManager.DocumentLockModeChanged += handler;
+            try
+            {
+                using (doc.LockDocument(DocumentLockMode.Read, "TESTLOCK", "TESTLOCK", false))
+                {
+                    doc.UpgradeDocOpen();
+                    Say("locked " + doc.LockMode());
+                }
+                Say("after " + doc.LockMode());
+            }
+            catch (Autodesk.AutoCAD.Runtime.Exception ex)
+            {
+                Say("refused " + ex.ErrorStatus);
+            }
+            finally
+            {
+                Application.DocumentManager.DocumentLockModeChanged -= handler;
+            }
+        }
+
+        /// <summary>Adds a line in a transaction that is then aborted.</summary>
+        [CommandMethod("TESTABORT")]
+        public static void Abort()
+        {
+            Database db = Application.DocumentManager.MdiActiveDocument.Database;
+            Say("before " + Count(db));
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                BlockTableRecord space = (BlockTableRecord)tr.GetObject(db.CurrentSpaceId, OpenMode.ForWrite);
+                Line line = new Line(new Point3d(0, 0, 0), new Point3d(1, 1, 0));
+                space.AppendEntity(line);
+                tr.AddNewlyCreatedDBObject(line, true);
+                Say("inside " + Count(db));
+                tr.Abort();
+            }
+            Say("after " + Count(db));
+        }
+
+        private static int Count(Database db)
+        {
+            int n = 0;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                foreach (ObjectId id in (BlockTableRecord)tr.GetObject(db.CurrentSpaceId, OpenMode.ForRead))
+                    n++;
+            }
+            return n;
+        }
+
+        /// <summary>Writes a value to the current profile's settings, or reads it back.</summary>
+        [CommandMethod("TESTSETTING")]
+        public static void Setting()
+        {
+            Editor ed = Application.DocumentManager.MdiActiveDocument.Editor;
+            using (IConfigurationSection profile = Application.UserConfigurationManager.OpenCurrentProfile())
+            using (IConfigurationSection section = profile.ContainsSubsection("TestPlugin") ? profile.OpenSubsection("TestPlugin") : profile.CreateSubsection("TestPlugin"))
+            {
+                if (ed.GetKeywords("\nSetting", "Write", "Read").StringResult == "Write")
+                    section.WriteProperty("Value", ed.GetString("\nValue: ").StringResult);
+                else
+                    Say("setting " + section.ReadProperty("Value", "none"));
+            }
+        }
+    }
+}
