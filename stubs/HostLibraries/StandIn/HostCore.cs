@@ -274,9 +274,20 @@ namespace StandIn
 
         // ---- the command line ----
 
-        public static void Write(string text) => Out.Write(text);
+        private static bool s_lineOpen;
 
-        public static void WriteLine(string text) => Out.WriteLine(text);
+        public static void Write(string text)
+        {
+            Out.Write(text);
+            if (text.Length > 0)
+                s_lineOpen = !text.EndsWith("\n");
+        }
+
+        public static void WriteLine(string text)
+        {
+            Out.WriteLine(text);
+            s_lineOpen = false;
+        }
 
         private static readonly Queue<string> s_queued = new Queue<string>();
 
@@ -293,6 +304,7 @@ namespace StandIn
         public static string ReadLine(string prompt)
         {
             Out.Write(prompt);
+            s_lineOpen = false;
             if (s_queued.Count > 0)
             {
                 string queued = s_queued.Dequeue();
@@ -424,6 +436,8 @@ namespace StandIn
             while (!Quitting)
             {
                 Idle?.Invoke();
+                if (s_lineOpen)
+                    WriteLine("");
                 string line = ReadLine("Command: ");
                 if (line == null)
                     break;
