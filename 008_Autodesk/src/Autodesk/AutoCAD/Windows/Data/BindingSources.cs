@@ -19,7 +19,7 @@ namespace Autodesk.AutoCAD.Windows.Data
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
-        internal virtual void Notify()
+        internal void Notify()
         {
             OnPropertyChanged(string.Empty);
         }

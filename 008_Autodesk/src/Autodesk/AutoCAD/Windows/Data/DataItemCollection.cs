@@ -249,7 +249,7 @@ namespace Autodesk.AutoCAD.Windows.Data
 
         internal static unsafe EnumItemCollection CreateCollection(IAcRxEnumeration* pEnum)
         {
-            return pEnum == null ? null : new EnumItemCollection((AcDiObservableEnumCollection*)pEnum);
+            return pEnum == null ? null : new EnumItemCollection(null);
         }
     }
 
