@@ -114,6 +114,9 @@ namespace Autodesk.AutoCAD.Runtime
 
         public string Name => "AcDb" + m_type.Name;
 
+        /// <summary>The application that defines the class: the core classes' own name for the database's, else the defining assembly.</summary>
+        public string AppName => m_type.Assembly == typeof(RXClass).Assembly ? "ObjectDBX Classes" : m_type.Assembly.GetName().Name;
+
         public string DxfName
         {
             get
