@@ -71,7 +71,7 @@ namespace Autodesk.AutoCAD.Underlay
                         PromptPointResult result = prompts.AcquirePoint(options);
                         if (result.Status != PromptStatus.OK)
                             return Ended(result.Status);
-                        if (result.Value == InsertionPoint)
+                        if (result.Value.IsEqualTo(InsertionPoint))
                             return SamplerStatus.NoChange;
                         InsertionPoint = result.Value;
                         return SamplerStatus.OK;
@@ -80,7 +80,6 @@ namespace Autodesk.AutoCAD.Underlay
                     {
                         JigPromptDistanceOptions options = new JigPromptDistanceOptions("\nSpecify scale factor" + ForPage + " [Unit]", "Unit");
                         options.DefaultValue = DefaultScale.X;
-                        options.UseDefaultValue = true;
                         options.BasePoint = InsertionPoint;
                         options.UseBasePoint = true;
                         options.UserInputControls = UserInputControls.NoZeroResponseAccepted | UserInputControls.NoNegativeResponseAccepted;
@@ -99,7 +98,6 @@ namespace Autodesk.AutoCAD.Underlay
                     {
                         JigPromptAngleOptions options = new JigPromptAngleOptions("\nSpecify rotation angle" + ForPage);
                         options.DefaultValue = m_defaultRotation;
-                        options.UseDefaultValue = true;
                         options.BasePoint = InsertionPoint;
                         options.UseBasePoint = true;
                         PromptDoubleResult result = prompts.AcquireAngle(options);

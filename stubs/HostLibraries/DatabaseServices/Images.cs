@@ -191,6 +191,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
 
         internal abstract List<UnderlayItem> ReadItems(byte[] file);
+        /// <summary>The layers of a file (the PDF host's optional content groups); none for the others.</summary>
+        internal virtual UnderlayLayer[] ReadLayers(byte[] file) => new UnderlayLayer[0];
 
         internal static string Latin1(byte[] b, int start, int count) => Encoding.GetEncoding(28591).GetString(b, start, count);
 
@@ -213,28 +215,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
     /// <summary>PDF: one item per page (its media box, in inches), pages found in the file's objects and its compressed object streams.</summary>
     internal sealed class PdfFileHost : UnderlayHost
     {
-        internal override List<UnderlayItem> ReadItems(byte[] file)
-        {
-            string text = Latin1(file, 0, file.Length);
-            if (!text.StartsWith("%PDF")) throw new Runtime.Exception(ErrorStatus.InvalidInput, "Not a PDF file");
-            var sb = new StringBuilder(text);
-            foreach (Match m in Regex.Matches(text, @"/FlateDecode[^>]*>>\s*stream\r?\n"))
-            {
-                int start = m.Index + m.Length, end = text.IndexOf("endstream", start, StringComparison.Ordinal);
-                if (end > start) sb.Append('\n').Append(Inflate(file, start, end - start, true));
-            }
-            string all = sb.ToString();
-            Match defaultBox = Regex.Match(all, @"/Type\s*/Pages\b[^>]*?/MediaBox\s*\[([^\]]*)\]");
-            var items = new List<UnderlayItem>();
-            foreach (Match m in Regex.Matches(all, @"<<((?:(?!<<|>>).|<<(?:(?!>>).)*>>)*?/Type\s*/Page\b(?:(?!<<|>>).|<<(?:(?!>>).)*>>)*)>>", RegexOptions.Singleline))
-            {
-                Match box = Regex.Match(m.Groups[1].Value, @"/MediaBox\s*\[([^\]]*)\]");
-                string[] n = (box.Success ? box.Groups[1].Value : defaultBox.Success ? defaultBox.Groups[1].Value : "0 0 612 792").Split(new[] { ' ', '\r', '\n', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-                double[] v = Array.ConvertAll(n, s => double.Parse(s, System.Globalization.CultureInfo.InvariantCulture));
-                items.Add(new UnderlayItem((items.Count + 1).ToString(), Geo.E2(v[0] / 72, v[1] / 72, v[2] / 72, v[3] / 72), UnitsValue.Inches));
-            }
-            return items;
-        }
+        internal override List<UnderlayItem> ReadItems(byte[] file) => P002PdfFile.ReadPages(file);
+        internal override UnderlayLayer[] ReadLayers(byte[] file) => P002PdfFile.ReadLayers(file);
     }
 
     /// <summary>DWF (a zip package): one item per plot section its manifest names.</summary>
@@ -292,6 +274,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
             }
         }
 
+        internal UnderlayLayer[] ReadLayers() => Host.ReadLayers(File.ReadAllBytes(HostApplicationServices.Current.FindFile(SourceFileName, Database, FindFileHint.UnderlayFile)));
+
         public void Load(string password) { _ = UnderlayItem; Loaded = true; }
         public void Unload() => Loaded = false;
 
@@ -343,9 +327,20 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public int Contrast { get => m_contrast; set => m_contrast = Check(value, ContrastLowerLimit, ContrastUpperLimit); }
         private static int Check(int v, int lo, int hi) => v < lo || v > hi ? throw new Runtime.Exception(ErrorStatus.InvalidInput, v + " is out of " + lo + ".." + hi) : v;
 
-        public int UnderlayLayerCount => m_layers.Count;
-        public UnderlayLayer GetUnderlayLayer(int index) => m_layers[index];
-        public void SetUnderlayLayer(int index, UnderlayLayer layer) => m_layers[index] = layer;
+        /// <summary>The layers of the definition's file, read when first asked for; their states are the reference's own.</summary>
+        private List<UnderlayLayer> Layers
+        {
+            get
+            {
+                if (m_layers.Count == 0 && DefinitionId.Target is UnderlayDefinition d)
+                    try { m_layers = new List<UnderlayLayer>(d.ReadLayers()); } catch (System.Exception) { }
+                return m_layers;
+            }
+        }
+
+        public int UnderlayLayerCount => Layers.Count;
+        public UnderlayLayer GetUnderlayLayer(int index) => Layers[index];
+        public void SetUnderlayLayer(int index, UnderlayLayer layer) => Layers[index] = layer;
         /// <summary>Sets the layers the underlay has (their states kept per reference).</summary>
         public void SetUnderlayLayers(UnderlayLayer[] layers) => m_layers = new List<UnderlayLayer>(layers);
 

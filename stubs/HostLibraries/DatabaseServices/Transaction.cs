@@ -22,6 +22,13 @@ namespace Autodesk.AutoCAD.DatabaseServices
         protected internal Transaction(IntPtr unmanagedPointer, bool autoDelete) : base(unmanagedPointer, autoDelete) { }
         internal Transaction(TransactionManager manager, bool stacked) { m_manager = manager; Start(stacked); }
 
+        /// <summary>Another wrapper of an open transaction (what TopTransaction gives): it shares the
+        /// transaction's records, and disposing it leaves the transaction open, as the host's does.</summary>
+        private Transaction(Transaction open) { m_manager = open.m_manager; m_started = true; m_open = open; m_snapshots = open.m_snapshots; m_opened = open.m_opened; m_new = open.m_new; }
+        private readonly Transaction m_open;
+        private bool m_borrowed => m_open != null;
+        internal Transaction Borrow() => m_borrowed ? this : new Transaction(this);
+
         public virtual TransactionManager TransactionManager => m_manager;
 
         /// <summary>Puts the transaction on its database's stack; a subclass made from a native pointer starts on first use.</summary>
@@ -79,6 +86,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public virtual void Commit()
         {
+            if (m_borrowed) { m_open.Commit(); return; }
             EnsureStarted();
             if (m_ended) throw new Runtime.Exception(ErrorStatus.InvalidInput);
             Transaction outer = End();
@@ -96,6 +104,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public virtual void Abort()
         {
+            if (m_borrowed) { m_open.Abort(); return; }
             EnsureStarted();
             if (m_ended) return;
             Transaction outer = End();
@@ -117,7 +126,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         protected override void Dispose(bool disposing)
         {
-            if (!m_ended && m_started) Abort();
+            if (!m_ended && m_started && !m_borrowed) Abort();
             base.Dispose(disposing);
         }
     }
@@ -145,7 +154,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public Transaction TopTransaction
         {
-            get { List<Transaction> s = Database?.Transactions; return s == null || s.Count == 0 ? null : s[s.Count - 1]; }
+            get { List<Transaction> s = Database?.Transactions; return s == null || s.Count == 0 ? null : s[s.Count - 1].Borrow(); }
         }
 
         public int NumberOfActiveTransactions => Database?.Transactions.Count ?? 0;
