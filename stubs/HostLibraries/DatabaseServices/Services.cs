@@ -17,7 +17,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public virtual string Program => "cadhost";
         public virtual string Product => "CadHost";
         public virtual string CompanyName => "CadHost";
-        public virtual string RegistryProductRootKey => @"Software\CadHost\R1.0\Host:409";
+        public virtual string RegistryProductRootKey => @"Software\CadHost\R1.0\HOST-1001:409";
         public virtual string UserRegistryProductRootKey => RegistryProductRootKey;
         public virtual string MachineRegistryProductRootKey => RegistryProductRootKey;
         public virtual string LocalRootFolder => Path.Combine(Path.GetTempPath(), "CadHost", "Local");

@@ -320,7 +320,8 @@ namespace StandIn
         /// <summary>Runs a command line: a command's name, or a (name arg …) call of a LISP function.</summary>
         public static void Execute(string line)
         {
-            line = line.Trim();
+            // A cancel (^C, character 3) at the command prompt has nothing to cancel.
+            line = line.Trim().TrimStart((char)3);
             if (line.Length == 0)
                 return;
             if (line.StartsWith("("))

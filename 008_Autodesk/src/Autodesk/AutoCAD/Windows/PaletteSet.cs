@@ -714,7 +714,7 @@ namespace Autodesk.AutoCAD.Windows
 			remove
 			{
 				Delegate remaining = (PalettePersistEventHandler)Delegate.Remove(this.m_pSaveEvent, value);
-				this.m_pSavingEvent = (PalettePersistEventHandler)remaining;
+				this.m_pSaveEvent = (PalettePersistEventHandler)remaining;
 				if (remaining == null && this.m_pSaveEvent == null)
 				{
 					Module1.jnt(this.GetImpObj(), 1);

@@ -1,0 +1,32 @@
+using System;
+using System.Windows.Forms;
+using Application = Autodesk.AutoCAD.ApplicationServices.Application;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.Runtime;
+using Autodesk.AutoCAD.Windows;
+
+[assembly: CommandClass(typeof(TestPlugin.WindowsCommands))]
+
+namespace TestPlugin
+{
+    /// <summary>What a part's command does with 008's windows: a palette, a status-bar pane, a colour dialog.</summary>
+    public static class WindowsCommands
+    {
+        private static PaletteSet s_palette;
+
+        [CommandMethod("TESTPALETTE")]
+        public static void ShowPalette()
+        {
+            if (s_palette == null)
+            {
+                s_palette = new PaletteSet("Test Palette", new Guid("6f1d2a3b-0c4e-4d5f-8a9b-1c2d3e4f5a6b"));
+                s_palette.Add("Notes", new TextBox { Name = "TestNotes" });
+                Application.StatusBar.Panes.Add(new Pane { Text = "Test pane" });
+            }
+            s_palette.Visible = true;
+            Autodesk.AutoCAD.Windows.ColorDialog dialog = new Autodesk.AutoCAD.Windows.ColorDialog();
+            string answer = dialog.ShowDialog() == DialogResult.OK ? dialog.Color.Red + "," + dialog.Color.Green + "," + dialog.Color.Blue : "none";
+            Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("\ncolour " + answer + "\n");
+        }
+    }
+}
