@@ -15,7 +15,7 @@ build() { dotnet build CadParts.slnx -nologo -v:q -clp:ErrorsOnly; }
 case "${1:-build}" in
   build) install && build ;;
   test) install && build || exit 1
-    xvfb-run -a mono bin/xunit.console.exe bin/Tests.dll -noappdomain -parallel none ;;
+    timeout 1800 xvfb-run -a mono bin/xunit.console.exe bin/Tests.dll -noappdomain -parallel none ;;
   start) shift; install && build >&2 || exit 1; exec xvfb-run -a mono bin/Host.exe "$@" ;;
   example) install && build || exit 1; exec mono bin/ConDataGridExample.exe ;;
   *) echo "usage: ./build.sh [build|test|start [drawing]|example]"; exit 2 ;;

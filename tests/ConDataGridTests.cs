@@ -116,7 +116,7 @@ namespace Tests {
                 closer.Interval = 100;
                 closer.Tick += (s, e) => {
                     foreach (Form open in Application.OpenForms) {
-                        if (open != form) {
+                        if (open.GetType().Name == "MessageBoxForm") {
                             shown.Add(open.Text);
                             foreach (FieldInfo field in open.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)) {
                                 if (field.FieldType == typeof(string)) {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
+using ErrorStatus = Autodesk.AutoCAD.Runtime.ErrorStatus;
 
 namespace Autodesk.AutoCAD.ExportLayout
 {

@@ -99,6 +99,24 @@ namespace Autodesk.AutoCAD.ExportLayout.Wrappers
         }
 
         /// <summary>
+        /// Resets the database's count of custom object instances once they have been erased, so
+        /// the drawing is no longer taken to need their applications.
+        /// </summary>
+        public static unsafe void ClearCustomObjectsDbInstanceCount(Database mgdb)
+        {
+            if (mgdb == null)
+            {
+                throw new ArgumentNullException();
+            }
+            AcDbDatabase* acdbDatabase = (AcDbDatabase*)(mgdb.UnmanagedObject.ToPointer());
+            if (acdbDatabase != null)
+            {
+                int ret = Module1.clearCustomObjectsDbInstanceCount(acdbDatabase);
+                Autodesk.AutoCAD.Runtime.Interop.Check(ret);
+            }
+        }
+
+        /// <summary>
         /// Classes with object version under 500 are never treated as custom.
         /// </summary>
         unsafe private static bool IsCustomObject(AcDbClassInfo* classInfo)

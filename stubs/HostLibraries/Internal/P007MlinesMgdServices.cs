@@ -1,6 +1,6 @@
 // Stand-in for the host's managed multiline services (namespace Autodesk.AutoCAD.Internal: style
-// names, the display background, the multiline edit tools that MLEDIT hands on) and for its UI
-// resource helper (namespace Autodesk.AutoCAD.Internal.UiHandlers), as part 007 calls them.
+// names, the display background, the multiline edit tools that MLEDIT hands on), as part 007
+// calls them.
 // Multilines are picked at the command line by handle, optionally followed by the picked point
 // ("2A 5,0"). The stand-in's multilines hold no per-element breaks, so the tools that only cut or
 // mend breaks (crosses, tees, cuts, weld) say so and change nothing.
@@ -204,14 +204,5 @@ namespace Autodesk.AutoCAD.Internal
             pts.Clear();
             pts.AddRange(kept);
         }
-    }
-}
-
-namespace Autodesk.AutoCAD.Internal.UiHandlers
-{
-    public static class ResourceUtil
-    {
-        /// <summary>The culture of the user interface, in which style names are compared.</summary>
-        public static CultureInfo GetCultureInfo() => CultureInfo.CurrentUICulture;
     }
 }
