@@ -353,5 +353,63 @@ namespace Tests
             Assert.Contains("Help: #multiline_edit_tools_dialog", output);
             Assert.DoesNotContain("Select", output);
         }
+
+        private static ObjectId AddMline(params double[] xy)
+        {
+            using (Transaction tr = Db.TransactionManager.StartTransaction())
+            {
+                Mline m = new Mline { Style = Db.CmlStyleID };
+                for (int i = 0; i < xy.Length; i += 2) m.AppendSegment(new Point3d(xy[i], xy[i + 1], 0));
+                ((BlockTableRecord)tr.GetObject(Db.CurrentSpaceId, OpenMode.ForWrite)).AppendEntity(m);
+                tr.AddNewlyCreatedDBObject(m, true);
+                tr.Commit();
+                return m.ObjectId;
+            }
+        }
+
+        /// <summary>The element lines a multiline draws (its explode pieces), top element first.</summary>
+        private static string[] Drawn(ObjectId id)
+        {
+            var pieces = new DBObjectCollection();
+            ((Entity)id.GetObject(OpenMode.ForRead)).Explode(pieces);
+            return pieces.Cast<Line>().Select(l => $"{l.StartPoint.X:0.##},{l.StartPoint.Y:0.##} {l.EndPoint.X:0.##},{l.EndPoint.Y:0.##}").ToArray();
+        }
+
+        private static void Mledit(string toolText, params string[] lines) =>
+            Drive(new[] { "MLEDIT" }.Concat(lines).Concat(new[] { "" }).ToArray(), f =>
+            {
+                if (!Is(f, "MlineEditForm")) return false;
+                Click(f, toolText);
+                return true;
+            });
+
+        [Fact]
+        public void Mledit_CutsBreakElementsBetweenTwoPoints_WeldAllMendsThem()
+        {
+            HostSession.Run("NEW");
+            ObjectId a = AddMline(1, 1, 11, 1); // Standard, top justified: elements at y = 1 and 0
+            string h = a.Handle.ToString();
+            Mledit("Cut Single", h + " 4,1.1", "7,1.1");
+            Assert.Equal(new[] { "1,1 4,1", "7,1 11,1", "1,0 11,0" }, Drawn(a));
+            Mledit("Weld All", h + " 3,1", "8,1");
+            Assert.Equal(new[] { "1,1 11,1", "1,0 11,0" }, Drawn(a));
+            Mledit("Cut All", h + " 4,0.5", "7,0.5");
+            Assert.Equal(new[] { "1,1 4,1", "7,1 11,1", "1,0 4,0", "7,0 11,0" }, Drawn(a));
+        }
+
+        [Fact]
+        public void Mledit_ClosedCrossBreaksTheFirst_OpenTeeExtendsTheFirstAndOpensTheSecond()
+        {
+            HostSession.Run("NEW");
+            ObjectId a = AddMline(1, 1, 11, 1), b = AddMline(6, -4, 6, 6);
+            Mledit("Closed Cross", a.Handle + " 3,1", b.Handle + " 6,4");
+            Assert.Equal(new[] { "1,1 6,1", "7,1 11,1", "1,0 6,0", "7,0 11,0" }, Drawn(a));
+            Assert.Equal(new[] { "6,-4 6,6", "7,-4 7,6" }, Drawn(b));
+
+            ObjectId stem = AddMline(21, -4, 21, 2), bar = AddMline(16, 5, 26, 5);
+            Mledit("Open Tee", stem.Handle + " 21,-3", bar.Handle + " 18,5");
+            Assert.Equal(new[] { "21,-4 21,4", "22,-4 22,4" }, Drawn(stem)); // extended to the bar's middle, open inside it
+            Assert.Equal(new[] { "16,5 26,5", "16,4 21,4", "22,4 26,4" }, Drawn(bar));
+        }
     }
 }

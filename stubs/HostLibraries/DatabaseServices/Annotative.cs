@@ -4,6 +4,7 @@
 // proxies).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.GraphicsInterface;
 using Autodesk.AutoCAD.Runtime;
@@ -440,7 +441,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public enum MlineJustification { Top = 0, Zero = 1, Bottom = 2 }
 
-    /// <summary>A multiline: the lines of its style drawn parallel to its vertices, mitred at the joints.</summary>
+    /// <summary>A multiline: the lines of its style drawn parallel to its vertices, mitred at the joints, less their gaps (breaks).</summary>
     [Wrapper("AcDbMline"), DxfName("MLINE")]
     public class Mline : Entity
     {
@@ -459,8 +460,55 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public void MoveVertexAt(int index, Point3d newPosition) => m_vertices[index] = newPosition;
         public void RemoveLastSegment(Point3d lastVertex) => m_vertices.RemoveAt(m_vertices.Count - 1);
 
+        /// <summary>A gap in one element (index in the style) along one segment (from vertex Segment), From..To in 0..1 of the segment.</summary>
+        private class Gap { public int Element, Segment; public double From, To; }
+        private List<Gap> m_gaps = new List<Gap>();
+
+        /// <summary>Breaks element e between positions s1 and s2 on its line (segment index + parameter), or mends (welds) what is broken there.</summary>
+        internal void Break(int e, double s1, double s2, bool weld)
+        {
+            for (int k = (int)Math.Floor(Math.Min(s1, s2)); k < Math.Max(s1, s2); k++)
+            {
+                double a = Math.Max(Math.Min(s1, s2) - k, 0), b = Math.Min(Math.Max(s1, s2) - k, 1);
+                if (a >= b) continue;
+                if (!weld) m_gaps.Add(new Gap { Element = e, Segment = k, From = a, To = b });
+                else foreach (Gap g in m_gaps.FindAll(g => g.Element == e && g.Segment == k && g.From < b && g.To > a))
+                {
+                    m_gaps.Remove(g);
+                    if (g.From < a) m_gaps.Add(new Gap { Element = e, Segment = k, From = g.From, To = a });
+                    if (g.To > b) m_gaps.Add(new Gap { Element = e, Segment = k, From = b, To = g.To });
+                }
+            }
+        }
+
+        /// <summary>The drawn pieces of the element lines: each line without its gaps.</summary>
+        private IEnumerable<Point3dCollection> DrawnLines()
+        {
+            int e = 0;
+            foreach (Point3dCollection line in ElementLines())
+            {
+                var piece = new Point3dCollection();
+                for (int k = 0; k + 1 < line.Count; k++)
+                {
+                    Vector3d d = line[k + 1] - line[k];
+                    double t = 0;
+                    foreach (Gap g in m_gaps.FindAll(g => g.Element == e && g.Segment == k).OrderBy(g => g.From))
+                    {
+                        if (g.To <= t) continue;
+                        if (g.From > t) { if (piece.Count == 0) piece.Add(line[k] + t * d); piece.Add(line[k] + g.From * d); }
+                        if (piece.Count > 1) yield return piece;
+                        piece = new Point3dCollection();
+                        t = g.To;
+                    }
+                    if (t < 1) { if (piece.Count == 0) piece.Add(line[k] + t * d); piece.Add(line[k + 1]); }
+                }
+                if (piece.Count > 1) yield return piece;
+                e++;
+            }
+        }
+
         /// <summary>Each element's line through the vertices, offset along the mitre at each vertex.</summary>
-        private IEnumerable<Point3dCollection> ElementLines()
+        internal IEnumerable<Point3dCollection> ElementLines()
         {
             var style = Style.Target as MlineStyle ?? (NameDatabase?.CmlStyleID.Target as MlineStyle);
             if (style == null || m_vertices.Count < 2) yield break;
@@ -492,13 +540,13 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         protected internal override bool SubWorldDraw(WorldDraw wd)
         {
-            foreach (Point3dCollection pts in ElementLines()) wd.Geometry.Polyline(pts, Normal, IntPtr.Zero);
+            foreach (Point3dCollection pts in DrawnLines()) wd.Geometry.Polyline(pts, Normal, IntPtr.Zero);
             return true;
         }
 
         internal override IEnumerable<Entity> SubExplode()
         {
-            foreach (Point3dCollection pts in ElementLines())
+            foreach (Point3dCollection pts in DrawnLines())
                 for (int i = 0; i + 1 < pts.Count; i++) yield return Piece(new Line(pts[i], pts[i + 1]));
         }
     }
