@@ -527,8 +527,7 @@ namespace Autodesk.AutoCAD.AcImpressionUI
 
             // The ribbon is disabled while points are picked. Every exit path below has to
             // re-enable it, including both cancel returns.
-            if (RibbonControl != null)
-                RibbonControl.IsEnabled = false;
+            EnableRibbon(false);
 
             Editor editor = ActiveEditor;
 
@@ -538,8 +537,7 @@ namespace Autodesk.AutoCAD.AcImpressionUI
             PromptPointResult result = editor.GetPoint(options);
             if (result.Status != PromptStatus.OK)
             {
-                if (RibbonControl != null)
-                    RibbonControl.IsEnabled = true;
+                EnableRibbon(true);
                 return null;
             }
             // Picked points arrive in UCS. Transforming them by CurrentUserCoordinateSystem gives
@@ -549,8 +547,7 @@ namespace Autodesk.AutoCAD.AcImpressionUI
             result = editor.GetCorner(options1);
             if (result.Status != PromptStatus.OK)
             {
-                if (RibbonControl != null)
-                    RibbonControl.IsEnabled = true;
+                EnableRibbon(true);
                 return null;
             }
             Point3d point2 = result.Value.TransformBy(mapMatrix);           
@@ -586,12 +583,27 @@ namespace Autodesk.AutoCAD.AcImpressionUI
             Point3d realTopRight = displayWCSTopRight.TransformBy(deviceToWorld);
             Point3d realBottomLeft = displayWCSBottomLeft.TransformBy(deviceToWorld);
 
-            if (RibbonControl != null)
-                RibbonControl.IsEnabled = true;
+            EnableRibbon(true);
 
             return new Point3d[] { realTopRight, realBottomLeft };
             
             #endregion
+        }
+
+        /// <summary>
+        /// The ribbon is WPF's: where WPF is absent there is none, and a method that names its types
+        /// can't run there, while picking a window must.
+        /// </summary>
+        private static void EnableRibbon(bool enable)
+        {
+            if (Type.GetType("System.Windows.UIElement, PresentationCore, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35") != null)
+                SetRibbonEnabled(enable);
+        }
+
+        private static void SetRibbonEnabled(bool enable)
+        {
+            if (RibbonControl != null)
+                RibbonControl.IsEnabled = enable;
         }
 
         private static RibbonControl RibbonControl

@@ -55,10 +55,12 @@ namespace Autodesk.AutoCAD.AcImpressionUI
             });
 
             // Ensure the database has its extents set
-            AcadUtility.ActiveDocument.LockDocument();
-            // Extents are refreshed first. Stale Extmin/Extmax values would zoom the preview to
-            // the wrong region.
-            db.UpdateExt(false); // false = To calculate the extents of the drawing entities visible on screen.
+            using (AcadUtility.ActiveDocument.LockDocument())
+            {
+                // Extents are refreshed first. Stale Extmin/Extmax values would zoom the preview to
+                // the wrong region.
+                db.UpdateExt(false); // false = To calculate the extents of the drawing entities visible on screen.
+            }
 
             System.Drawing.Color backgroundColor;
             System.Drawing.Size fitSize;

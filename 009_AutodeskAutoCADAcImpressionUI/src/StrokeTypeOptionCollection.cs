@@ -17,7 +17,9 @@ namespace Autodesk.AutoCAD.AcImpressionUI
 
 		private Image mImage;
 
-        private BitmapImage mLargeImage;
+        // A BitmapImage, or until first read the key of one in Module.Resources: no field of a WPF
+        // type, so the class loads where WPF is absent (the export commands use it there).
+        private object mLargeImage;
 
 		#endregion
 
@@ -57,8 +59,22 @@ namespace Autodesk.AutoCAD.AcImpressionUI
         {
             get
             {
-                return mLargeImage;
+                // The "as" cast leaves LargeImage null if the resource is missing or not a
+                // BitmapImage.
+                if (mLargeImage is string)
+                {
+                    mLargeImage = Module.Resources[(string)mLargeImage] as BitmapImage;
+                }
+                return (BitmapImage)mLargeImage;
             }
+            set
+            {
+                mLargeImage = value;
+            }
+        }
+
+        internal string LargeImageKey
+        {
             set
             {
                 mLargeImage = value;
@@ -165,39 +181,37 @@ namespace Autodesk.AutoCAD.AcImpressionUI
 		{
 			var option = new StrokeTypeOption("Heavy wiggle pencil stroke", StringTable.WigglePencilHeavy);
 			option.Image = StringTable.Wiggle_Pencil_Heavy;
-			// The "as" cast leaves LargeImage null if the resource is missing or not a
-			// BitmapImage.
-			option.LargeImage = Module.Resources["PencilWiggleHeavy"] as BitmapImage;
+			option.LargeImageKey = "PencilWiggleHeavy";
 			mList.Add(option);
 
 			option = new StrokeTypeOption("Wiggle pencil stroke", StringTable.WigglePencil);
 			option.Image = StringTable.Wiggle_Pencil;
-            option.LargeImage = Module.Resources["PencilWiggleSlight"] as BitmapImage;
+            option.LargeImageKey = "PencilWiggleSlight";
 			mList.Add(option);
 
 			option = new StrokeTypeOption("Brown pencil stroke", StringTable.BrownPencil);
 			option.Image = StringTable.Brown_Pencil;
-            option.LargeImage = Module.Resources["PencilBrown"] as BitmapImage;
+            option.LargeImageKey = "PencilBrown";
 			mList.Add(option);
 
 			option = new StrokeTypeOption("Hard pencil stroke", StringTable.PencilHard);
 			option.Image = StringTable.Pencil_Hard;
-			option.LargeImage = Module.Resources["PencilHard"] as BitmapImage;
+			option.LargeImageKey = "PencilHard";
 			mList.Add(option);
 
 			option = new StrokeTypeOption("Soft pencil stroke", StringTable.PencilSoft);
 			option.Image = StringTable.Pencil_Soft;
-			option.LargeImage = Module.Resources["PencilSoft"] as BitmapImage;
+			option.LargeImageKey = "PencilSoft";
 			mList.Add(option);
 
             option = new StrokeTypeOption("Heavy wiggle pen stroke", StringTable.PenWiggleHeavy);
             option.Image = StringTable.Pen_Wiggle_Heavy;
-            option.LargeImage = Module.Resources["PenWiggleHeavy"] as BitmapImage;
+            option.LargeImageKey = "PenWiggleHeavy";
             mList.Add(option);
 
 			option = new StrokeTypeOption("Wiggle pen stroke", StringTable.PenWiggleSlight);
 			option.Image = StringTable.Pen_Wiggle_Slight;
-			option.LargeImage = Module.Resources["PenWiggleSlight"] as BitmapImage;
+			option.LargeImageKey = "PenWiggleSlight";
 			mList.Add(option);
 
 			// The first item, the heavy wiggle pencil stroke, is the starting default and starting

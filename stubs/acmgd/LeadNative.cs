@@ -287,7 +287,8 @@ internal static unsafe partial class Module1
     internal static bool acgsSetViewParameters(int viewportNumber, AcGsView* view, bool regenRequired, bool rescaleRequired, bool syncRequired) =>
         view != null && s_gsViews.ContainsKey(viewportNumber);
 
-    internal static bool acgsGetViewParameters(int viewportNumber, AcGsView* view) => view != null && s_gsViews.ContainsKey(viewportNumber);
+    internal static bool acgsGetViewParameters(int viewportNumber, AcGsView* view) =>
+        StandIn.Viewports.GetViewParameters(viewportNumber, Native.Get<Autodesk.AutoCAD.GraphicsSystem.View>(view));
 }
 
 /// <summary>The native tabbed dialog's tab list: the tabs added are kept by their names.</summary>

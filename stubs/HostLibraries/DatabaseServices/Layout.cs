@@ -179,7 +179,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public static LayoutManager Current => s_current ?? (s_current = new LayoutManager());
 
-        public event LayoutEventHandler LayoutCreated, LayoutToBeRemoved, LayoutRemoved, LayoutToBeRenamed, LayoutRenamed, LayoutSwitched, LayoutsReordered;
+        public event LayoutEventHandler LayoutCreated, LayoutToBeRemoved, LayoutRemoved, LayoutToBeRenamed, LayoutSwitched, LayoutsReordered;
+        public event LayoutRenamedEventHandler LayoutRenamed;
         public event LayoutCopiedEventHandler LayoutCopied;
         public event EventHandler RefreshLayoutTabs;
 
@@ -228,6 +229,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             foreach (DBDictionaryEntry e in Layouts)
                 if (e.Value.Target is Layout l && l.TabSelected != (l == target)) { l.Touch(); l.TabSelected = l == target; }
             db.TileMode = target.ModelType;
+            StandIn.HostCore.SetVariable("CVPORT", (short)(target.ModelType ? 2 : 1));
             LayoutSwitched?.Invoke(this, new LayoutEventArgs(layoutId, target.LayoutName));
         }
 
@@ -249,7 +251,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             Layouts.SetName(oldName, newName);
             layout.Touch();
             layout.LayoutName = newName;
-            LayoutRenamed?.Invoke(this, new LayoutEventArgs(id, newName));
+            LayoutRenamed?.Invoke(this, new LayoutRenamedEventArgs(id, oldName, newName));
         }
 
         public void DeleteLayout(string name)
