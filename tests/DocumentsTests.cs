@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using Autodesk.AutoCAD.Runtime;
+using Application = Autodesk.AutoCAD.ApplicationServices.Application;
 using Xunit;
 
 namespace Tests
@@ -83,6 +84,30 @@ namespace Tests
             string angle = Converter.RawAngleToString(Math.PI * 3 / 4, AngularUnitFormat.Surveyor, 4);
             Assert.Equal("N 45d0'0\" W", angle);
             Assert.Equal(Math.PI * 3 / 4, Converter.StringToRawAngle(angle, AngularUnitFormat.Surveyor), 9);
+        }
+
+        /// <summary>A drawing saved with LUNITS 4 (architectural) and AUNITS 3 (radians), set through the system variables.</summary>
+        internal static string UnitsDrawing()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "units.dwg");
+            HostSession.Run("NEW");
+            Application.SetSystemVariable("LUNITS", (short)4);
+            Application.SetSystemVariable("AUNITS", (short)3);
+            HostSession.Run("SAVEAS", file, "NEW");
+            return file;
+        }
+
+        [Fact]
+        public void TheOpenedDrawingsUnitsFormatADistance_ANewDrawingHasItsOwn()
+        {
+            InOrder(HostSession.Run("OPEN", UnitsDrawing(), "TESTCONVERT", "14.5", "NEW", "TESTCONVERT", "14.5"),
+                "converted 1'-2 1/2\" 14.5", "converted 14.5000 14.5");
+        }
+
+        [Fact]
+        public void NegativeArchitecturalDistanceRoundTrips()
+        {
+            Assert.Contains("converted -0'-6\" -6", HostSession.Run("OPEN", UnitsDrawing(), "TESTCONVERT", "-6", "NEW"));
         }
     }
 }

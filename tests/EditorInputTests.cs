@@ -34,6 +34,14 @@ namespace Tests
         }
 
         [Fact]
+        public void TypedAngleAndDistanceAreReadInTheDrawingsUnits_TheDefaultIsShownInThem()
+        {
+            string output = HostSession.Run("OPEN", DocumentsTests.UnitsDrawing(), "EIANGLE", "1.5", "EIDIST", "1'6\"", "NEW");
+            Assert.Contains("Specify diameter <0'-10\">: ", output);
+            Assert.Equal(new[] { "OK 1.5", "OK 18" }, Answers(output));
+        }
+
+        [Fact]
         public void IntegerDoubleStringAndKeywordAreReadFromTypedLines()
         {
             Assert.Equal(new[] { "OK 50", "OK 25", "[hello] [hello world]", "OK MONOCHROME" },
@@ -102,7 +110,7 @@ namespace Tests
         {
             string output = HostSession.Run("EIDIST", "-1", "0", "4");
             Assert.Equal(2, Regex.Matches(output, "Value must be positive and nonzero.").Count);
-            Assert.Equal(3, Regex.Matches(output, "Specify diameter <10>: ").Count);
+            Assert.Equal(3, Regex.Matches(output, "Specify diameter <10.0000>: ").Count);
             Assert.Equal(new[] { "OK 4" }, Answers(output));
         }
 

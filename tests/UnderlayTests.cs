@@ -156,9 +156,9 @@ namespace Tests
             Assert.Equal(1.0, UnitsConverter.GetConversionFactor(UnitsValue.Undefined, UnitsValue.Meters), 9);
             HostSession.Run("NEW");
             Db.Insunits = UnitsValue.Millimeters;
-            Assert.Contains("Specify scale factor [Unit] <25.4>", HostSession.Run("-PDFATTACH", Pdf, "1", "0,0", "*Cancel*"));
+            Assert.Contains("Specify scale factor [Unit] <25.4000>", HostSession.Run("-PDFATTACH", Pdf, "1", "0,0", "*Cancel*"));
             Db.Insunits = UnitsValue.Inches;
-            Assert.Contains("Specify scale factor [Unit] <1>", HostSession.Run("-PDFATTACH", Pdf, "1", "0,0", "*Cancel*"));
+            Assert.Contains("Specify scale factor [Unit] <1.0000>", HostSession.Run("-PDFATTACH", Pdf, "1", "0,0", "*Cancel*"));
         }
 
         [Fact]

@@ -128,5 +128,13 @@ namespace TestPlugin
                     Say("setting " + section.ReadProperty("Value", "none"));
             }
         }
+
+        /// <summary>Reads a typed distance with the Converter, writes it in the current units and reads that back.</summary>
+        [CommandMethod("TESTCONVERT")]
+        public static void Convert()
+        {
+            string text = Converter.DistanceToString(Converter.StringToDistance(Application.DocumentManager.MdiActiveDocument.Editor.GetString("\nDistance: ").StringResult));
+            Say("converted " + text + " " + Converter.StringToDistance(text).ToString(System.Globalization.CultureInfo.InvariantCulture));
+        }
     }
 }

@@ -211,14 +211,34 @@ namespace StandIn
 
         // ---- system variables ----
 
-        public static object GetVariable(string name) => s_sysvars.TryGetValue(name, out object value) ? value : null;
+        // LUNITS, LUPREC, AUNITS and AUPREC are the current drawing's (the session's values while none is open).
+        public static object GetVariable(string name)
+        {
+            Database db = Current?.Database;
+            switch (db == null ? "" : name.ToUpperInvariant())
+            {
+                case "LUNITS": return (short)db.Lunits;
+                case "LUPREC": return (short)db.Luprec;
+                case "AUNITS": return (short)db.Aunits;
+                case "AUPREC": return (short)db.Auprec;
+            }
+            return s_sysvars.TryGetValue(name, out object value) ? value : null;
+        }
 
         public static bool HasVariable(string name) => s_sysvars.ContainsKey(name);
 
         public static void SetVariable(string name, object value)
         {
             SystemVariableChanging?.Invoke(name);
-            s_sysvars[name] = value;
+            Database db = Current?.Database;
+            switch (db == null ? "" : name.ToUpperInvariant())
+            {
+                case "LUNITS": db.Lunits = Convert.ToInt32(value); break;
+                case "LUPREC": db.Luprec = Convert.ToInt32(value); break;
+                case "AUNITS": db.Aunits = Convert.ToInt32(value); break;
+                case "AUPREC": db.Auprec = Convert.ToInt32(value); break;
+                default: s_sysvars[name] = value; break;
+            }
             SystemVariableChanged?.Invoke(name);
         }
 

@@ -102,6 +102,21 @@ public sealed partial class Editor
         return double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
     }
 
+    /// <summary>A distance or an angle typed in the current units, read by a Converter function.</summary>
+    internal static bool TryConvert(Func<string, double> convert, string text, out double value)
+    {
+        try
+        {
+            value = convert(text);
+            return true;
+        }
+        catch (System.Exception e) when (e is Autodesk.AutoCAD.Runtime.Exception || e is FormatException)
+        {
+            value = 0;
+            return false;
+        }
+    }
+
     /// <summary>Reads "x,y[,z]", or "@dx,dy[,dz]" from a base point when there is one.</summary>
     internal static bool TryParsePoint(string text, Point3d? basePoint, out Point3d point)
     {

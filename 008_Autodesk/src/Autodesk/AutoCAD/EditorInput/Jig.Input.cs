@@ -68,6 +68,8 @@ namespace Autodesk.AutoCAD.EditorInput
 		public JigPromptAngleOptions(string messageAndKeywords, string globalKeywords) : base(messageAndKeywords, globalKeywords) { }
 		public JigPromptAngleOptions(string message) : base(message) { }
 		public JigPromptAngleOptions() { }
+
+		protected internal override string GetDefaultValueString() => Runtime.Converter.AngleToString((double)DefaultValueWorker);
 	}
 
 	public sealed partial class JigPromptDistanceOptions
@@ -75,6 +77,8 @@ namespace Autodesk.AutoCAD.EditorInput
 		public JigPromptDistanceOptions(string messageAndKeywords, string globalKeywords) : base(messageAndKeywords, globalKeywords) { }
 		public JigPromptDistanceOptions(string message) : base(message) { }
 		public JigPromptDistanceOptions() { }
+
+		protected internal override string GetDefaultValueString() => Runtime.Converter.DistanceToString((double)DefaultValueWorker);
 	}
 
 	public sealed partial class JigPromptPointOptions
@@ -91,29 +95,29 @@ namespace Autodesk.AutoCAD.EditorInput
 			return Acquire(options, (string input, ref string error) => input, value => new PromptResult(PromptStatus.OK, (string)value));
 		}
 
-		/// <summary>Degrees, or the direction from the base point to a typed point; in radians.</summary>
+		/// <summary>An angle in the current units, or the direction from the base point to a typed point; in radians.</summary>
 		public PromptDoubleResult AcquireAngle(JigPromptAngleOptions options)
 		{
 			return (PromptDoubleResult)Acquire(options, (string input, ref string error) =>
 			{
-				double degrees;
+				double angle;
 				Point3d p;
-				if (Editor.TryParseNumber(input, out degrees))
-					return Checked(options, degrees * Math.PI / 180, ref error);
+				if (Editor.TryConvert(Runtime.Converter.StringToAngle, input, out angle))
+					return Checked(options, angle, ref error);
 				if (options.UseBasePoint && Editor.TryParsePoint(input, options.BasePoint, out p))
 					return Checked(options, Math.Atan2(p.Y - options.BasePoint.Y, p.X - options.BasePoint.X), ref error);
 				return null;
 			}, value => new PromptDoubleResult(PromptStatus.OK, null, value == null ? 0.0 : (double)value));
 		}
 
-		/// <summary>A number, or the distance from the base point to a typed point.</summary>
+		/// <summary>A distance in the current units, or the distance from the base point to a typed point.</summary>
 		public PromptDoubleResult AcquireDistance(JigPromptDistanceOptions options)
 		{
 			return (PromptDoubleResult)Acquire(options, (string input, ref string error) =>
 			{
 				double distance;
 				Point3d p;
-				if (Editor.TryParseNumber(input, out distance))
+				if (Editor.TryConvert(Runtime.Converter.StringToDistance, input, out distance))
 					return Checked(options, distance, ref error);
 				if (options.UseBasePoint && Editor.TryParsePoint(input, options.BasePoint, out p))
 					return Checked(options, options.BasePoint.DistanceTo(p), ref error);

@@ -105,14 +105,14 @@ namespace Autodesk.AutoCAD.EditorInput
 			};
 		}
 
-		/// <summary>A number, or a point measured from the base point (or from a second point asked for).</summary>
-		private protected static Parser Measure(bool useBasePoint, Point3d basePoint, Func<Point3d, Point3d, double> measure)
+		/// <summary>A value typed in the current units (read by convert), or a point measured from the base point (or from a second point asked for).</summary>
+		private protected static Parser Measure(bool useBasePoint, Point3d basePoint, Func<string, double> convert, Func<Point3d, Point3d, double> measure)
 		{
 			return (string input, ref string error) =>
 			{
 				double value;
 				Point3d p;
-				if (Editor.TryParseNumber(input, out value))
+				if (Editor.TryConvert(convert, input, out value))
 					return value;
 				if (!Editor.TryParsePoint(input, useBasePoint ? basePoint : (Point3d?)null, out p))
 					return null;
@@ -219,12 +219,12 @@ namespace Autodesk.AutoCAD.EditorInput
 		{
 		}
 
-		/// <summary>A number, or the distance between two points (in plan when Only2d).</summary>
+		/// <summary>A distance in the current units, or the distance between two points (in plan when Only2d).</summary>
 		protected internal override PromptResult DoIt()
 		{
 			object value = 0.0;
 			string text;
-			Parser measure = Measure(UseBasePoint, BasePoint, (a, b) => Only2d ? Math.Sqrt((b.X - a.X) * (b.X - a.X) + (b.Y - a.Y) * (b.Y - a.Y)) : a.DistanceTo(b));
+			Parser measure = Measure(UseBasePoint, BasePoint, Runtime.Converter.StringToDistance, (a, b) => Only2d ? Math.Sqrt((b.X - a.X) * (b.X - a.X) + (b.Y - a.Y) * (b.Y - a.Y)) : a.DistanceTo(b));
 			PromptStatus status = Ask(ref value, out text, (string input, ref string error) =>
 			{
 				object v = measure(input, ref error);
@@ -233,20 +233,24 @@ namespace Autodesk.AutoCAD.EditorInput
 			}, "Requires numeric distance or two points.");
 			return new PromptDoubleResult(status, text, status == PromptStatus.OK ? (double)value : 0.0);
 		}
+
+		protected internal override string GetDefaultValueString()
+		{
+			return Runtime.Converter.DistanceToString((double)DefaultValueWorker);
+		}
 	}
 
 	public sealed partial class PromptAngleOptions
 	{
-		/// <summary>Degrees, or the direction from the base point (or a first point) to a point; in radians, 0 to 2pi.</summary>
+		/// <summary>An angle in the current units, or the direction from the base point (or a first point) to a point; in radians, 0 to 2pi.</summary>
 		protected internal override PromptResult DoIt()
 		{
 			object value = 0.0;
 			string text;
-			Parser measure = Measure(UseBasePoint, BasePoint, (a, b) => Math.Atan2(b.Y - a.Y, b.X - a.X));
+			Parser measure = Measure(UseBasePoint, BasePoint, Runtime.Converter.StringToAngle, (a, b) => Math.Atan2(b.Y - a.Y, b.X - a.X));
 			PromptStatus status = Ask(ref value, out text, (string input, ref string error) =>
 			{
-				double degrees;
-				object v = Editor.TryParseNumber(input, out degrees) ? degrees * Math.PI / 180 : measure(input, ref error);
+				object v = measure(input, ref error);
 				if (!(v is double))
 					return v;
 				double angle = (double)v % (2 * Math.PI);
@@ -255,6 +259,11 @@ namespace Autodesk.AutoCAD.EditorInput
 				return error == null ? (object)angle : null;
 			}, "Requires numeric angle or second point.");
 			return new PromptDoubleResult(status, text, status == PromptStatus.OK ? (double)value : 0.0);
+		}
+
+		protected internal override string GetDefaultValueString()
+		{
+			return Runtime.Converter.AngleToString((double)DefaultValueWorker);
 		}
 	}
 

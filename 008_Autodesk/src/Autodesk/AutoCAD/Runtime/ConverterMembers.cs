@@ -28,13 +28,13 @@ namespace Autodesk.AutoCAD.Runtime
 					return value.ToString("0." + new string('0', precision) + "E+00", ci);
 				case DistanceUnitFormat.Engineering:
 				{
-					double feet = Math.Truncate(value / 12.0);
-					return feet.ToString("0", ci) + "'-" + Math.Abs(value - feet * 12.0).ToString("0." + new string('0', precision), ci) + "\"";
+					double feet = Math.Truncate(Math.Abs(value) / 12.0);
+					return (value < 0 ? "-" : "") + feet.ToString("0", ci) + "'-" + (Math.Abs(value) - feet * 12.0).ToString("0." + new string('0', precision), ci) + "\"";
 				}
 				case DistanceUnitFormat.Architectural:
 				{
-					double feet = Math.Truncate(value / 12.0);
-					return feet.ToString("0", ci) + "'-" + Fraction(Math.Abs(value - feet * 12.0), precision) + "\"";
+					double feet = Math.Truncate(Math.Abs(value) / 12.0);
+					return (value < 0 ? "-" : "") + feet.ToString("0", ci) + "'-" + Fraction(Math.Abs(value) - feet * 12.0, precision) + "\"";
 				}
 				case DistanceUnitFormat.Fractional:
 					return Fraction(value, precision);
