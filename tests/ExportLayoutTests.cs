@@ -145,6 +145,43 @@ namespace Tests
         }
 
         [Fact]
+        public void ABlocksEntityOnALayerFrozenInAViewportIsNotExportedThroughIt()
+        {
+            try
+            {
+                Database db = MakeDrawing(out ObjectId frozenLayer);
+                using (Transaction tr = db.TransactionManager.StartTransaction())
+                {
+                    var bt = (BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForWrite);
+                    var blk = new BlockTableRecord { Name = "BLK2" };
+                    bt.Add(blk);
+                    var hidden = new Circle(new Point3d(0, 0, 0), Vector3d.ZAxis, 6);
+                    blk.AppendEntity(hidden);
+                    hidden.LayerId = frozenLayer;
+                    blk.AppendEntity(new Line(new Point3d(0, 0, 0), new Point3d(4, 0, 0)));
+                    var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForWrite);
+                    ms.AppendEntity(new BlockReference(new Point3d(40, 60, 0), blk.ObjectId));
+                    tr.Commit();
+                }
+                var shown = new List<Entity>();
+                foreach (BlockReference br in Export("blockfrozen", out _).OfType<BlockReference>())
+                {
+                    var pieces = new DBObjectCollection();
+                    br.Explode(pieces);
+                    shown.AddRange(pieces.Cast<Entity>());
+                }
+                // both viewports show the block's line; only B its circle
+                Assert.Equal(2, shown.OfType<Line>().Count());
+                Assert.Single(shown.OfType<Circle>());
+                Assert.True(HasCircle(shown, ThroughB(new Point3d(40, 60, 0)), 6), Describe(shown));
+            }
+            finally
+            {
+                HostSession.Run("CLOSE");
+            }
+        }
+
+        [Fact]
         public void ALineAcrossAViewportEdgeIsCutThere()
         {
             try
@@ -165,6 +202,37 @@ namespace Tests
                 // the view shows x from -30 to 30: the line from -80 is cut at the left edge (170 on the sheet)
                 Assert.True(HasLine(es, new Point3d(170, 110, 0), new Point3d(220, 110, 0)), Describe(es));
                 Assert.Single(es.OfType<Line>());
+            }
+            finally
+            {
+                HostSession.Run("CLOSE");
+            }
+        }
+
+        [Fact]
+        public void AnEllipseAcrossAViewportEdgeComesOutAsTheEllipticalArcInside()
+        {
+            try
+            {
+                HostSession.Run("NEW");
+                Database db = HostCore.Current.Database;
+                using (Transaction tr = db.TransactionManager.StartTransaction())
+                {
+                    var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForWrite);
+                    ms.AppendEntity(new Ellipse(new Point3d(-25, 0, 0), Vector3d.ZAxis, new Vector3d(20, 0, 0), 0.5, 0, 2 * Math.PI));
+                    LayoutManager.Current.CurrentLayout = "Layout1";
+                    var layout = (Layout)tr.GetObject(LayoutManager.Current.GetLayoutId("Layout1"), OpenMode.ForRead);
+                    var ps = (BlockTableRecord)tr.GetObject(layout.BlockTableRecordId, OpenMode.ForWrite);
+                    ps.AppendEntity(new Viewport { CenterPoint = new Point3d(200, 100, 0), Width = 60, Height = 40, ViewCenter = new Point2d(0, 0), ViewHeight = 40, Number = 2 });
+                    tr.Commit();
+                }
+                List<Entity> es = Export("ellipse", out _);
+                // the view shows x from -30 (170 on the sheet): the arc right of it, from below to above
+                Ellipse arc = Assert.Single(es.OfType<Ellipse>());
+                double y = 10 * Math.Sqrt(15.0 / 16.0);
+                Assert.True(Near(arc.Center, new Point3d(175, 100, 0)) && Near(arc.MajorRadius, 20) && Near(arc.MinorRadius, 10), Describe(es));
+                Assert.True(Near(arc.StartPoint, new Point3d(170, 100 - y, 0)) && Near(arc.EndPoint, new Point3d(170, 100 + y, 0)), arc.StartPoint + " " + arc.EndPoint);
+                Assert.False(arc.Closed);
             }
             finally
             {

@@ -431,11 +431,14 @@ namespace Autodesk.AutoCAD.ExportLayout
                     }
 
                     // The new block is inserted at the origin in the same owner as the original
-                    // reference. The original stays in place until the removal step.
+                    // reference, on the viewport's layer, so only this viewport shows this copy.
+                    // The original stays in place until the removal step.
                     BlockReference newBr = new BlockReference(new Geometry.Point3d(), newBtr.Id);
                     BlockTableRecord ownerBtr = trans.GetObject(br.BlockId, OpenMode.ForWrite) as BlockTableRecord;
                     ownerBtr.AppendEntity(newBr);
                     trans.AddNewlyCreatedDBObject(newBr, true);
+                    if (_layerInViewportDictionary.ContainsKey(sourceVpCache.SourceDbViewportId))
+                        newBr.LayerId = _layerInViewportDictionary[sourceVpCache.SourceDbViewportId];
 
                     // The new block contains a reference back to the original block with the
                     // original's transform and clip. Its native content is therefore still drawn,

@@ -62,7 +62,7 @@ namespace Autodesk.AutoCAD.ExportLayout
             }
 
             Curve curve = ent as Curve;
-            List<Curve3d> segments = curve == null ? null : Segments(curve);
+            List<Curve3d> segments = curve == null ? null : Segments(curve, clip);
             if (segments == null)
             {
                 return;
@@ -158,17 +158,56 @@ namespace Autodesk.AutoCAD.ExportLayout
             return Vector3d.XAxis.TransformBy(Matrix3d.PlaneToWorld(normal));
         }
 
-        /// <summary>The curve as line segments and circular arcs, in order; null for other curves.</summary>
-        private static List<Curve3d> Segments(Curve curve)
+        /// <summary>
+        /// The curve as line segments, circular and elliptical arcs, in order (a ray or construction
+        /// line as far as it can meet the clip); null for other curves.
+        /// </summary>
+        private static List<Curve3d> Segments(Curve curve, Curve clip)
         {
             List<Curve3d> list = new List<Curve3d>();
             Line line = curve as Line;
             Arc arc = curve as Arc;
             Circle circle = curve as Circle;
             Polyline pline = curve as Polyline;
+            Ellipse ellipse = curve as Ellipse;
+            Ray ray = curve as Ray;
+            Xline xline = curve as Xline;
             if (line != null)
             {
                 list.Add(new LineSegment3d(line.StartPoint, line.EndPoint));
+            }
+            else if (ray != null || xline != null)
+            {
+                // beyond this reach from the base point the line can't meet the clip's extents
+                Point3d basePoint = ray != null ? ray.BasePoint : xline.BasePoint;
+                Vector3d dir = ray != null ? ray.UnitDir : xline.UnitDir;
+                Extents3d box = clip.GeometricExtents;
+                double reach = basePoint.DistanceTo(box.MinPoint) + box.MinPoint.DistanceTo(box.MaxPoint) + 1.0;
+                list.Add(new LineSegment3d(ray != null ? basePoint : basePoint - reach * dir, basePoint + reach * dir));
+            }
+            else if (ellipse != null)
+            {
+                list.Add(new EllipticalArc3d(ellipse.Center, ellipse.MajorAxis, ellipse.MinorAxis, ellipse.MajorRadius, ellipse.MinorRadius, ellipse.StartParam, ellipse.EndParam));
+            }
+            else if (curve is Polyline2d || curve is Polyline3d)
+            {
+                // its exploded lines and arcs, each turned to run on from the end of the one before
+                DBObjectCollection pieces = new DBObjectCollection();
+                curve.Explode(pieces);
+                Point3d at = curve.StartPoint;
+                foreach (DBObject obj in pieces)
+                {
+                    Curve3d seg = Segments((Curve)obj, clip)[0];
+                    obj.Dispose();
+                    bool back = seg.EndPoint.DistanceTo(at) < seg.StartPoint.DistanceTo(at);
+                    Point3d a = back ? seg.EndPoint : seg.StartPoint, b = back ? seg.StartPoint : seg.EndPoint;
+                    if (a.IsEqualTo(b, Tolerance.Global))
+                    {
+                        continue;
+                    }
+                    list.Add(seg is CircularArc3d ? (Curve3d)new CircularArc3d(a, seg.EvaluatePoint((ParamOf(seg, true) + ParamOf(seg, false)) / 2.0), b) : new LineSegment3d(a, b));
+                    at = b;
+                }
             }
             else if (arc != null)
             {
@@ -215,9 +254,14 @@ namespace Autodesk.AutoCAD.ExportLayout
         private static double ParamOf(Curve3d segment, bool start)
         {
             CircularArc3d arc = segment as CircularArc3d;
+            EllipticalArc3d ellipse = segment as EllipticalArc3d;
             if (arc != null)
             {
                 return start ? arc.StartAngle : arc.EndAngle;
+            }
+            if (ellipse != null)
+            {
+                return start ? ellipse.StartAngle : ellipse.EndAngle;
             }
             return start ? 0.0 : 1.0;
         }
@@ -225,27 +269,53 @@ namespace Autodesk.AutoCAD.ExportLayout
         private static Curve3d Part(Curve3d segment, double t0, double t1)
         {
             CircularArc3d arc = segment as CircularArc3d;
+            EllipticalArc3d ellipse = segment as EllipticalArc3d;
             if (arc != null)
             {
                 return new CircularArc3d(arc.Center, arc.Normal, arc.ReferenceVector, arc.Radius, t0, t1);
             }
+            if (ellipse != null)
+            {
+                return new EllipticalArc3d(ellipse.Center, ellipse.MajorAxis, ellipse.MinorAxis, ellipse.MajorRadius, ellipse.MinorRadius, t0, t1);
+            }
             return new LineSegment3d(segment.EvaluatePoint(t0), segment.EvaluatePoint(t1));
         }
 
-        /// <summary>An entity of the source curve's kind made of a run of connected parts.</summary>
+        /// <summary>An entity of the source curve's kind made of a run of connected parts (a line for a ray or construction line).</summary>
         private static Entity Build(Curve source, List<Curve3d> run)
         {
             Curve3d first = run[0], last = run[run.Count - 1];
             Line line = source as Line;
-            if (line != null)
+            if (line != null || source is Ray || source is Xline)
             {
                 Line piece = new Line(first.StartPoint, last.EndPoint);
-                piece.Normal = line.Normal;
-                piece.Thickness = line.Thickness;
+                if (line != null)
+                {
+                    piece.Normal = line.Normal;
+                    piece.Thickness = line.Thickness;
+                }
                 return piece;
             }
+            Ellipse ellipse = source as Ellipse;
+            if (ellipse != null)
+            {
+                // the constructor takes the angles of the run's end parameters from the major axis
+                double t0 = ((EllipticalArc3d)first).StartAngle, t1 = ((EllipticalArc3d)last).EndAngle, ratio = ellipse.RadiusRatio;
+                return new Ellipse(ellipse.Center, ellipse.Normal, ellipse.MajorAxis, ratio,
+                    Math.Atan2(ratio * Math.Sin(t0), Math.Cos(t0)), Math.Atan2(ratio * Math.Sin(t1), Math.Cos(t1)));
+            }
+            Point3dCollection points = new Point3dCollection();
+            foreach (Curve3d part in run)
+            {
+                points.Add(part.StartPoint);
+            }
+            points.Add(last.EndPoint);
+            if (source is Polyline3d)
+            {
+                return new Polyline3d(Poly3dType.SimplePoly, points, false);
+            }
             Polyline pline = source as Polyline;
-            if (pline == null)
+            if (pline == null && !(source is Polyline2d))
             {
                 // an arc or a circle: one arc from the run's start to its end, in the OCS
                 CircularArc3d a = (CircularArc3d)first, b = (CircularArc3d)last;
@@ -254,29 +324,44 @@ namespace Autodesk.AutoCAD.ExportLayout
                 piece.Thickness = source is Arc ? ((Arc)source).Thickness : ((Circle)source).Thickness;
                 return piece;
             }
-            Matrix3d toOcs = Matrix3d.PlaneToWorld(pline.Normal).Inverse();
+
+            // a polyline: the parts' starts and the run's end in the OCS, with the arcs' bulges
+            Polyline2d pline2d = source as Polyline2d;
+            Vector3d plineNormal = pline != null ? pline.Normal : pline2d.Normal;
+            Matrix3d toOcs = Matrix3d.PlaneToWorld(plineNormal).Inverse();
+            DoubleCollection bulges = new DoubleCollection();
+            for (int i = 0; i < points.Count; i++)
+            {
+                double bulge = 0.0;
+                CircularArc3d arc = i < run.Count ? run[i] as CircularArc3d : null;
+                if (arc != null)
+                {
+                    bulge = Math.Tan((arc.EndAngle - arc.StartAngle) / 4.0);
+                    if (arc.Normal.DotProduct(plineNormal) < 0.0)
+                    {
+                        bulge = -bulge;
+                    }
+                }
+                bulges.Add(bulge);
+                Point3d p = points[i].TransformBy(toOcs);
+                points[i] = new Point3d(p.X, p.Y, 0.0);
+            }
+            if (pline2d != null)
+            {
+                Polyline2d result2d = new Polyline2d(Poly2dType.SimplePoly, points, pline2d.Elevation, false, 0.0, 0.0, bulges);
+                result2d.Normal = plineNormal;
+                result2d.Thickness = pline2d.Thickness;
+                return result2d;
+            }
             Polyline result = new Polyline(run.Count + 1);
             result.Normal = pline.Normal;
             result.Elevation = pline.Elevation;
             result.Plinegen = pline.Plinegen;
             result.Thickness = pline.Thickness;
-            for (int i = 0; i < run.Count; i++)
+            for (int i = 0; i < points.Count; i++)
             {
-                double bulge = 0.0;
-                CircularArc3d arc = run[i] as CircularArc3d;
-                if (arc != null)
-                {
-                    bulge = Math.Tan((arc.EndAngle - arc.StartAngle) / 4.0);
-                    if (arc.Normal.DotProduct(pline.Normal) < 0.0)
-                    {
-                        bulge = -bulge;
-                    }
-                }
-                Point3d p = run[i].StartPoint.TransformBy(toOcs);
-                result.AddVertexAt(i, new Point2d(p.X, p.Y), bulge, 0.0, 0.0);
+                result.AddVertexAt(i, new Point2d(points[i].X, points[i].Y), bulges[i], 0.0, 0.0);
             }
-            Point3d end = last.EndPoint.TransformBy(toOcs);
-            result.AddVertexAt(run.Count, new Point2d(end.X, end.Y), 0.0, 0.0, 0.0);
             return result;
         }
     }

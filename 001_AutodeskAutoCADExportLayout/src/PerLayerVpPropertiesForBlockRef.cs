@@ -3,10 +3,11 @@ using Autodesk.AutoCAD.DatabaseServices;
 namespace Autodesk.AutoCAD.ExportLayout
 {
     /// <summary>
-    /// Gives an exported block reference's contents the layer overrides of the viewport it was
-    /// seen through. The block is shared with the other references, so when any of its entities
-    /// is on a layer that the viewport overrides, the reference gets an anonymous copy of the
-    /// block whose entities carry the overrides.
+    /// Gives an exported block reference's contents the layers of the viewport it was seen
+    /// through. The block is shared with the other references, so when any of its entities (at
+    /// any depth) is on a layer that the viewport overrides or freezes, the reference gets an
+    /// anonymous copy of the block without the frozen entities, whose entities carry the
+    /// overrides and whose nested references are treated in turn.
     /// </summary>
     internal sealed class PerLayerVpPropertiesForBlockRef
     {
@@ -42,8 +43,13 @@ namespace Autodesk.AutoCAD.ExportLayout
                     {
                         continue;
                     }
+                    if (IsFrozen(ent.Layer, viewportId))
+                    {
+                        overridden = true;
+                        continue;
+                    }
                     ids.Add(id);
-                    overridden |= HasOverrides(ent.Layer, viewportId);
+                    overridden |= HasOverrides(ent.Layer, viewportId) || IsTouched(ent, viewportId, tr);
                 }
                 if (!overridden)
                 {
@@ -70,11 +76,41 @@ namespace Autodesk.AutoCAD.ExportLayout
                     {
                         PerVpLayerProps.SimpleEntityPerVpProps(ent, viewportId);
                     }
+                    if (DatabaseUtilities.IsTrueBlockReference(ent))
+                    {
+                        new PerLayerVpPropertiesForBlockRef().ApplyLVPToBlockReference((BlockReference)ent, viewportId);
+                    }
                 }
                 blockRef.BlockTableRecord = copy.ObjectId;
                 _createdAnonymousBlock = true;
                 tr.Commit();
             }
+        }
+
+        /// <summary>Whether a nested block reference's block holds, at any depth, an entity that the viewport freezes or overrides.</summary>
+        private static bool IsTouched(Entity ent, ObjectId viewportId, Transaction tr)
+        {
+            if (!DatabaseUtilities.IsTrueBlockReference(ent))
+            {
+                return false;
+            }
+            BlockTableRecord btr = tr.GetObject(((BlockReference)ent).BlockTableRecord, OpenMode.ForRead) as BlockTableRecord;
+            foreach (ObjectId id in btr)
+            {
+                Entity inner = tr.GetObject(id, OpenMode.ForRead) as Entity;
+                if (inner != null && (IsFrozen(inner.Layer, viewportId) || HasOverrides(inner.Layer, viewportId) || IsTouched(inner, viewportId, tr)))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        private static bool IsFrozen(string layerName, ObjectId viewportId)
+        {
+            LayerTable lt = viewportId.Database.LayerTableId.GetObject(OpenMode.ForRead) as LayerTable;
+            Viewport viewport = viewportId.GetObject(OpenMode.ForRead) as Viewport;
+            return viewport != null && lt.Has(layerName) && viewport.IsLayerFrozenInViewport(lt[layerName]);
         }
 
         private static bool HasOverrides(string layerName, ObjectId viewportId)

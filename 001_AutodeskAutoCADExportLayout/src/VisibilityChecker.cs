@@ -6,7 +6,8 @@ namespace Autodesk.AutoCAD.ExportLayout
     /// <summary>
     /// Keeps the model space objects that a viewport shows at all: those whose extents, taken
     /// onto the sheet by the viewport's transform, meet the viewport's area (its clip
-    /// boundary's, when it has one). Objects without extents show nothing.
+    /// boundary's, when it has one). Rays and construction lines, which have no extents, are
+    /// kept for the trimming to cut; other objects without extents show nothing.
     /// </summary>
     internal sealed class VisibilityChecker
     {
@@ -53,6 +54,10 @@ namespace Autodesk.AutoCAD.ExportLayout
                     }
                     catch (Runtime.Exception)
                     {
+                        if (ent is Ray || ent is Xline)
+                        {
+                            visible.Add(id);
+                        }
                         continue;
                     }
                     ext.TransformBy(viewportTransform);

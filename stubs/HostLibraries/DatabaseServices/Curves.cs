@@ -281,13 +281,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
             if (Geo.Det(transform) < 0) { double s = m_startParam; m_startParam = 2 * Math.PI - m_endParam; m_endParam = 2 * Math.PI - s; }
         }
 
-        /// <summary>The ellipse as arcs (eight per turn, through points on it): close enough to intersect with.</summary>
         internal override IEnumerable<Curve3d> Pieces(bool extend)
         {
-            double t0 = extend ? 0 : m_startParam, t1 = extend ? 2 * Math.PI : m_endParam;
-            int n = Math.Max(2, (int)Math.Ceiling((t1 - t0) / (Math.PI / 32)));
-            for (int i = 0; i < n; i++)
-                yield return new LineSegment3d(At(t0 + (t1 - t0) * i / n), At(t0 + (t1 - t0) * (i + 1) / n));
+            yield return new EllipticalArc3d(m_center, m_majorAxis, m_normal.CrossProduct(m_majorAxis), MajorRadius, MinorRadius, extend ? 0 : m_startParam, extend ? 2 * Math.PI : m_endParam);
         }
 
         protected internal override bool SubWorldDraw(WorldDraw wd)

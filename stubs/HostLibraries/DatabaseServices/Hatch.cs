@@ -78,6 +78,11 @@ namespace Autodesk.AutoCAD.DatabaseServices
             else
                 foreach (Curve3d piece in c.Pieces(false))
                 {
+                    if (piece is EllipticalArc3d e)   // an ellipse's outline: points along it
+                    {
+                        for (int k = 0; k < 64; k++) { loop.Points.Add(Geo.P2(e.EvaluatePoint(e.StartAngle + (e.EndAngle - e.StartAngle) * k / 64).TransformBy(toOcs))); loop.Bulges.Add(0); }
+                        continue;
+                    }
                     loop.Points.Add(Geo.P2(piece.StartPoint.TransformBy(toOcs)));
                     double bulge = 0;
                     if (piece is CircularArc3d arc) bulge = Math.Tan((arc.EndAngle - arc.StartAngle) / 4) * Math.Sign(arc.Normal.DotProduct(m_normal));

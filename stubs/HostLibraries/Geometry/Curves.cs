@@ -1,5 +1,5 @@
-// Stand-in for the host geometry library's 3D curves (line segments and circular arcs) with
-// their evaluation, closest points, on-curve tests and intersections.
+// Stand-in for the host geometry library's 3D curves (line segments, circular and elliptical arcs)
+// with their evaluation, closest points, on-curve tests and intersections.
 using System;
 using System.Collections.Generic;
 using Autodesk.AutoCAD.Runtime;
@@ -44,6 +44,7 @@ namespace Autodesk.AutoCAD.Geometry
         // Points where the unbounded supports (line / full circle) meet, or end points of an overlap.
         private static IEnumerable<Point3d> Candidates(Curve3d a, Curve3d b, Tolerance tol)
         {
+            if (a is EllipticalArc3d || b is EllipticalArc3d) return EllipseCurve(a as EllipticalArc3d ?? (EllipticalArc3d)b, a is EllipticalArc3d ? b : a, tol);
             if (a is LineSegment3d la && b is LineSegment3d lb) return LineLine(la, lb, tol);
             if (a is LineSegment3d l1 && b is CircularArc3d c1) return LineCircle(l1.StartPoint, l1.EndPoint - l1.StartPoint, c1, tol);
             if (a is CircularArc3d c2 && b is LineSegment3d l2) return LineCircle(l2.StartPoint, l2.EndPoint - l2.StartPoint, c2, tol);
@@ -93,6 +94,66 @@ namespace Autodesk.AutoCAD.Geometry
             Vector3d ex = cc / dist, ey = a.Normal.CrossProduct(ex);
             double y = Math.Sqrt(Math.Max(0, y2));
             return new[] { a.Center + x * ex + y * ey, a.Center + x * ex - y * ey };
+        }
+
+        // An ellipse against another curve: along the ellipse, where it crosses the other's outline
+        // (both in one plane); else along the other, where it crosses the ellipse's plane.
+        private static IEnumerable<Point3d> EllipseCurve(EllipticalArc3d e, Curve3d other, Tolerance tol)
+        {
+            Vector3d n = e.Normal;
+            Func<Point3d, double> plane = p => (p - e.Center).DotProduct(n);
+            bool inPlane = other is LineSegment3d ? Math.Abs(plane(other.StartPoint)) <= tol.EqualPoint && Math.Abs(plane(other.EndPoint)) <= tol.EqualPoint
+                : Normal(other).IsParallelTo(n, tol) && Math.Abs(plane(other is CircularArc3d c ? c.Center : ((EllipticalArc3d)other).Center)) <= tol.EqualPoint;
+            if (!inPlane) return Roots(other, plane);
+            Func<Point3d, double> outline;
+            if (other is LineSegment3d l)
+            {
+                Vector3d side = n.CrossProduct(l.EndPoint - l.StartPoint).GetNormal();
+                outline = p => (p - l.StartPoint).DotProduct(side);
+            }
+            else if (other is CircularArc3d arc) outline = p => p.DistanceTo(arc.Center) - arc.Radius;
+            else
+            {
+                var f = (EllipticalArc3d)other;
+                outline = p => { double x = (p - f.Center).DotProduct(f.MajorAxis) / f.MajorRadius, y = (p - f.Center).DotProduct(f.MinorAxis) / f.MinorRadius; return Math.Sqrt(x * x + y * y) - 1; };
+            }
+            return Roots(e, outline);
+        }
+
+        private static Vector3d Normal(Curve3d c) => c is CircularArc3d a ? a.Normal : ((EllipticalArc3d)c).Normal;
+
+        private static void Range(Curve3d c, out double t0, out double t1)
+        {
+            if (c is CircularArc3d a) { t0 = a.StartAngle; t1 = a.EndAngle; }
+            else if (c is EllipticalArc3d e) { t0 = e.StartAngle; t1 = e.EndAngle; }
+            else { t0 = 0; t1 = 1; }
+        }
+
+        // The points of a curve where f changes sign: f sampled along it, each change narrowed down by halving.
+        private static IEnumerable<Point3d> Roots(Curve3d c, Func<Point3d, double> f)
+        {
+            Range(c, out double t0, out double t1);
+            int n = c is LineSegment3d ? 1 : Math.Max(16, (int)Math.Ceiling((t1 - t0) / (2 * Math.PI) * 256));
+            var found = new List<Point3d>();
+            double a = t0, fa = f(c.EvaluatePoint(t0));
+            for (int i = 1; i <= n; i++)
+            {
+                double b = t0 + (t1 - t0) * i / n, fb = f(c.EvaluatePoint(b));
+                if (fa == 0) found.Add(c.EvaluatePoint(a));
+                else if (fa * fb < 0)
+                {
+                    double lo = a, hi = b, flo = fa;
+                    for (int k = 0; k < 200 && hi - lo > 1e-16 * Math.Max(1, Math.Abs(lo)); k++)
+                    {
+                        double m = (lo + hi) / 2, fm = f(c.EvaluatePoint(m));
+                        if (fm * flo <= 0) hi = m; else { lo = m; flo = fm; }
+                    }
+                    found.Add(c.EvaluatePoint((lo + hi) / 2));
+                }
+                a = b; fa = fb;
+            }
+            if (fa == 0) found.Add(c.EvaluatePoint(t1));
+            return found;
         }
     }
 
@@ -174,5 +235,58 @@ namespace Autodesk.AutoCAD.Geometry
         }
 
         private static double Norm(double a) { a %= 2 * Math.PI; return a < 0 ? a + 2 * Math.PI : a; }
+    }
+
+    /// <summary>
+    /// An elliptical arc (or whole ellipse) about Center: Center + cos t · MajorRadius · MajorAxis +
+    /// sin t · MinorRadius · MinorAxis, the parameter t running from StartAngle to EndAngle.
+    /// </summary>
+    public partial class EllipticalArc3d : Curve3d
+    {
+        public EllipticalArc3d(Point3d center, Vector3d majorAxis, Vector3d minorAxis, double majorRadius, double minorRadius, double startAngle, double endAngle)
+        {
+            Center = center;
+            MajorAxis = majorAxis.GetNormal();
+            MinorAxis = minorAxis.GetNormal();
+            MajorRadius = majorRadius;
+            MinorRadius = minorRadius;
+            StartAngle = startAngle;
+            EndAngle = endAngle;
+        }
+
+        public Point3d Center { get; }
+        public Vector3d MajorAxis { get; }
+        public Vector3d MinorAxis { get; }
+        public double MajorRadius { get; }
+        public double MinorRadius { get; }
+        public double StartAngle { get; }
+        public double EndAngle { get; }
+        public Vector3d Normal => MajorAxis.CrossProduct(MinorAxis).GetNormal();
+
+        public override Point3d StartPoint => EvaluatePoint(StartAngle);
+        public override Point3d EndPoint => EvaluatePoint(EndAngle);
+
+        public override Point3d EvaluatePoint(double parameter) =>
+            Center + (MajorRadius * Math.Cos(parameter)) * MajorAxis + (MinorRadius * Math.Sin(parameter)) * MinorAxis;
+
+        /// <summary>The nearest of many points along the arc, then narrowed down between its neighbours (across the start of a whole ellipse).</summary>
+        public override PointOnCurve3d GetClosestPointTo(Point3d point)
+        {
+            const int n = 256;
+            bool whole = EndAngle - StartAngle >= 2 * Math.PI - 1e-12;
+            Func<double, double> at = t => whole ? t : Math.Max(StartAngle, Math.Min(EndAngle, t));
+            double h = (EndAngle - StartAngle) / n, best = StartAngle;
+            for (int i = 1; i <= n; i++)
+                if (EvaluatePoint(StartAngle + i * h).DistanceTo(point) < EvaluatePoint(best).DistanceTo(point)) best = StartAngle + i * h;
+            double lo = best - h, hi = best + h;
+            for (int k = 0; k < 100; k++)
+            {
+                double m1 = lo + (hi - lo) / 3, m2 = hi - (hi - lo) / 3;
+                if (EvaluatePoint(at(m1)).DistanceTo(point) < EvaluatePoint(at(m2)).DistanceTo(point)) hi = m2; else lo = m1;
+            }
+            double t = at((lo + hi) / 2);
+            if (whole) t = StartAngle + ((t - StartAngle) % (2 * Math.PI) + 2 * Math.PI) % (2 * Math.PI);
+            return new PointOnCurve3d(EvaluatePoint(t), t);
+        }
     }
 }
