@@ -68,9 +68,10 @@ namespace Autodesk.AutoCAD.ExportLayout
                 return;
             }
 
-            // cut each segment where the boundary crosses it, and place every part
+            // cut each segment where the boundary crosses it as seen on the sheet (in the clip's XY
+            // plane, as IsPointInside sees it), and place every part
             Point3dCollection hits = new Point3dCollection();
-            curve.IntersectWith(clip, Intersect.OnBothOperands, hits, IntPtr.Zero, IntPtr.Zero);
+            curve.IntersectWith(clip, Intersect.OnBothOperands, new Plane(clip.StartPoint, Vector3d.ZAxis), hits, IntPtr.Zero, IntPtr.Zero);
             List<Curve3d> parts = new List<Curve3d>();
             List<bool> inside = new List<bool>();
             foreach (Curve3d segment in segments)

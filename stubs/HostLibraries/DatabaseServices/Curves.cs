@@ -57,6 +57,20 @@ namespace Autodesk.AutoCAD.DatabaseServices
             }
         }
 
+        /// <summary>
+        /// A piece projected along a plane's normal onto it, with the same parameters (lines, and arcs
+        /// parallel to the plane; a tilted arc stays as it is); the piece itself without a plane.
+        /// </summary>
+        internal static Curve3d Flat(Curve3d c, Plane plane)
+        {
+            if (plane == null) return c;
+            Func<Point3d, Point3d> onto = x => x - (x - plane.PointOnPlane).DotProduct(plane.Normal) * plane.Normal;
+            if (c is LineSegment3d) return new LineSegment3d(onto(c.StartPoint), onto(c.EndPoint));
+            if (c is CircularArc3d a && a.Normal.IsParallelTo(plane.Normal, Tolerance.Global)) return new CircularArc3d(onto(a.Center), a.Normal, a.ReferenceVector, a.Radius, a.StartAngle, a.EndAngle);
+            if (c is EllipticalArc3d e && e.Normal.IsParallelTo(plane.Normal, Tolerance.Global)) return new EllipticalArc3d(onto(e.Center), e.MajorAxis, e.MinorAxis, e.MajorRadius, e.MinorRadius, e.StartAngle, e.EndAngle);
+            return c;
+        }
+
         /// <summary>A bulged segment of a polyline as a drawn piece: its centre, radius, start angle and sweep in OCS.</summary>
         internal static void BulgeArc(Point2d a, Point2d b, double bulge, out Point2d center, out double radius, out double start, out double sweep)
         {
@@ -92,10 +106,17 @@ namespace Autodesk.AutoCAD.DatabaseServices
         {
             IEnumerable<Curve3d> others = entityPointer is Curve c ? c.Pieces(intersectType == Intersect.ExtendArgument || intersectType == Intersect.ExtendBoth)
                 : entityPointer is IPiecewise pw ? pw.Pieces() : throw new Runtime.Exception(ErrorStatus.NotApplicable);
+            // with a plane: where the two meet seen along its normal, taken back onto this curve
             foreach (Curve3d a in Pieces(intersectType == Intersect.ExtendThis || intersectType == Intersect.ExtendBoth))
                 foreach (Curve3d b in others)
-                    foreach (Point3d p in a.IntersectWith(b))
-                        if (!points.Exists(q => q.IsEqualTo(p))) points.Add(p);
+                {
+                    Curve3d fa = Geo.Flat(a, projectionPlane);
+                    foreach (Point3d q in fa.IntersectWith(Geo.Flat(b, projectionPlane)))
+                    {
+                        Point3d p = fa == a ? q : a.EvaluatePoint(fa.GetParameterOf(q));
+                        if (!points.Exists(x => x.IsEqualTo(p))) points.Add(p);
+                    }
+                }
         }
 
         internal override IEnumerable<Entity> SubExplode() => throw new Runtime.Exception(ErrorStatus.NotApplicable);
