@@ -144,6 +144,16 @@ namespace Tests
             }
         }
 
+        // What a block reference shows, its nested references exploded in turn.
+        private static IEnumerable<Entity> Leaves(Entity e)
+        {
+            if (!(e is BlockReference br))
+                return new[] { e };
+            var pieces = new DBObjectCollection();
+            br.Explode(pieces);
+            return pieces.Cast<Entity>().SelectMany(Leaves);
+        }
+
         [Fact]
         public void ABlocksEntityOnALayerFrozenInAViewportIsNotExportedThroughIt()
         {
@@ -153,27 +163,29 @@ namespace Tests
                 using (Transaction tr = db.TransactionManager.StartTransaction())
                 {
                     var bt = (BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForWrite);
+                    var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForWrite);
                     var blk = new BlockTableRecord { Name = "BLK2" };
                     bt.Add(blk);
                     var hidden = new Circle(new Point3d(0, 0, 0), Vector3d.ZAxis, 6);
                     blk.AppendEntity(hidden);
                     hidden.LayerId = frozenLayer;
                     blk.AppendEntity(new Line(new Point3d(0, 0, 0), new Point3d(4, 0, 0)));
-                    var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForWrite);
                     ms.AppendEntity(new BlockReference(new Point3d(40, 60, 0), blk.ObjectId));
+                    // a block holding a custom object: redrawn for each viewport, one copy shown in each
+                    var custom = new BlockTableRecord { Name = "CUST" };
+                    bt.Add(custom);
+                    custom.AppendEntity(new CustomMarker(new Point3d(0, 0, 0)));
+                    custom.AppendEntity(new Line(new Point3d(0, 0, 0), new Point3d(0, 3, 0)));
+                    ms.AppendEntity(new BlockReference(new Point3d(60, 40, 0), custom.ObjectId));
                     tr.Commit();
                 }
-                var shown = new List<Entity>();
-                foreach (BlockReference br in Export("blockfrozen", out _).OfType<BlockReference>())
-                {
-                    var pieces = new DBObjectCollection();
-                    br.Explode(pieces);
-                    shown.AddRange(pieces.Cast<Entity>());
-                }
-                // both viewports show the block's line; only B its circle
-                Assert.Equal(2, shown.OfType<Line>().Count());
-                Assert.Single(shown.OfType<Circle>());
-                Assert.True(HasCircle(shown, ThroughB(new Point3d(40, 60, 0)), 6), Describe(shown));
+                List<Entity> shown = Export("blockfrozen", out _).OfType<BlockReference>().SelectMany(Leaves).ToList();
+                string all = Describe(shown);
+                // both viewports show the blocks' lines once; only B BLK2's circle
+                Assert.Equal(4, shown.OfType<Line>().Count());
+                Assert.Single(shown.OfType<Circle>(), c => Near(c.Radius, 6) || Near(c.Radius, 3));
+                Assert.True(HasCircle(shown, ThroughB(new Point3d(40, 60, 0)), 6), all);
+                Assert.Equal(2, shown.OfType<Circle>().Count(c => Near(c.Radius, 4) || Near(c.Radius, 2)));
             }
             finally
             {
