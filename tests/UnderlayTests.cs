@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices.Filters;
+using Autodesk.AutoCAD.Geometry;
 using StandIn;
 using Xunit;
 using AcApp = Autodesk.AutoCAD.ApplicationServices.Application;
@@ -62,6 +65,29 @@ namespace Tests
                 string path = Path.Combine(Directory.CreateDirectory(Dir).FullName, "pic.png");
                 File.WriteAllBytes(path, Convert.FromBase64String(
                     "iVBORw0KGgoAAAANSUhEUgAAAAQAAAACCAIAAADwyuo0AAAAEElEQVR4nGP4z8AARwzIHABvqgf5gNwAKAAAAABJRU5ErkJggg=="));
+                return path;
+            }
+        }
+
+        /// <summary>A DWF package of one sheet, "Plan", on 17 x 11 inch paper, as its manifest and the sheet's descriptor give it.</summary>
+        private static string Dwf
+        {
+            get
+            {
+                string path = Path.Combine(Directory.CreateDirectory(Dir).FullName, "plan.dwf");
+                File.Delete(path);
+                using (ZipArchive zip = new ZipArchive(File.Create(path), ZipArchiveMode.Create))
+                {
+                    string[] files =
+                    {
+                        "manifest.xml", "<dwf:Manifest xmlns:dwf='DWF-Manifest:6.0' version='6.0'><dwf:Sections><dwf:Section type='com.autodesk.dwf.ePlot' name='com.autodesk.dwf.ePlot_1' title='Plan'>"
+                            + "<dwf:Resources><dwf:Resource role='descriptor' mime='text/xml' href='com.autodesk.dwf.ePlot_1\\descriptor.xml'/></dwf:Resources></dwf:Section></dwf:Sections></dwf:Manifest>",
+                        "com.autodesk.dwf.ePlot_1/descriptor.xml", "<ePlot:Page xmlns:ePlot='DWF-ePlot:1.2'><ePlot:Paper units='in' width='17' height='11'/></ePlot:Page>",
+                    };
+                    for (int i = 0; i < files.Length; i += 2)
+                        using (StreamWriter w = new StreamWriter(zip.CreateEntry(files[i]).Open()))
+                            w.Write(files[i + 1]);
+                }
                 return path;
             }
         }
@@ -260,6 +286,30 @@ namespace Tests
         }
 
         [Fact]
+        public void ClipOnABlockReferenceGoesToXclip_TheBoundaryIsKeptInTheSavedDrawing()
+        {
+            HostSession.Run("NEW");
+            string h;
+            using (Transaction tr = Db.TransactionManager.StartTransaction())
+            {
+                BlockTableRecord block = new BlockTableRecord { Name = "Clipped" };
+                ObjectId blockId = ((BlockTable)tr.GetObject(Db.BlockTableId, OpenMode.ForWrite)).Add(block);
+                tr.AddNewlyCreatedDBObject(block, true);
+                BlockReference reference = new BlockReference(new Point3d(10, 0, 0), blockId);
+                ((BlockTableRecord)tr.GetObject(Db.CurrentSpaceId, OpenMode.ForWrite)).AppendEntity(reference);
+                tr.AddNewlyCreatedDBObject(reference, true);
+                h = reference.Handle.ToString();
+                tr.Commit();
+            }
+            string saved = Path.Combine(Directory.CreateDirectory(Dir).FullName, "clipped.dwg");
+            HostSession.Run("CLIP", h, "", "", "9,-1", "12,4", "SAVEAS", saved, "OPEN", saved);
+            DBDictionary ext = (DBDictionary)InSpace<BlockReference>().Single().ExtensionDictionary.GetObject(OpenMode.ForRead);
+            SpatialFilter filter = (SpatialFilter)((DBDictionary)ext.GetAt("ACAD_FILTER").GetObject(OpenMode.ForRead)).GetAt("SPATIAL").GetObject(OpenMode.ForRead);
+            Assert.True(filter.Definition.Enabled);
+            Assert.Equal("9,-1 12,-1 12,4 9,4", string.Join(" ", filter.Definition.GetPoints().Cast<Point2d>().Select(p => p.X + "," + p.Y)));
+        }
+
+        [Fact]
         public void AdjustSetsFadeWithinItsLimits_AMixedSelectionIsRefused()
         {
             string h = NewDrawingWithPdf();
@@ -277,6 +327,36 @@ namespace Tests
             output = HostSession.Run("ADJUST", h + " " + image, "", "*Cancel*");
             Assert.Contains("must all be of one kind", output);
             Assert.Equal(30, InSpace<PdfReference>().Single().Fade);
+        }
+
+        [Fact]
+        public void DwfSheetTakesItsPaperSizeAndUnitsFromThePackage()
+        {
+            HostSession.Run("NEW");
+            Db.Insunits = UnitsValue.Millimeters;
+            Assert.Contains("Specify scale factor [Unit] <25.4>", HostSession.Run("-DWFATTACH", Dwf, "Plan", "0,0", "", "0"));
+            Point3d corner = InSpace<DwfReference>().Single().GeometricExtents.MaxPoint;
+            Assert.Equal(17 * 25.4, corner.X, 6);
+            Assert.Equal(11 * 25.4, corner.Y, 6);
+        }
+
+        [Fact]
+        public void DgnAttachRefusesAFileThatIsNoDesignFile()
+        {
+            HostSession.Run("NEW");
+            string notes = Path.Combine(Directory.CreateDirectory(Dir).FullName, "notes.dgn");
+            File.WriteAllText(notes, "Not a drawing at all");
+            object filedia = HostCore.GetVariable("FILEDIA");
+            HostCore.SetVariable("FILEDIA", (short)0);
+            try
+            {
+                Assert.Contains("Not a design file", HostSession.Run("DGNATTACH", notes, "*Cancel*"));
+            }
+            finally
+            {
+                HostCore.SetVariable("FILEDIA", filedia);
+            }
+            Assert.Empty(InSpace<DgnReference>());
         }
 
         [Fact]

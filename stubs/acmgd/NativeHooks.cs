@@ -2,8 +2,9 @@
 // native start helpers that ManagedInit runs (idk() and mkj() their ends in ManagedTerm); here idf()
 // joins the entry points to the stand-in core (StandIn.HostCore) where the native core would call
 // them: the idle handlers between commands, the colour-theme and workspace events when COLORTHEME
-// or WSCURRENT change, and the commands whose native part opens a dialog through Module1
-// (IMAGEATTACH and XATTACH through AcUnderlay.dll, BESETTINGS through AcAeNet.dll).
+// or WSCURRENT change, the commands whose native part opens a dialog through Module1
+// (IMAGEATTACH and XATTACH through AcUnderlay.dll, BESETTINGS through AcAeNet.dll), and the native
+// XCLIP and VPCLIP (NativeClipCommands.cs).
 // The entry points that the native core calls on its own windows, ribbon, dialogs and reactors
 // have no counterpart in the stand-in core; the reactor forwarders that receive and ignore an
 // event (document manager, profiles, UCS, views) are not joined.
@@ -22,6 +23,8 @@ internal unsafe partial class Module1
         HostCore.AddCommand(NativeCommandGroup, "IMAGEATTACH", null, CommandFlags.Modal, InvokeUnderlayImageAttach);
         HostCore.AddCommand(NativeCommandGroup, "XATTACH", null, CommandFlags.Modal, InvokeUnderlayXrefAttach);
         HostCore.AddCommand(NativeCommandGroup, "BESETTINGS", null, CommandFlags.Modal, InvokeBESettings);
+        HostCore.AddCommand(NativeCommandGroup, "XCLIP", null, CommandFlags.Modal | CommandFlags.UsePickSet, XClipCommand);
+        HostCore.AddCommand(NativeCommandGroup, "VPCLIP", null, CommandFlags.Modal | CommandFlags.UsePickSet, VPClipCommand);
     }
 
     internal static void idk()

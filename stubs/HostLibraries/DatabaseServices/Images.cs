@@ -2,13 +2,14 @@
 // pixel size read from the file's header) and images placed by an origin and two axes; underlay
 // definitions (a sheet, page or model of a DWF, DGN or PDF file) and their references (placed,
 // scaled, rotated, clipped, faded, with their layers on or off); and the underlay hosts that read
-// what sheets a file has.
+// what sheets a file has: a PDF's pages, a DWF package's sheets with their paper sizes; a DGN file
+// is checked to be a design file, and its model list is a plain stand-in (one default model).
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
-using System.Text;
-using System.Text.RegularExpressions;
+using System.Linq;
+using System.Xml.Linq;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.GraphicsInterface;
 using Autodesk.AutoCAD.Runtime;
@@ -161,7 +162,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Extents2d Extents { get; }
         public UnitsValue Units { get; }
         public System.Drawing.Bitmap Thumbnail => null;
-        public bool UsingPartialContent => false;
     }
 
     /// <summary>An opened underlay file and its items.</summary>
@@ -193,23 +193,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal abstract List<UnderlayItem> ReadItems(byte[] file);
         /// <summary>The layers of a file (the PDF host's optional content groups); none for the others.</summary>
         internal virtual UnderlayLayer[] ReadLayers(byte[] file) => new UnderlayLayer[0];
-
-        internal static string Latin1(byte[] b, int start, int count) => Encoding.GetEncoding(28591).GetString(b, start, count);
-
-        /// <summary>The text of a zlib stream's data (its two-byte header skipped).</summary>
-        internal static string Inflate(byte[] b, int start, int count, bool zlibHeader)
-        {
-            try
-            {
-                using (var ds = new DeflateStream(new MemoryStream(b, start + (zlibHeader ? 2 : 0), count - (zlibHeader ? 2 : 0)), CompressionMode.Decompress))
-                using (var ms = new MemoryStream())
-                {
-                    ds.CopyTo(ms);
-                    return Latin1(ms.ToArray(), 0, (int)ms.Length);
-                }
-            }
-            catch (InvalidDataException) { return ""; }
-        }
     }
 
     /// <summary>PDF: one item per page (its media box, in inches), pages found in the file's objects and its compressed object streams.</summary>
@@ -219,38 +202,48 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal override UnderlayLayer[] ReadLayers(byte[] file) => P002PdfFile.ReadLayers(file);
     }
 
-    /// <summary>DWF (a zip package): one item per plot section its manifest names.</summary>
+    /// <summary>DWF (a zip package): one item per plot section its manifest names, its paper's size and units
+    /// (inches or millimetres) read from the section's descriptor.</summary>
     internal sealed class DwfFileHost : UnderlayHost
     {
         internal override List<UnderlayItem> ReadItems(byte[] file)
         {
             var items = new List<UnderlayItem>();
-            for (int i = 0; i + 30 < file.Length;)
-            {
-                if (BitConverter.ToUInt32(file, i) != 0x04034b50) break;
-                int method = BitConverter.ToUInt16(file, i + 8), size = BitConverter.ToInt32(file, i + 18), nameLen = BitConverter.ToUInt16(file, i + 26), extra = BitConverter.ToUInt16(file, i + 28);
-                string name = Latin1(file, i + 30, nameLen);
-                int data = i + 30 + nameLen + extra;
-                if (name.EndsWith("manifest.xml", StringComparison.OrdinalIgnoreCase))
+            using (var zip = new ZipArchive(new MemoryStream(file), ZipArchiveMode.Read))
+                foreach (XElement section in Named(Xml(zip, "manifest.xml"), "Section").Where(e => (string)e.Attribute("type") == "com.autodesk.dwf.ePlot"))
                 {
-                    string xml = method == 8 ? Inflate(file, data, size, false) : Latin1(file, data, size);
-                    foreach (Match m in Regex.Matches(xml, @"<\w*:?Section\b[^>]*type=""com\.autodesk\.dwf\.ePlot""[^>]*>"))
-                    {
-                        Match t = Regex.Match(m.Value, @"title=""([^""]*)""");
-                        items.Add(new UnderlayItem(t.Success ? t.Groups[1].Value : "Sheet" + (items.Count + 1), Geo.E2(0, 0, 0, 0), UnitsValue.Inches));
-                    }
+                    string descriptor = Named(section, "Resource").Where(e => (string)e.Attribute("role") == "descriptor").Select(e => (string)e.Attribute("href")).FirstOrDefault();
+                    XElement paper = Named(Xml(zip, descriptor), "Paper").FirstOrDefault() ?? throw new Runtime.Exception(ErrorStatus.InvalidInput, "No paper in the DWF sheet " + (string)section.Attribute("title"));
+                    string units = (string)paper.Attribute("units");
+                    items.Add(new UnderlayItem((string)section.Attribute("title") ?? "Sheet" + (items.Count + 1), Geo.E2(0, 0, (double)paper.Attribute("width"), (double)paper.Attribute("height")),
+                        units == "mm" ? UnitsValue.Millimeters : units == "in" ? UnitsValue.Inches : UnitsValue.Undefined));
                 }
-                i = data + size;
-            }
             if (items.Count == 0) throw new Runtime.Exception(ErrorStatus.InvalidInput, "No sheets found in the DWF package");
             return items;
         }
+
+        /// <summary>The XML of a file in a zip package (its name matched with either slash), or null.</summary>
+        private static XDocument Xml(ZipArchive zip, string name)
+        {
+            ZipArchiveEntry entry = zip.Entries.FirstOrDefault(e => string.Equals(e.FullName.Replace('\\', '/'), name?.Replace('\\', '/'), StringComparison.OrdinalIgnoreCase));
+            if (entry == null) return null;
+            using (Stream s = entry.Open()) return XDocument.Load(s);
+        }
+
+        private static IEnumerable<XElement> Named(XContainer x, string localName) => x?.Descendants().Where(e => e.Name.LocalName == localName) ?? Enumerable.Empty<XElement>();
     }
 
-    /// <summary>DGN: the stand-in reads no models of its own; a file's one model is its default model.</summary>
+    /// <summary>DGN: a V7 design file (its first element the type-9 control block) or a V8 one (a compound
+    /// document); another file is refused. The stand-in reads no models of its own: a file's one model is its default model.</summary>
     internal sealed class DgnFileHost : UnderlayHost
     {
-        internal override List<UnderlayItem> ReadItems(byte[] file) => new List<UnderlayItem> { new UnderlayItem("Default", Geo.E2(0, 0, 0, 0), UnitsValue.Undefined) };
+        internal override List<UnderlayItem> ReadItems(byte[] file)
+        {
+            bool v7 = file.Length >= 4 && (file[0] == 0x08 || file[0] == 0xC8) && file[1] == 0x09 && file[2] == 0xFE && file[3] == 0x02;
+            bool v8 = file.Length >= 8 && BitConverter.ToUInt64(file, 0) == 0xE11AB1A1E011CFD0;
+            if (!v7 && !v8) throw new Runtime.Exception(ErrorStatus.InvalidInput, "Not a design file");
+            return new List<UnderlayItem> { new UnderlayItem("Default", Geo.E2(0, 0, 0, 0), UnitsValue.Undefined) };
+        }
     }
 
     /// <summary>A file and the item of it an underlay shows; kept in the named objects dictionary under its kind's key.</summary>
@@ -341,8 +334,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public int UnderlayLayerCount => Layers.Count;
         public UnderlayLayer GetUnderlayLayer(int index) => Layers[index];
         public void SetUnderlayLayer(int index, UnderlayLayer layer) => Layers[index] = layer;
-        /// <summary>Sets the layers the underlay has (their states kept per reference).</summary>
-        public void SetUnderlayLayers(UnderlayLayer[] layers) => m_layers = new List<UnderlayLayer>(layers);
 
         /// <summary>Item units (its extents' coordinates) to WCS: scaled, rotated, into the normal's plane, to the position.</summary>
         public Matrix3d Transform
