@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Runtime;
 using Xunit;
 
@@ -42,6 +44,39 @@ namespace Tests
             string output = HostSession.Run("TESTABORT");
             string before = output.Substring(output.IndexOf("before ") + 7).Split('\n')[0].Trim();
             InOrder(output, "before " + before, "inside " + (int.Parse(before) + 1), "after " + before);
+        }
+
+        [Fact]
+        public void DocumentsTransactionIsAnAppTransaction()
+        {
+            InOrder(HostSession.Run("TESTAPPTRANSACTION"), "transaction AppTransaction, on top");
+        }
+
+        /// <summary>A drawing file whose model space holds the one entity.</summary>
+        private static void SaveDrawing(string file, Entity entity)
+        {
+            using (Database db = new Database(true, true))
+            {
+                using (Transaction tr = db.TransactionManager.StartTransaction())
+                {
+                    BlockTableRecord model = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForWrite);
+                    model.AppendEntity(entity);
+                    tr.AddNewlyCreatedDBObject(entity, true);
+                    tr.Commit();
+                }
+                db.SaveAs(file, DwgVersion.Current);
+            }
+        }
+
+        [Fact]
+        public void ReloadedXrefHoldsTheFilesNewContents()
+        {
+            HostSession.EnsureStarted();
+            string file = Path.Combine(Path.GetTempPath(), "xref" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".dwg");
+            SaveDrawing(file, new Line(new Point3d(0, 0, 0), new Point3d(1, 1, 0)));
+            InOrder(HostSession.Run("TESTXREF", "Attach", file), "xref holds Line\n");
+            SaveDrawing(file, new Circle(new Point3d(0, 0, 0), Vector3d.ZAxis, 1));
+            InOrder(HostSession.Run("TESTXREF", "Reload", file), "xref holds Circle\n");
         }
 
         [Fact]

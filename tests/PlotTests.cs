@@ -227,6 +227,14 @@ namespace Tests
         }
 
         [Fact]
+        public void PublishHandlerAddedBeforeThePublishingModuleLoads_HearsThePublish()
+        {
+            string output = HostSession.Run("TESTPUBLISH", Folder("late"));
+            int loaded = output.IndexOf("publishing module loaded: False", StringComparison.Ordinal);
+            Assert.True(loaded >= 0 && output.IndexOf("heard EndPublish", loaded, StringComparison.Ordinal) > 0, output);
+        }
+
+        [Fact]
         public void PlotStyleTables_AreTheFilesOfThePlotStylesFolder_ReadAgainOnRefresh()
         {
             HostSession.EnsureStarted();

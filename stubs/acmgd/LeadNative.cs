@@ -82,10 +82,17 @@ internal unsafe partial struct AcApDocumentIterator
     private long m_Null;
 }
 
-/// <summary>The native transaction manager of a document's database.</summary>
+/// <summary>The native transaction manager of a document's database: the database's stand-in manager.</summary>
 internal unsafe partial struct AcTransactionManager
 {
     private long m_Null;
+
+    /// <summary>Starts a transaction on the database's stack; the pointer stands for it.</summary>
+    internal IntPtr startTransaction()
+    {
+        fixed (AcTransactionManager* self = &this)
+            return Native.PointerOf(Native.Get<Autodesk.AutoCAD.DatabaseServices.TransactionManager>(self).StartTransaction());
+    }
 }
 
 /// <summary>The native profile manager's reactor behind UserConfigurationManager's events.</summary>

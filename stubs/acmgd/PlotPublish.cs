@@ -2,7 +2,8 @@
 // event group, forwarding the events that have handlers), the plot logger, and the publish job,
 // which plots each sheet of a DsdData through a plot engine (see PlotEngine.cs). Single-sheet
 // types write one file per sheet into the destination folder; multi-sheet types write the sheets
-// to a temporary folder and join them into the destination file.
+// to a temporary folder and join them into the destination file. The job runs in the publishing
+// module (AcPublish.crx), which it loads; the publish reactors' manager is that module's.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -41,23 +42,33 @@ namespace Autodesk.AutoCAD.PlottingServices
 
         private static readonly List<ReactorRecord> s_publishReactors = new List<ReactorRecord>();
 
+        /// <summary>A publish reactor (group 0) forwards events once its connection has added it to the publishing module's manager.</summary>
         internal static void* MgReactor_Add(void* reactor, Publisher owner, int group, int flag)
         {
             ReactorRecord record = Native.Get<ReactorRecord>(reactor);
-            if (record == null)
-                s_publishReactors.Add(record = new ReactorRecord { Owner = owner, Group = group });
+            if (record == null && (record = new ReactorRecord { Owner = owner, Group = group }).Group != 0)
+                s_publishReactors.Add(record);
             record.Mask |= flag;
             return Native.ToPointer(record);
         }
 
+        /// <summary>A reactor with no events left is deleted; a publish reactor still in the manager when it is removed from there.</summary>
         internal static void* MgReactor_Remove(void* reactor, int flag)
         {
             ReactorRecord record = Native.Get<ReactorRecord>(reactor);
             if (record == null || (record.Mask &= ~flag) != 0)
                 return reactor;
-            s_publishReactors.Remove(record);
-            Native.Release((IntPtr)reactor);
+            if (record.Group != 0 || !s_publishReactors.Contains(record))
+                AcPublishReactorManager_RemoveReactor(reactor);
             return null;
+        }
+
+        internal static void AcPublishReactorManager_AddReactor(void* reactor) => s_publishReactors.Add(Native.Get<ReactorRecord>(reactor));
+
+        internal static void AcPublishReactorManager_RemoveReactor(void* reactor)
+        {
+            s_publishReactors.Remove(Native.Get<ReactorRecord>(reactor));
+            Native.Release((IntPtr)reactor);
         }
 
         private static void Fire(MG_PublisherEventsFlag flag, Action<Publisher> fire) => Fire(0, (int)flag, fire);
@@ -139,6 +150,7 @@ namespace Autodesk.AutoCAD.PlottingServices
             PublishRecord run = new PublishRecord { Logger = new PlotLogger(PointerOf(log), false) };
             progress = progress ?? new PlotProgressDialog(false, sheets.Count, true);
             List<Database> opened = new List<Database>();
+            Autodesk.AutoCAD.Runtime.SystemObjects.DynamicLinker.LoadModule("AcPublish.crx", false, false);
 
             Fire(MG_PublisherEventsFlag.ePublish_AboutToBeginBackgroundPublishing, p => p.FireAboutToBeginBackgroundPublishing(new AboutToBeginBackgroundPublishingEventArgs(dsd, IntPtr.Zero, false)));
             Fire(MG_PublisherEventsFlag.ePublish_AboutToBeginPublishing, p => p.FireAboutToBeginPublishing(new AboutToBeginPublishingEventArgs(dsd, IntPtr.Zero, run.Logger, false)));

@@ -9,7 +9,7 @@ using Autodesk.AutoCAD.Runtime;
 
 namespace TestPlugin
 {
-    /// <summary>Commands that use documents, locks, transactions and settings as a part would.</summary>
+    /// <summary>Commands that use documents, locks, transactions, xrefs, settings and publishing as a part would.</summary>
     public static class DocumentCommands
     {
         private static bool s_watching;
@@ -112,6 +112,66 @@ namespace TestPlugin
                     n++;
             }
             return n;
+        }
+
+        /// <summary>Tells what kind of transaction the document's transaction manager starts.</summary>
+        [CommandMethod("TESTAPPTRANSACTION")]
+        public static void AppTransaction()
+        {
+            Document doc = Application.DocumentManager.MdiActiveDocument;
+            using (Transaction tr = doc.TransactionManager.StartTransaction())
+                Say("transaction " + tr.GetType().Name + (doc.TransactionManager.TopTransaction != null ? ", on top" : ""));
+        }
+
+        /// <summary>Attaches a drawing as an xref, or reads the attached one again, and lists what its block holds.</summary>
+        [CommandMethod("TESTXREF")]
+        public static void Xref()
+        {
+            Editor ed = Application.DocumentManager.MdiActiveDocument.Editor;
+            Database db = Application.DocumentManager.MdiActiveDocument.Database;
+            bool attach = ed.GetKeywords("\nXref", "Attach", "Reload").StringResult == "Attach";
+            string file = ed.GetString("\nDrawing file: ").StringResult;
+            ObjectId xrefId = attach ? db.AttachXref(file, System.IO.Path.GetFileNameWithoutExtension(file)) : ObjectId.Null;
+            string held = "";
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                foreach (ObjectId id in (BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForRead))
+                    if (!attach && ((BlockTableRecord)tr.GetObject(id, OpenMode.ForRead)).PathName == file)
+                        XrefFileLock.ReloadFile(new ObjectIdCollection(new[] { xrefId = id }));
+                foreach (ObjectId id in (BlockTableRecord)tr.GetObject(xrefId, OpenMode.ForRead))
+                    held += " " + tr.GetObject(id, OpenMode.ForRead).GetType().Name;
+                tr.Commit();
+            }
+            Say("xref holds" + held);
+        }
+
+        /// <summary>Publishes the current drawing's model space to a folder with an EndPublish handler added first.</summary>
+        [CommandMethod("TESTPUBLISH")]
+        public static void Publish()
+        {
+            Document doc = Application.DocumentManager.MdiActiveDocument;
+            Autodesk.AutoCAD.Publishing.Publisher publisher = Application.Publisher;
+            Autodesk.AutoCAD.Publishing.EndPublishEventHandler end = (s, e) => Say("heard EndPublish");
+            Say("publishing module loaded: " + SystemObjects.DynamicLinker.IsModuleLoaded("AcPublish.crx"));
+            publisher.EndPublish += end;
+            try
+            {
+                Autodesk.AutoCAD.PlottingServices.DsdData dsd = new Autodesk.AutoCAD.PlottingServices.DsdData();
+                dsd.DestinationName = doc.Editor.GetString("\nFolder: ").StringResult;
+                dsd.SheetType = Autodesk.AutoCAD.PlottingServices.SheetType.SinglePdf;
+                Autodesk.AutoCAD.PlottingServices.DsdEntry sheet = new Autodesk.AutoCAD.PlottingServices.DsdEntry();
+                sheet.DwgName = doc.Name;
+                sheet.Layout = "Model";
+                sheet.Title = "Model";
+                Autodesk.AutoCAD.PlottingServices.DsdEntryCollection sheets = new Autodesk.AutoCAD.PlottingServices.DsdEntryCollection();
+                sheets.Add(sheet);
+                dsd.SetDsdEntryCollection(sheets);
+                publisher.PublishExecute(dsd, null);
+            }
+            finally
+            {
+                publisher.EndPublish -= end;
+            }
         }
 
         /// <summary>Writes a value to the current profile's settings, or reads it back.</summary>

@@ -1,26 +1,24 @@
 namespace Autodesk.AutoCAD.Publishing
 {
     /// <summary>
-    /// Attaches the native publish reactor once the module that raises the publishing events is
-    /// loaded.
+    /// Adds a Publisher's publish reactor to the reactor manager of the module that raises the
+    /// publishing events, once that module is loaded, and removes it again.
     /// </summary>
     internal partial class PublishEventConnection
     {
-        internal PublishEventConnection(string moduleName) : base(moduleName)
+        internal unsafe PublishEventConnection(MgPublishReactor* reactor) : base("AcPublish.crx")
         {
+            m_pPublishReactor = reactor;
         }
 
         public override unsafe void ConnectToEventSource()
         {
-            if (m_pPublishReactor == null)
-            {
-                m_pPublishReactor = (MgPublishReactor*)StandIn.Native.ToPointer(this);
-            }
+            PlottingServices.Interop.AcPublishReactorManager_AddReactor(m_pPublishReactor);
         }
 
         public override unsafe void DisconnectFromEventSource()
         {
-            StandIn.Native.Release(new System.IntPtr(m_pPublishReactor));
+            PlottingServices.Interop.AcPublishReactorManager_RemoveReactor(m_pPublishReactor);
             m_pPublishReactor = null;
         }
     }

@@ -1,6 +1,6 @@
 // Stand-in for smaller parts of the host database: draw order tables, spatial (xclip) filters,
 // fields, sub-entity paths, custom object snap modes, a drawing's summary information and
-// external-reference attachment.
+// external-reference attachment and reloading.
 using System;
 using System.Collections.Generic;
 using Autodesk.AutoCAD.Geometry;
@@ -51,19 +51,30 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public sealed partial class Database
     {
-        /// <summary>Makes a block that refers to another drawing by its path.</summary>
+        /// <summary>Makes a block that refers to another drawing by its path, holding what the drawing's model space holds.</summary>
         public ObjectId AttachXref(string fileName, string blockName)
         {
             var bt = (BlockTable)BlockTableId.Target;
-            Point3d origin = new Point3d();
-            try
-            {
-                var xdb = new Database(false, true);
-                xdb.ReadDwgFile(HostApplicationServices.Current.FindFile(fileName, this, FindFileHint.XRefDrawing), FileOpenMode.OpenForReadAndAllShare, false, null);
-                origin = xdb.Insbase;
-            }
+            ObjectId id = bt.Add(new BlockTableRecord { Name = blockName, PathName = fileName });
+            try { ReloadXrefs(new ObjectIdCollection(new[] { id })); }
             catch (Runtime.Exception) { }
-            return bt.Add(new BlockTableRecord { Name = blockName, PathName = fileName, Origin = origin });
+            return id;
+        }
+
+        /// <summary>Reads each external reference's drawing again: its block then holds what the drawing's model space holds now.</summary>
+        public void ReloadXrefs(ObjectIdCollection xrefIds)
+        {
+            foreach (ObjectId id in xrefIds)
+            {
+                var btr = (BlockTableRecord)id.Target;
+                var xdb = new Database(false, true);
+                xdb.ReadDwgFile(HostApplicationServices.Current.FindFile(btr.PathName, this, FindFileHint.XRefDrawing), FileOpenMode.OpenForReadAndAllShare, false, null);
+                foreach (ObjectId old in btr) old.Target.Erase();
+                btr.Origin = xdb.Insbase;
+                btr.IsUnloaded = false;
+                var model = (BlockTableRecord)SymbolUtilityServices.GetBlockModelSpaceId(xdb).Target;
+                WblockCloneObjects(new ObjectIdCollection(model), id, new IdMapping(), DuplicateRecordCloning.Ignore, false);
+            }
         }
 
         public ObjectId OverlayXref(string fileName, string blockName)

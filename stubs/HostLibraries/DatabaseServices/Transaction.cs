@@ -19,7 +19,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
         private readonly List<DBObject> m_opened = new List<DBObject>();
         private readonly HashSet<DBObject> m_new = new HashSet<DBObject>();
 
-        protected internal Transaction(IntPtr unmanagedPointer, bool autoDelete) : base(unmanagedPointer, autoDelete) { }
+        /// <summary>A wrapper of a transaction the host started, behind its native pointer: it shares the
+        /// transaction's records, and with autoDelete disposing it ends that transaction.</summary>
+        protected internal Transaction(IntPtr unmanagedPointer, bool autoDelete) : this((Transaction)StandIn.Native.Get(unmanagedPointer)) { Attach(unmanagedPointer, autoDelete); }
         internal Transaction(TransactionManager manager, bool stacked) { m_manager = manager; Start(stacked); }
 
         /// <summary>Another wrapper of an open transaction (what TopTransaction gives): it shares the
@@ -31,7 +33,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public virtual TransactionManager TransactionManager => m_manager;
 
-        /// <summary>Puts the transaction on its database's stack; a subclass made from a native pointer starts on first use.</summary>
+        /// <summary>Puts the transaction on its database's stack.</summary>
         private void Start(bool stacked)
         {
             if (m_started) return;
@@ -129,6 +131,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
             if (!m_ended && m_started && !m_borrowed) Abort();
             base.Dispose(disposing);
         }
+
+        protected override void DeleteUnmanagedObject() => m_open.Dispose();
     }
 
     /// <summary>A transaction that keeps no place on the stack.</summary>

@@ -70,6 +70,14 @@ namespace Autodesk.AutoCAD.ApplicationServices
   public sealed partial class TransactionManager
   {
     /// <summary>
+    /// The native manager starts the transaction; the document's wrapper of it is an AppTransaction.
+    /// </summary>
+    public override unsafe Transaction StartTransaction()
+    {
+      return new AppTransaction(GetImpObj()->startTransaction(), true, this);
+    }
+
+    /// <summary>
     /// Graphics are drawn by no display here; queued graphics are simply let go.
     /// </summary>
     public void FlushGraphics()
@@ -91,12 +99,29 @@ namespace Autodesk.AutoCAD.ApplicationServices
         ReloadFile(-1);
     }
 
+    /// <summary>
+    /// A lock made here holds the files of the working drawing's xrefs: index -1 reloads them all,
+    /// else the one at index.
+    /// </summary>
     public void ReloadFile(int index)
     {
+      ObjectIdCollection blocks = new ObjectIdCollection();
+      foreach (ObjectId id in (BlockTable)HostApplicationServices.WorkingDatabase.BlockTableId.GetObject(OpenMode.ForRead))
+        if (((BlockTableRecord)id.GetObject(OpenMode.ForRead)).IsFromExternalReference)
+          blocks.Add(id);
+      ReloadFile(blocks, index);
     }
 
+    /// <summary>
+    /// Reads the files of the xref blocks again into their blocks: all of them for index -1, else
+    /// the one at index.
+    /// </summary>
     public static void ReloadFile(ObjectIdCollection blocks, int index)
     {
+      if (blocks.Count == 0)
+        return;
+      Database db = blocks[0].Database;
+      db.ReloadXrefs(index < 0 ? blocks : new ObjectIdCollection(new ObjectId[] { blocks[index] }));
     }
   }
 }

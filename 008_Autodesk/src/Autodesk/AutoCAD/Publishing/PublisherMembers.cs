@@ -24,14 +24,30 @@ namespace Autodesk.AutoCAD.Publishing
             PlottingServices.Interop.AcPublishExecute(dsdData, null, progressDialog);
         }
 
+        private PublishEventConnection m_publishConnection;
+
+        /// <summary>
+        /// The publish reactor is added to the publishing module's reactor manager by its connection:
+        /// at once when the module is loaded, else when it loads.
+        /// </summary>
         private unsafe void addPublishEvent(MG_PublisherEventsFlag flag)
         {
             m_publishReactor = (MgPublishReactor*)PlottingServices.Interop.MgReactor_Add(m_publishReactor, this, 0, (int)flag);
+            if (m_publishConnection == null)
+            {
+                m_publishConnection = new PublishEventConnection(m_publishReactor);
+                m_publishConnection.Init();
+            }
         }
 
         private unsafe void removePublishEvent(MG_PublisherEventsFlag flag)
         {
             m_publishReactor = (MgPublishReactor*)PlottingServices.Interop.MgReactor_Remove(m_publishReactor, (int)flag);
+            if (m_publishReactor == null && m_publishConnection != null)
+            {
+                m_publishConnection.Term();
+                m_publishConnection = null;
+            }
         }
 
         private unsafe void addPublishUIEvent(MG_PublisherUIEventsFlag flag)
