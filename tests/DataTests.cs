@@ -99,6 +99,12 @@ namespace Tests
         }
 
         [Fact]
+        public void UppercaseChangesTheSelectedText()
+        {
+            Assert.Contains("text Hello WORLD (editing)", HostSession.Run("TESTIPE", "Hello world", "world", "Uppercase"));
+        }
+
+        [Fact]
         public void LayerItemsFollowTheDrawing()
         {
             DataItemCollection layers = Application.UIBindings.Collections["layer"];

@@ -45,6 +45,16 @@ namespace Tests
         }
 
         [Fact]
+        public void RecentDocumentTellsTheVersionAndLastSaverThatItsFileKeeps()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "recent-" + Guid.NewGuid().ToString("N") + ".dwg");
+            InOrder(HostSession.Run("NEW", "SAVEAS", file, "TESTRECENT"), "recent " + Path.GetFileName(file) + " AC1032 by " + Environment.UserName);
+            // Saved by someone else since then: the file tells.
+            File.WriteAllText(file, File.ReadAllText(file).Replace("\"" + Environment.UserName + "\"", "\"Someone\""));
+            InOrder(HostSession.Run("OPEN", file, "TESTRECENT", "CLOSE", "CLOSE"), "recent " + Path.GetFileName(file) + " AC1032 by Someone");
+        }
+
+        [Fact]
         public void SettingWrittenInOneRunIsReadInTheNext()
         {
             string value = "v" + Guid.NewGuid().ToString("N").Substring(0, 8);

@@ -2,7 +2,7 @@
 // opens (AcEdInplaceTextEditor and its settings, as 008's ApplicationServices.InplaceTextEditor
 // wraps them) and the IPE functions of Module1 that the ribbon's text editor (Windows.Data)
 // calls. One session edits one MText: each change goes straight into the MText's contents or
-// attachment, and can be undone and redone.
+// attachment, and can be undone and redone; the editor's native dialogs and menus are not shown.
 using System;
 using System.Collections.Generic;
 using Autodesk.AutoCAD.DatabaseServices;
@@ -165,6 +165,44 @@ internal sealed class IpeSession
         Changed();
     }
 
+    /// <summary>Changes the case of the selected text, leaving the letters of its format codes (\P, \C …); the selection stays.</summary>
+    internal void ChangeCase(bool upper)
+    {
+        Record();
+        char[] chars = Selected.ToCharArray();
+        for (int i = 0; i < chars.Length; i++)
+            if (SelectionStart + i == 0 || Contents[SelectionStart + i - 1] != '\\')
+                chars[i] = upper ? char.ToUpper(chars[i]) : char.ToLower(chars[i]);
+        Text.Contents = Contents.Remove(SelectionStart, SelectionLength).Insert(SelectionStart, new string(chars));
+        Changed();
+    }
+
+    /// <summary>Numbers the paragraphs (parted by \P) that the selection touches, "1. ", "2. " …, and selects them.</summary>
+    internal void Number()
+    {
+        Record();
+        string[] paragraphs = Contents.Split(new[] { "\\P" }, StringSplitOptions.None);
+        var text = new System.Text.StringBuilder();
+        int at = 0, number = 0, first = -1, last = 0, end = SelectionStart + SelectionLength;
+        for (int i = 0; i < paragraphs.Length; at += paragraphs[i].Length + 2, i++)
+        {
+            if (i > 0)
+                text.Append("\\P");
+            bool touched = at <= end && at + paragraphs[i].Length >= SelectionStart;
+            if (touched && first < 0)
+                first = text.Length;
+            if (touched)
+                text.Append(++number).Append(". ");
+            text.Append(paragraphs[i]);
+            if (touched)
+                last = text.Length;
+        }
+        Text.Contents = text.ToString();
+        SelectionStart = first;
+        SelectionLength = last - first;
+        Changed();
+    }
+
     internal bool CanCopy => SelectionLength > 0;
     internal bool CanPaste => s_clipboard.Length > 0;
 
@@ -295,6 +333,23 @@ internal unsafe partial class Module1
     internal static void fin__TXTEXT__Import(AcEdInplaceTextEditor* editor) { }
     internal static void fin__TXTEXT__RunParagraphDialog(AcEdInplaceTextEditor* editor) { }
     internal static void fnmask(AcEdInplaceTextEditor* editor) { }
+    internal static void fnuppercase(AcEdInplaceTextEditor* editor) => IpeSession.Of(editor).ChangeCase(true);
+    internal static void fnlowercase(AcEdInplaceTextEditor* editor) => IpeSession.Of(editor).ChangeCase(false);
+    internal static void fnnumbering(AcEdInplaceTextEditor* editor) => IpeSession.Of(editor).Number();
+
+    /// <summary>Ends the editing; the text keeps what was typed, as each change went straight into it.</summary>
+    internal static void fnclose(AcEdInplaceTextEditor* editor) => IpeSession.Of(editor).Close();
+
+    // The editor's own dialogs and menus are native windows that the stand-in host does not have:
+    // the command line says which one would open.
+    internal static void fin__TXTEXT__RunFieldDialog(AcEdInplaceTextEditor* editor) => NotShown(editor, "field dialog");
+    internal static void fin__TXTEXT__ShowSymbolMenu(AcEdInplaceTextEditor* editor) => NotShown(editor, "symbol menu");
+    internal static void fin__TXTEXT__ShowParagraphAlignmentMenu(AcEdInplaceTextEditor* editor) => NotShown(editor, "paragraph alignment menu");
+    internal static void fin__TXTEXT__ShowCharacterSetMenu(AcEdInplaceTextEditor* editor) => NotShown(editor, "character set menu");
+    internal static void fin__TXTEXT__ShowOptionsMenu(AcEdInplaceTextEditor* editor) => NotShown(editor, "options menu");
+
+    private static void NotShown(AcEdInplaceTextEditor* editor, string what) =>
+        HostCore.WriteLine("The in-place text editor's " + what + " is a native window, not shown here.");
     internal static void fncolumns(AcEdInplaceTextEditor* editor, AcEdInplaceTextEditor.TextColumnType type) { }
 
     /// <summary>Mode 0 sets the spacing to the menu's multiple, 2 clears it to single, 1 (more spacing) is a dialog.</summary>

@@ -114,6 +114,17 @@ namespace TestPlugin
             return n;
         }
 
+        /// <summary>Tells the latest recent document's name, version and last saver.</summary>
+        [CommandMethod("TESTRECENT")]
+        public static void Recent()
+        {
+            foreach (RecentDocument recent in Application.RecentDocuments)
+            {
+                Say("recent " + System.IO.Path.GetFileName(recent.Path) + " " + recent.Version + " by " + recent.LastSavedBy);
+                return;
+            }
+        }
+
         /// <summary>Writes a value to the current profile's settings, or reads it back.</summary>
         [CommandMethod("TESTSETTING")]
         public static void Setting()

@@ -32,6 +32,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Vector3d Ucsxdir = Vector3d.XAxis, Ucsydir = Vector3d.YAxis;
         public Point2d Limmin, Limmax = new Point2d(420, 297);
         public string OriginalFileName = "";
+        public string Acadver = "";
         public DatabaseSummaryInfo SummaryInfo;
         public long HandSeed = 1;
     }
@@ -229,6 +230,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public void SaveAs(string fileName, bool bBakAndRename, DwgVersion version, object security)
         {
             BeginSave?.Invoke(this, EventArgs.Empty);
+            // The header keeps the format the drawing is saved in and who saved it.
+            Header.Acadver = Array.Find(Enum.GetNames(typeof(DwgVersion)), n => n.StartsWith("AC") && Enum.Parse(typeof(DwgVersion), n).Equals(version));
+            Header.SummaryInfo.LastSavedBy = Environment.UserName;
             DrawingFiler.Save(this, fileName);
             Filename = fileName;
             SaveComplete?.Invoke(this, EventArgs.Empty);

@@ -566,6 +566,17 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         internal static void Load(Database db, string path) => Read(db, File.ReadAllText(path));
 
+        /// <summary>The header of a drawing file, its objects not read (the header's ids are of a database of their own).</summary>
+        internal static DatabaseHeader ReadHeader(string path)
+        {
+            var r = new Reader(File.ReadAllText(path)) { Db = new Database(false, true) };
+            var header = new DatabaseHeader();
+            if (r.Word() != "DRAWING") throw r.Error("not a drawing");
+            r.Word();
+            if (r.Word() == "HEADER") r.Fields(header, typeof(DatabaseHeader));
+            return header;
+        }
+
         private static string Write(Database db)
         {
             var w = new Writer { Db = db };

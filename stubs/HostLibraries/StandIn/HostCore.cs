@@ -49,6 +49,9 @@ namespace StandIn
         public string Path;
         public DateTime LastOpened;
         public bool Pinned;
+
+        /// <summary>The drawing file's header as the file holds it now; null when the file is gone.</summary>
+        public DatabaseHeader Header => File.Exists(Path) ? DrawingFiler.ReadHeader(Path) : null;
     }
 
     /// <summary>A command in the native command table.</summary>

@@ -407,7 +407,8 @@ namespace Autodesk.AutoCAD.ApplicationServices
     private ValueType m_lastOpenedTime;
     private string m_sLastSavedBy;
     private string m_sCurrentlyOpenBy;
-    private BitmapSource m_preview;
+    // Held as object so that loading this class does not load the imaging library.
+    private object m_preview;
 
     /// <summary>
     /// The body is empty, so disposing this wrapper never frees the native recent-document object.

@@ -113,9 +113,9 @@ namespace Autodesk.AutoCAD.ApplicationServices
     {
       m_sPath = file.Path;
       m_lastOpenedTime = file.LastOpened;
-      System.IO.FileInfo info = new System.IO.FileInfo(file.Path);
-      m_sVersion = info.Exists ? "Stand-in drawing" : "";
-      m_sLastSavedBy = info.Exists ? Environment.UserName : "";
+      DatabaseHeader header = file.Header;
+      m_sVersion = header?.Acadver ?? "";
+      m_sLastSavedBy = header?.SummaryInfo.LastSavedBy ?? "";
       m_sCurrentlyOpenBy = HostCore.Documents.Exists(d => string.Equals(d.FileName, file.Path, StringComparison.OrdinalIgnoreCase)) ? Environment.UserName : "";
     }
 
@@ -154,7 +154,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
     /// </summary>
     public System.Windows.Media.Imaging.BitmapSource Preview
     {
-      get { return m_preview; }
+      get { return (System.Windows.Media.Imaging.BitmapSource)m_preview; }
     }
 
     public bool IsPinned

@@ -151,10 +151,20 @@ namespace Autodesk.AutoCAD.Windows.Data
   {
     public FieldDialogCommand () : base (false) {
     }
+    unsafe public override void Execute (object parameter) {
+      var ied = Module1.acedGetCurrentInplaceTextEditor ();
+      if (ied != null) Module1.fin__TXTEXT__RunFieldDialog (ied);
+      GC.KeepAlive (this);
+    }
   }
   public class CloseCommand : IPECommandBase
   {
     public CloseCommand () {
+    }
+    unsafe public override void Execute (object parameter) {
+      var ie = Module1.acedGetCurrentInplaceTextEditor ();
+      if (ie != null) Module1.fnclose (ie);
+      GC.KeepAlive (this);
     }
   }
   public class LineSpacingMultiplesCommand : IPECommandBase
@@ -193,6 +203,11 @@ namespace Autodesk.AutoCAD.Windows.Data
   {
     public DefinedSymbolsCommand () {
     }
+    unsafe public override void Execute (object parameter) {
+      var ie = Module1.acedGetCurrentInplaceTextEditor ();
+      if (ie != null) Module1.fin__TXTEXT__ShowSymbolMenu (ie);
+      GC.KeepAlive (this);
+    }
   }
   public class AttachmentPointCommand : IPECommandBase
   {
@@ -220,20 +235,40 @@ namespace Autodesk.AutoCAD.Windows.Data
   {
     public NumberingCommand () {
     }
+    unsafe public override void Execute (object parameter) {
+      var ie = Module1.acedGetCurrentInplaceTextEditor ();
+      if (ie != null) Module1.fnnumbering (ie);
+      GC.KeepAlive (this);
+    }
   }
   public class ParagraphAlignmentOpionsCommand : IPECommandBase
   {
     public ParagraphAlignmentOpionsCommand () {
+    }
+    unsafe public override void Execute (object parameter) {
+      var ied = Module1.acedGetCurrentInplaceTextEditor ();
+      if (ied != null) Module1.fin__TXTEXT__ShowParagraphAlignmentMenu (ied);
+      GC.KeepAlive (this);
     }
   }
   public class CharacterSetCommand : IPECommandBase
   {
     public CharacterSetCommand () {
     }
+    unsafe public override void Execute (object parameter) {
+      var ied = Module1.acedGetCurrentInplaceTextEditor ();
+      if (ied != null) Module1.fin__TXTEXT__ShowCharacterSetMenu (ied);
+      GC.KeepAlive (this);
+    }
   }
   public class OptionsCommand : IPECommandBase
   {
     public OptionsCommand () {
+    }
+    unsafe public override void Execute (object parameter) {
+      var ied = Module1.acedGetCurrentInplaceTextEditor ();
+      if (ied != null) Module1.fin__TXTEXT__ShowOptionsMenu (ied);
+      GC.KeepAlive (this);
     }
   }
   public class BackgroundMaskCommand : IPECommandBase
@@ -261,10 +296,20 @@ namespace Autodesk.AutoCAD.Windows.Data
   {
     public UppercaseCommand () {
     }
+    unsafe public override void Execute (object parameter) {
+      var ie = Module1.acedGetCurrentInplaceTextEditor ();
+      if (ie != null) Module1.fnuppercase (ie);
+      GC.KeepAlive (this);
+    }
   }
   public class LowercaseCommand : IPECommandBase
   {
     public LowercaseCommand () {
+    }
+    unsafe public override void Execute (object parameter) {
+      var ie = Module1.acedGetCurrentInplaceTextEditor ();
+      if (ie != null) Module1.fnlowercase (ie);
+      GC.KeepAlive (this);
     }
   }
   public class RedoCommand : IPECommandBase
