@@ -333,6 +333,7 @@ internal unsafe partial class Module1
     internal static void fin__TXTEXT__Import(AcEdInplaceTextEditor* editor) { }
     internal static void fin__TXTEXT__RunParagraphDialog(AcEdInplaceTextEditor* editor) { }
     internal static void fnmask(AcEdInplaceTextEditor* editor) { }
+    internal static void fncolumns(AcEdInplaceTextEditor* editor, AcEdInplaceTextEditor.TextColumnType type) { }
     internal static void fnuppercase(AcEdInplaceTextEditor* editor) => IpeSession.Of(editor).ChangeCase(true);
     internal static void fnlowercase(AcEdInplaceTextEditor* editor) => IpeSession.Of(editor).ChangeCase(false);
     internal static void fnnumbering(AcEdInplaceTextEditor* editor) => IpeSession.Of(editor).Number();
@@ -350,7 +351,6 @@ internal unsafe partial class Module1
 
     private static void NotShown(AcEdInplaceTextEditor* editor, string what) =>
         HostCore.WriteLine("The in-place text editor's " + what + " is a native window, not shown here.");
-    internal static void fncolumns(AcEdInplaceTextEditor* editor, AcEdInplaceTextEditor.TextColumnType type) { }
 
     /// <summary>Mode 0 sets the spacing to the menu's multiple, 2 clears it to single, 1 (more spacing) is a dialog.</summary>
     internal static void handleLineSpaceMenuCommand(int mode, int value)
