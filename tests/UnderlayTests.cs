@@ -334,7 +334,7 @@ namespace Tests
         {
             HostSession.Run("NEW");
             Db.Insunits = UnitsValue.Millimeters;
-            Assert.Contains("Specify scale factor [Unit] <25.4>", HostSession.Run("-DWFATTACH", Dwf, "Plan", "0,0", "", "0"));
+            Assert.Contains("Specify scale factor [Unit] <25.4000>", HostSession.Run("-DWFATTACH", Dwf, "Plan", "0,0", "", "0"));
             Point3d corner = InSpace<DwfReference>().Single().GeometricExtents.MaxPoint;
             Assert.Equal(17 * 25.4, corner.X, 6);
             Assert.Equal(11 * 25.4, corner.Y, 6);
