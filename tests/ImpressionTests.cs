@@ -112,6 +112,21 @@ namespace Tests
         }
 
         [Fact]
+        public void Impression_OnADrawingOpenedInALayout_ShowsItsDialog()
+        {
+            string drawing = Path.Combine(Dir, "in-layout.dwg");
+            HostSession.Run("NEW");
+            LayoutManager.Current.CurrentLayout = "Layout1";
+            HostSession.Run("SAVEAS", drawing);
+            LayoutManager.Current.CurrentLayout = "Model";
+            bool shown = false;
+            OnDialog(form => { shown = true; Click(form, "CancelButton"); });
+            HostSession.Run("OPEN", drawing, "IMPRESSION");
+            LayoutManager.Current.CurrentLayout = "Model";
+            Assert.True(shown);
+        }
+
+        [Fact]
         public void WindowAreaTakesTwoTypedCorners_ACancelledPickKeepsTheAreaBefore()
         {
             HostSession.Run("NEW");
@@ -153,6 +168,27 @@ namespace Tests
             {
                 Registry.ClassesRoot.DeleteSubKeyTree(category, false);
                 Registry.ClassesRoot.DeleteSubKeyTree(server, false);
+            }
+        }
+
+        // The first release (its class key alone) is an old version: the warning's link shows its
+        // help, and the command goes on to the licence check.
+        [Fact]
+        public void ExportToImpression_TheLowVersionWarningsLinkShowsItsHelp()
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(Dir, "Impression1")).FullName;
+            File.WriteAllText(Path.Combine(folder, "Impression.exe"), "");
+            string release1 = @"CLSID\{284e3058-f691-4cb1-9189-162762816948}";
+            try
+            {
+                using (RegistryKey key = Registry.ClassesRoot.CreateSubKey(release1 + @"\LocalServer32"))
+                    key.SetValue(null, "\"" + Path.Combine(folder, "Impression.exe") + "\" /Automation");
+                string output = HostSession.Run("NEW", "EXPORTTOIMPRESSION", "Learn about newer versions", "Use the installed version");
+                Assert.Contains("Impression has no valid license", output);
+            }
+            finally
+            {
+                Registry.ClassesRoot.DeleteSubKeyTree(release1, false);
             }
         }
     }

@@ -7,7 +7,9 @@ using System.Resources;
 using System.Threading;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Runtime;
 using Autodesk.Internal.InfoCenter;
+using Microsoft.Win32;
 using Xunit;
 
 namespace Tests
@@ -54,6 +56,25 @@ namespace Tests
                 Thread.Sleep(100);
             Assert.Equal(document, File.ReadAllText(mark).Trim());
             Directory.Delete(folder, true);
+        }
+
+        // The part's start subscribes the idle on which the InfoCenter manager is made when the
+        // InfoCenterOn setting is on: the manager gets as far as its toolbar, which is WPF's.
+        [Fact]
+        public void FirstIdleMakesTheInfoCenterManagerWhenItIsOn()
+        {
+            string key = HostApplicationServices.Current.RegistryProductRootKey + @"\InfoCenter";
+            try
+            {
+                using (RegistryKey infoCenter = Registry.CurrentUser.CreateSubKey(key))
+                    infoCenter.SetValue("InfoCenterOn", 1, RegistryValueKind.DWord);
+                ((IExtensionApplication)Activator.CreateInstance(AcWindows.GetType("Autodesk.AutoCAD.AcInfoCenterConn.AcInfoCenterConn"))).Initialize();
+                Assert.Contains("InfoCenterManager needs WPF", HostSession.Run());
+            }
+            finally
+            {
+                Registry.CurrentUser.DeleteSubKeyTree(key, false);
+            }
         }
 
         /// <summary>A product's registry root key: its id after the last '-', its locale after the ':'.</summary>

@@ -3,7 +3,9 @@
 // host's own drawing commands, and reads the command line from standard input until QUIT.
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Runtime;
 
 namespace StandIn
@@ -31,7 +33,23 @@ namespace StandIn
             foreach (string part in Parts)
                 if (File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, part)))
                     ExtensionLoader.Load(part);
+            HostCore.RunWpf(() => Shell("Autodesk.AutoCAD.Internal.Windows.MenuServices").GetMethod("Initialize")
+                .Invoke(null, new object[] { HostApplicationServices.Current.Product, MenuRecentFiles }));
         }
+
+        /// <summary>How many recent drawings the application menu lists.</summary>
+        private const int MenuRecentFiles = 9;
+
+        /// <summary>A class of 003 (AcWindows.dll, loaded by the core's start) that the host calls.</summary>
+        private static Type Shell(string name) =>
+            AppDomain.CurrentDomain.GetAssemblies().First(a => a.GetName().Name == "AcWindows").GetType(name, true);
+
+        /// <summary>Opens a quick view (of the drawings or of the current drawing's layouts) through its manager.</summary>
+        private static void QuickView(string manager) => HostCore.RunWpf(() =>
+        {
+            object instance = Shell(manager).GetMethod("GetInstance").Invoke(null, null);
+            instance.GetType().GetMethod("InvokeQVCtrl").Invoke(instance, null);
+        });
 
         private static void AddHostCommands()
         {
@@ -41,6 +59,8 @@ namespace StandIn
             HostCore.AddCommand("HOST", "SAVEAS", null, CommandFlags.Modal, () =>
                 HostCore.SaveDocument(HostCore.Current, Path.GetFullPath(Ask("Save drawing as: "))));
             HostCore.AddCommand("HOST", "CLOSE", null, CommandFlags.Session, () => HostCore.CloseDocument(HostCore.Current, null));
+            HostCore.AddCommand("HOST", "QVDRAWING", null, CommandFlags.Modal, () => QuickView("Autodesk.AutoCAD.Ribbon.DocumentsQuickViewManager"));
+            HostCore.AddCommand("HOST", "QVLAYOUT", null, CommandFlags.Modal, () => QuickView("Autodesk.AutoCAD.Ribbon.LayoutsQuickViewManager"));
             HostCore.AddCommand("HOST", "NETLOAD", null, CommandFlags.Modal, () =>
                 ExtensionLoader.Load(Path.GetFullPath(Ask("Assembly file name: "))));
         }

@@ -48,6 +48,7 @@ namespace Autodesk.AutoCAD.AcInfoCenterConn
         }
         public void Initialize()
         {
+            Application.Idle += new EventHandler(OnApplicationIdle);
         }
         // Should we turn on InfoCenter?
         internal static bool NeedInfoCenterOn()

@@ -170,6 +170,7 @@ namespace StandIn
             DocumentEvent?.Invoke("DocumentToBeActivated", doc);
             Current = doc;
             HostApplicationServices.WorkingDatabase = doc.Database;
+            SetVariable("CVPORT", (short)(doc.Database.TileMode ? 2 : 1));
             DocumentEvent?.Invoke("DocumentBecameCurrent", doc);
             DocumentEvent?.Invoke("DocumentActivated", doc);
         }
@@ -430,13 +431,34 @@ namespace StandIn
             }
         }
 
+        /// <summary>
+        /// Runs what may reach a WPF part of the program. Where WPF can't be loaded (Mono has none),
+        /// a class that needs it fails to load: the host says so in one line, naming it, and goes on.
+        /// </summary>
+        public static void RunWpf(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (System.Exception ex) when (Type.GetType(WpfProbe) == null
+                && (ex is System.Reflection.TargetInvocationException ? ex.InnerException : ex) is System.Exception e
+                && (e is TypeLoadException || e is FileNotFoundException || e is MissingMemberException))
+            {
+                string part = (e as TypeLoadException)?.TypeName ?? e.TargetSite?.DeclaringType?.FullName ?? "";
+                WriteLine(part.Substring(part.LastIndexOf('.') + 1) + " needs WPF, which can't be loaded here.");
+            }
+        }
+
+        private const string WpfProbe = "System.Windows.UIElement, PresentationCore, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35";
+
         /// <summary>Reads command lines until QUIT or the end of input, raising Idle between them.</summary>
         public static void Run()
         {
             Quitting = false;
             while (!Quitting)
             {
-                Idle?.Invoke();
+                RunWpf(() => Idle?.Invoke());
                 if (s_lineOpen)
                     WriteLine("");
                 string line = ReadLine("Command: ");

@@ -127,7 +127,11 @@ namespace Autodesk.AutoCAD.Windows
         mInitWidth = width;
     }
     #region
-    private System.Windows.Interop.HwndSource  mInfoCenterHost;
+    // The host window source (WPF's) is kept in a field of type object: a runtime without WPF
+    // loads the types of a class's fields with the class, and the InfoCenter's other members must
+    // load there too.
+    private object                              mInfoCenterHostSource;
+    private System.Windows.Interop.HwndSource  mInfoCenterHost { get => (System.Windows.Interop.HwndSource)mInfoCenterHostSource; set => mInfoCenterHostSource = value; }
     private Boolean                             m_bVisible;
     private Boolean                             m_bKeepFocus;
     #endregion

@@ -40,9 +40,12 @@ namespace Autodesk.AutoCAD.Internal.Forms
     private string contextHelpFileName = "/AcDialogToolTips;Component/DialogToolTips.xaml";
     private ControlToolTip mToolTip;
     private ContentSource mWthContent;
-    private Rectangle mWthSeparator;
-    private TextBlock mWthTextBlock;
-    private StackPanel mWthStackPanel;
+    // The rich tooltip's WPF elements are kept in fields of type object: a runtime without WPF
+    // loads the types of a class's fields with the class, and help must open there too.
+    private object mWthSeparatorElement, mWthTextBlockElement, mWthStackPanelElement;
+    private Rectangle mWthSeparator { get => (Rectangle) this.mWthSeparatorElement; set => this.mWthSeparatorElement = value; }
+    private TextBlock mWthTextBlock { get => (TextBlock) this.mWthTextBlockElement; set => this.mWthTextBlockElement = value; }
+    private StackPanel mWthStackPanel { get => (StackPanel) this.mWthStackPanelElement; set => this.mWthStackPanelElement = value; }
 
     public HelpProvider()
     {
