@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using Autodesk.AutoCAD.Runtime;
 using Xunit;
 
@@ -33,7 +34,40 @@ namespace Tests
         public void VetoedLockIsRefused_AllowedLockUpgradesToWriteAndIsGivenBack()
         {
             InOrder(HostSession.Run("TESTLOCK", "Yes"), "refused LockViolation");
-            InOrder(HostSession.Run("TESTLOCK", "No"), "locked Write", "after NotLocked");
+            InOrder(HostSession.Run("TESTLOCK", "No"), "locked Write", "after Write");
+        }
+
+        [Fact]
+        public void DocumentWindowsEnumerate_TheCurrentOneIsFound()
+        {
+            string output = HostSession.Run("NEW", "TESTWINDOWS");
+            string current = System.Text.RegularExpressions.Regex.Match(output, @"current window (Drawing\S+) locked").Groups[1].Value;
+            Assert.Contains("window " + current + " of", output);
+        }
+
+        [Fact]
+        public void DocumentWindowGivesItsDocument()
+        {
+            string[] windows = HostSession.Run("TESTWINDOWS").Split('\n').Where(l => l.StartsWith("window ")).ToArray();
+            Assert.NotEmpty(windows);
+            Assert.All(windows, l => Assert.Equal(l.Substring(7, l.IndexOf(" of ") - 7), l.Substring(l.IndexOf(" of ") + 4).Trim()));
+        }
+
+        [Fact]
+        public void NewDrawingAddsItsWindow()
+        {
+            string output = HostSession.Run("TESTEVENTS", "NEW", "TESTEVENTS");
+            Assert.Contains("window Add Drawing", output);
+        }
+
+        [Fact]
+        public void OpenLispErrorPickfirstAndActivationRaiseTheirEvents()
+        {
+            string drawing = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".dwg");
+            HostSession.Run("NEW", "SAVEAS", drawing, "NEW", "EIADD");
+            string output = HostSession.Run("TESTEVENTS", "EIPICK", "ALL", "", "(NOSUCHFUNCTION)", "TESTACTIVATION", "TESTACTIVATION", "OPEN", drawing, "TESTEVENTS");
+            File.Delete(drawing);
+            InOrder(output, "pickfirst changed", "lisp cancelled", "activation False", "activation True", "begin open " + drawing, "end open " + drawing);
         }
 
         [Fact]
@@ -53,7 +87,7 @@ namespace Tests
         }
 
         /// <summary>A run of its own of the program, as the README starts it.</summary>
-        private static string RunProgram(params string[] lines)
+        internal static string RunProgram(params string[] lines)
         {
             string folder = AppDomain.CurrentDomain.BaseDirectory;
             ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + Path.Combine(folder, "Host.exe") + "\"")

@@ -59,10 +59,10 @@ namespace Tests
         }
 
         [Fact]
-        public void ImpliedSelectionIsWhatAPreviousCommandLeft()
+        public void ImpliedSelectionIsWhatAPreviousCommandLeft_ItIsGoneAfterTheCommandThatHadIt()
         {
             string[] h = NewObjects();
-            Assert.Equal(new[] { "Error", "OK " + h[0] }, Answers(HostSession.Run("EIIMPLIED", "EIPICK", h[0], "", "EIIMPLIED")));
+            Assert.Equal(new[] { "Error", "OK " + h[0], "Error" }, Answers(HostSession.Run("EIIMPLIED", "EIPICK", h[0], "", "EIIMPLIED", "EIIMPLIED")));
         }
 
         [Fact]

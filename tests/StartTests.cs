@@ -16,6 +16,14 @@ namespace Tests
         }
 
         [Fact]
+        public void QuitRaisesBeginQuitThenEndsTheParts()
+        {
+            string output = DocumentsTests.RunProgram("NETLOAD", "TestPlugin.dll", "QUIT");
+            int quit = output.IndexOf("begin quit");
+            Assert.True(quit >= 0 && output.IndexOf("TestPlugin terminated") > quit, output);
+        }
+
+        [Fact]
         public void ExceptionInACommandIsReportedAndTheCommandLineGoesOn()
         {
             string output = HostSession.Run("TESTTHROW", "TESTHELLO");

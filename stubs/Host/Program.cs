@@ -1,6 +1,7 @@
 // Stand-in for the host program's executable: sets up the stand-in native core with a drawing,
 // starts 008 (acmgd.dll) through its own ExtensionApplication_App, demand-loads the parts, adds the
-// host's own drawing commands, and reads the command line from standard input until QUIT.
+// host's own drawing commands, reads the command line from standard input until QUIT, then ends
+// as the host does: begin-quit, then 008's own end (which ends the parts it initialized).
 using System;
 using System.IO;
 using System.Reflection;
@@ -17,8 +18,12 @@ namespace StandIn
         {
             Start(args.Length > 0 ? args[0] : null);
             HostCore.Run();
+            HostCore.Quit();
+            s_core.Terminate();
             return 0;
         }
+
+        private static IExtensionApplication s_core;
 
         /// <summary>Everything up to the first "Command: " prompt.</summary>
         public static void Start(string drawing)
@@ -28,6 +33,7 @@ namespace StandIn
             Assembly core = ExtensionLoader.Load("acmgd.dll");
             IExtensionApplication app = (IExtensionApplication)core.CreateInstance("Autodesk.AutoCAD.Internal.ExtensionApplication_App");
             app.Initialize();
+            s_core = app;
             foreach (string part in Parts)
                 if (File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, part)))
                     ExtensionLoader.Load(part);

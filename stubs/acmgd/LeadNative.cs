@@ -169,7 +169,8 @@ internal static unsafe partial class Module1
     internal static bool mbn(AcApDocWindowIterator* it) => Native.Get<DocWindowCursor>(it).Done;
     internal static AcApDocWindow* mbm(AcApDocWindowIterator* it) => AcApDocWindow.Of(Native.Get<DocWindowCursor>(it).Current);
     internal static void mbl(AcApDocWindowIterator* it) => Native.Get<DocWindowCursor>(it).Index++;
-    internal static void mbj(AcApDocWindowIterator* it) => Native.Release((IntPtr)it);
+    /// <summary>The iterator's destructor: delete frees its block after it.</summary>
+    internal static void mbj(AcApDocWindowIterator* it) => Native.Release((IntPtr)it, false);
 }
 
 internal sealed class DocWindowCursor
@@ -236,9 +237,8 @@ namespace Autodesk.AutoCAD.ApplicationServices
         private static unsafe void acedLayerStateManagerDialog(HWND__* owner) { }
         private static unsafe void acedLayerStateSaveDialog(HWND__* owner) { }
         private static unsafe HWND__* GetActiveWindow() => null;
-        private static int s_multiDocumentActivation = 1;
-        private static int IsMultiDocumentActivationEnabled() => s_multiDocumentActivation;
-        private static int EnableMultiDocumentActivation(int enable) { s_multiDocumentActivation = enable; return 1; }
+        private static int IsMultiDocumentActivationEnabled() => HostCore.DocumentActivationEnabled ? 1 : 0;
+        private static int EnableMultiDocumentActivation(int enable) { HostCore.DocumentActivationEnabled = enable != 0; return 1; }
         private static void EnableFloatingWindowsHook(int enable) { }
         private static short AcedSdi() => Convert.ToInt16(HostCore.GetVariable("SDI"));
         private static unsafe HICON__* AcUiGetAppIcon(int size, bool bLarge) => Module1.AcUiGetAppIcon(size, bLarge);

@@ -3,7 +3,8 @@
 // joins the entry points to the stand-in core (StandIn.HostCore) where the native core would call
 // them: the idle handlers between commands, the colour-theme and workspace events when COLORTHEME
 // or WSCURRENT change, and the commands whose native part opens a dialog through Module1
-// (IMAGEATTACH and XATTACH through AcUnderlay.dll, BESETTINGS through AcAeNet.dll).
+// (IMAGEATTACH and XATTACH through AcUnderlay.dll, BESETTINGS through AcAeNet.dll); it also
+// registers Document as the managed wrapper of a native document, for RXObject.Create.
 // The entry points that the native core calls on its own windows, ribbon, dialogs and reactors
 // have no counterpart in the stand-in core; the reactor forwarders that receive and ignore an
 // event (document manager, profiles, UCS, views) are not joined.
@@ -22,6 +23,7 @@ internal unsafe partial class Module1
         HostCore.AddCommand(NativeCommandGroup, "IMAGEATTACH", null, CommandFlags.Modal, InvokeUnderlayImageAttach);
         HostCore.AddCommand(NativeCommandGroup, "XATTACH", null, CommandFlags.Modal, InvokeUnderlayXrefAttach);
         HostCore.AddCommand(NativeCommandGroup, "BESETTINGS", null, CommandFlags.Modal, InvokeBESettings);
+        RXObject.RegisterWrapper(typeof(HostDocument), Autodesk.AutoCAD.ApplicationServices.Document.Create);
     }
 
     internal static void idk()

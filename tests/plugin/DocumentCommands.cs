@@ -59,6 +59,51 @@ namespace TestPlugin
             }
         }
 
+        private static bool s_reporting;
+        private static readonly System.Collections.Generic.HashSet<Document> s_reported = new System.Collections.Generic.HashSet<Document>();
+
+        private static void Report(string text)
+        {
+            if (s_reporting)
+                Say(text);
+        }
+
+        /// <summary>Turns on (or off) the report of the document windows' additions, document activation, and the current document's open, LISP and pickfirst events.</summary>
+        [CommandMethod("TESTEVENTS", CommandFlags.Session)]
+        public static void Events()
+        {
+            s_reporting = !s_reporting;
+            Document doc = Application.DocumentManager.MdiActiveDocument;
+            if (!s_reporting || !s_reported.Add(doc))
+                return;
+            if (s_reported.Count == 1)
+            {
+                Application.DocumentWindowCollection.CollectionChanged += (s, e) => Report("window " + e.Action + " " + ((Autodesk.AutoCAD.Windows.DocumentWindow)e.NewItems[0]).Title);
+                Application.DocumentManager.DocumentActivationChanged += (s, e) => Report("activation " + e.NewValue);
+            }
+            doc.BeginDwgOpen += (s, e) => Report("begin open " + e.FileName);
+            doc.EndDwgOpen += (s, e) => Report("end open " + e.FileName);
+            doc.LispCancelled += (s, e) => Report("lisp cancelled");
+            doc.ImpliedSelectionChanged += (s, e) => Report("pickfirst changed");
+        }
+
+        /// <summary>Switches document activation off, or back on.</summary>
+        [CommandMethod("TESTACTIVATION", CommandFlags.Session)]
+        public static void Activation()
+        {
+            Application.DocumentManager.DocumentActivationEnabled = !Application.DocumentManager.DocumentActivationEnabled;
+        }
+
+        /// <summary>Lists the document windows with their documents, the current document's window and its lock.</summary>
+        [CommandMethod("TESTWINDOWS")]
+        public static void Windows()
+        {
+            foreach (Autodesk.AutoCAD.Windows.DocumentWindow window in Application.DocumentWindowCollection)
+                Say("window " + window.Title + " of " + ((window.Document as Document)?.Name ?? "none"));
+            Document doc = Application.DocumentManager.MdiActiveDocument;
+            Say("current window " + doc.GetDocumentWindow()?.Title + " locked " + doc.LockMode());
+        }
+
         [CommandMethod("TESTLOCK")]
         public static void Lock()
         {

@@ -129,8 +129,8 @@ namespace TestPlugin
             Say(r.Status + " " + Handles(r.Value));
         }
 
-        /// <summary>Leaves the objects picked as the implied selection, as a command does before handing on to another.</summary>
-        [CommandMethod("EIPICK")]
+        /// <summary>Leaves the objects picked as the implied selection (Redraw keeps it), as a command does before handing on to another.</summary>
+        [CommandMethod("EIPICK", CommandFlags.Redraw)]
         public static void Pick()
         {
             PromptSelectionResult r = Ed.GetSelection();

@@ -38,6 +38,16 @@ namespace TestPlugin
         }
     }
 
+    /// <summary>Tells of the program's quit and of its own end.</summary>
+    public class TestApplication : IExtensionApplication
+    {
+        private static void Say(string text) => Application.DocumentManager.MdiActiveDocument?.Editor.WriteMessage("\n" + text + "\n");
+
+        public void Initialize() => Application.BeginQuit += (s, e) => Say("begin quit");
+
+        public void Terminate() => Say("TestPlugin terminated");
+    }
+
     public class PerDocumentCommands
     {
         private static int s_created;

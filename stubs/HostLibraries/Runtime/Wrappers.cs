@@ -84,8 +84,17 @@ namespace Autodesk.AutoCAD.Runtime
 
         public static RXClass GetClass(Type type) => RXClass.For(type);
 
-        /// <summary>The managed object behind a native pointer (the stand-in's objects are managed already).</summary>
-        public static RXObject Create(IntPtr unmanagedPointer, bool autoDelete) => StandIn.Native.Get(unmanagedPointer) as RXObject;
+        private static readonly System.Collections.Generic.Dictionary<Type, Func<IntPtr, DisposableWrapper>> s_wrapperMakers = new System.Collections.Generic.Dictionary<Type, Func<IntPtr, DisposableWrapper>>();
+
+        /// <summary>Names how a native object of a stand-in type gets its managed wrapper (a wrapper's assembly registers its classes when it starts).</summary>
+        public static void RegisterWrapper(Type nativeType, Func<IntPtr, DisposableWrapper> create) => s_wrapperMakers[nativeType] = create;
+
+        /// <summary>The managed object behind a native pointer: the stand-in object when it is managed already, else the wrapper registered for its type.</summary>
+        public static DisposableWrapper Create(IntPtr unmanagedPointer, bool autoDelete)
+        {
+            object target = StandIn.Native.Get(unmanagedPointer);
+            return target != null && s_wrapperMakers.TryGetValue(target.GetType(), out Func<IntPtr, DisposableWrapper> create) ? create(unmanagedPointer) : target as DisposableWrapper;
+        }
 
         public RXClass GetRXClass() => RXClass.For(GetType());
 

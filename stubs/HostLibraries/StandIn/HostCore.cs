@@ -41,6 +41,15 @@ namespace StandIn
         public event Action<string, string> Event;
 
         public void Raise(string name, string argument = "") => Event?.Invoke(name, argument);
+
+        /// <summary>Sets the implied selection (empties it for null) and tells of the change.</summary>
+        public void SetImpliedSelection(IEnumerable<ObjectId> ids)
+        {
+            ImpliedSelection.Clear();
+            if (ids != null)
+                ImpliedSelection.AddRange(ids);
+            Raise("ImpliedSelectionChanged");
+        }
     }
 
     /// <summary>A drawing in the recent-files list.</summary>
@@ -123,6 +132,26 @@ namespace StandIn
 
         public static bool Quitting { get; private set; }
 
+        /// <summary>Raised when the program quits (QUIT or the end of input), before the parts end.</summary>
+        public static event Action BeginQuit;
+
+        public static void Quit() => BeginQuit?.Invoke();
+
+        private static bool s_documentActivationEnabled = true;
+
+        /// <summary>Whether the user may switch documents; a change is told as DocumentActivationChanged.</summary>
+        public static bool DocumentActivationEnabled
+        {
+            get => s_documentActivationEnabled;
+            set
+            {
+                if (value == s_documentActivationEnabled)
+                    return;
+                s_documentActivationEnabled = value;
+                DocumentEvent?.Invoke("DocumentActivationChanged", Current);
+            }
+        }
+
         private static System.Windows.Forms.Form s_mainFrame;
 
         /// <summary>The program's main window: a hidden frame, made when first asked for.</summary>
@@ -149,10 +178,14 @@ namespace StandIn
         {
             Database db = new Database(fileName == null, true);
             string name = fileName ?? "Drawing" + (Documents.Count + 1) + ".dwg";
+            // The open is told to the documents open so far (their editor reactors hear every open).
+            List<HostDocument> others = new List<HostDocument>(Documents);
             if (fileName != null)
             {
+                others.ForEach(d => d.Raise("BeginDwgOpen", fileName));
                 db.ReadDwgFile(fileName, FileShare.Read, true, "");
                 Remember(fileName);
+                others.ForEach(d => d.Raise("EndDwgOpen", fileName));
             }
             HostDocument doc = new HostDocument(db, name);
             Documents.Add(doc);
@@ -338,6 +371,10 @@ namespace StandIn
                 return;
             }
             string name = cmd.GlobalName.ToUpperInvariant();
+            // The document is locked for write around a command that isn't a session command.
+            bool locked = doc != null && (cmd.Flags & CommandFlags.Session) == 0;
+            if (locked)
+                doc.Locks.Push(WriteLock);
             if (doc != null)
                 doc.CommandInProgress = name;
             doc?.Raise("CommandWillStart", name);
@@ -359,20 +396,30 @@ namespace StandIn
             }
             finally
             {
+                if (locked)
+                    doc.Locks.Pop();
                 if (doc != null)
                     doc.CommandInProgress = "";
+                // The pickfirst set goes when a command ends, unless the command keeps it (Redraw).
+                if (doc != null && doc.ImpliedSelection.Count > 0 && (cmd.Flags & CommandFlags.Redraw) == 0)
+                    doc.SetImpliedSelection(null);
             }
         }
 
         // The type codes of LISP values in a result buffer.
         private const int LispDouble = 5001, LispInt16 = 5003, LispText = 5005;
 
+        // DocumentLockMode.Write.
+        private const int WriteLock = 4;
+
         private static void CallLisp(string line)
         {
             List<string> parts = Tokenize(line.Trim().TrimStart('(').TrimEnd(')'));
+            Current?.Raise("LispWillStart", line);
             if (parts.Count == 0 || !s_lisp.TryGetValue(parts[0], out Func<int> invoke))
             {
                 Out.WriteLine("; error: no function definition: " + (parts.Count > 0 ? parts[0].ToUpperInvariant() : ""));
+                Current?.Raise("LispCancelled");
                 return;
             }
             ResultBuffer args = new ResultBuffer();
@@ -389,7 +436,6 @@ namespace StandIn
             }
             LispArguments = args;
             LispResult = null;
-            Current?.Raise("LispWillStart", line);
             invoke();
             Current?.Raise("LispEnded");
             Out.WriteLine(FormatLisp(LispResult));

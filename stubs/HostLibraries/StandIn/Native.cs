@@ -47,7 +47,10 @@ namespace StandIn
         public static unsafe T Get<T>(void* pointer) where T : class => Get(new IntPtr(pointer)) as T;
 
         /// <summary>Forgets a pointer when its native object is deleted.</summary>
-        public static void Release(IntPtr pointer)
+        public static void Release(IntPtr pointer) => Release(pointer, true);
+
+        /// <summary>Forgets a pointer; its block is freed unless free is false (a destructor's caller frees it).</summary>
+        public static void Release(IntPtr pointer, bool free)
         {
             lock (s_objects)
             {
@@ -55,7 +58,8 @@ namespace StandIn
                     return;
                 s_objects.Remove(pointer);
                 s_pointers.Remove(target);
-                Marshal.FreeHGlobal(pointer);
+                if (free)
+                    Marshal.FreeHGlobal(pointer);
             }
         }
     }

@@ -28,12 +28,14 @@ namespace Autodesk.AutoCAD.ApplicationServices
       ExtensionLoader.Initialize();
       StandIn.HostCore.Idle += OnIdle;
       StandIn.HostCore.SystemVariableChanged += OnSystemVariableChanged;
+      StandIn.HostCore.BeginQuit += OnBeginQuit;
     }
 
     internal static void CleanUp()
     {
       StandIn.HostCore.Idle -= OnIdle;
       StandIn.HostCore.SystemVariableChanged -= OnSystemVariableChanged;
+      StandIn.HostCore.BeginQuit -= OnBeginQuit;
       ExtensionLoader.Terminate();
       if (s_documentManager != null)
         s_documentManager.Dispose();

@@ -73,11 +73,12 @@ namespace Autodesk.AutoCAD.ApplicationServices
         /// <param name="a">true when called from Dispose().</param>
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool a)
         {
-            // Command classes are disposed only on explicit Dispose; a false argument does
-            // nothing.
+            // Command classes are disposed, then the extension applications ended, only on explicit
+            // Dispose; a false argument does nothing.
             if (a)
             {
                 DisposeCommandClasses();
+                TerminateApplications();
             }
         }
         /// <summary>

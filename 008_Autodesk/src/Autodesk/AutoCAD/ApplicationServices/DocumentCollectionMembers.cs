@@ -71,7 +71,11 @@ namespace Autodesk.AutoCAD.ApplicationServices
       get { return HostCore.Current == null || HostCore.Current.CommandInProgress.Length == 0; }
     }
 
-    public bool DocumentActivationEnabled { get; set; } = true;
+    public bool DocumentActivationEnabled
+    {
+      get { return HostCore.DocumentActivationEnabled; }
+      set { HostCore.DocumentActivationEnabled = value; }
+    }
 
     public IEnumerator GetEnumerator()
     {
@@ -129,6 +133,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
         case "DocumentBecameCurrent": DocumentBecameCurrent?.Invoke(this, new DocumentCollectionEventArgs(Wrap(doc))); break;
         case "DocumentToBeDeactivated": DocumentToBeDeactivated?.Invoke(this, new DocumentCollectionEventArgs(Wrap(doc))); break;
         case "DocumentToBeDestroyed": DocumentToBeDestroyed?.Invoke(this, new DocumentCollectionEventArgs(Wrap(doc))); break;
+        case "DocumentActivationChanged": DocumentActivationChanged?.Invoke(this, new DocumentActivationChangedEventArgs(HostCore.DocumentActivationEnabled)); break;
         case "DocumentDestroyed":
           IntPtr key = Native.PointerOf(doc);
           Document document;

@@ -8,8 +8,8 @@ namespace Autodesk.AutoCAD.ApplicationServices
   public sealed partial class DocumentWindowCollection
   {
     /// <summary>
-    /// Wraps the native window manager; its reactor passes window creation, activation and
-    /// destruction on to the OnDocumentWindow* handlers.
+    /// Wraps the native window manager; its reactor passes window creation (the window made
+    /// first), activation and destruction on to the OnDocumentWindow* handlers.
     /// </summary>
     internal unsafe DocumentWindowCollection()
     {
@@ -28,7 +28,10 @@ namespace Autodesk.AutoCAD.ApplicationServices
     {
       switch (name)
       {
-        case "DocumentCreated": OnDocumentWindowCreated(AcApDocWindow.Of(doc)); break;
+        case "DocumentCreated":
+          CreateDocumentWindow(AcApDocWindow.Of(doc));
+          OnDocumentWindowCreated(AcApDocWindow.Of(doc));
+          break;
         case "DocumentActivated": OnDocumentWindowActivated(AcApDocWindow.Of(doc)); break;
         case "DocumentToBeDestroyed": OnDocumentWindowDestroyed(AcApDocWindow.Of(doc)); break;
       }

@@ -27,7 +27,11 @@ namespace Autodesk.AutoCAD.ApplicationServices
             foreach (Type type in types)
             {
                 if (type.IsClass && !type.IsAbstract && typeof(IExtensionApplication).IsAssignableFrom(type))
-                    ((IExtensionApplication)Activator.CreateInstance(type)).Initialize();
+                {
+                    IExtensionApplication application = (IExtensionApplication)Activator.CreateInstance(type);
+                    application.Initialize();
+                    holder.AddApplication(application);
+                }
             }
 
             List<Type> commandTypes = new List<Type>();
@@ -120,9 +124,25 @@ namespace Autodesk.AutoCAD.ApplicationServices
 
     internal partial class AutoCADApplicationHolder
     {
+        private readonly List<IExtensionApplication> m_applications = new List<IExtensionApplication>();
+
         internal void AddCommandClass(CommandClass commandClass)
         {
             m_commandClasses.Add(commandClass);
+        }
+
+        internal void AddApplication(IExtensionApplication application)
+        {
+            m_applications.Add(application);
+        }
+
+        /// <summary>
+        /// Ends the assembly's extension applications, in the order they were initialized.
+        /// </summary>
+        private void TerminateApplications()
+        {
+            foreach (IExtensionApplication application in m_applications)
+                application.Terminate();
         }
     }
 }

@@ -380,9 +380,7 @@ public sealed partial class Editor
 
     public void SetImpliedSelection(ObjectId[] selectedObjects)
     {
-        Host.ImpliedSelection.Clear();
-        if (selectedObjects != null)
-            Host.ImpliedSelection.AddRange(selectedObjects);
+        Host.SetImpliedSelection(selectedObjects);
     }
 
     public void SetImpliedSelection(SelectionSet selectionSet)
