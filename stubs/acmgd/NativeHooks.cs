@@ -4,7 +4,8 @@
 // them: the idle handlers between commands, the colour-theme and workspace events when COLORTHEME
 // or WSCURRENT change, the commands whose native part opens a dialog through Module1
 // (IMAGEATTACH and XATTACH through AcUnderlay.dll, BESETTINGS through AcAeNet.dll), and the native
-// XCLIP and VPCLIP (NativeClipCommands.cs).
+// XCLIP and VPCLIP (NativeClipCommands.cs); it also registers Document as the managed wrapper of a
+// native document, for RXObject.Create.
 // The entry points that the native core calls on its own windows, ribbon, dialogs and reactors
 // have no counterpart in the stand-in core; the reactor forwarders that receive and ignore an
 // event (document manager, profiles, UCS, views) are not joined.
@@ -25,6 +26,7 @@ internal unsafe partial class Module1
         HostCore.AddCommand(NativeCommandGroup, "BESETTINGS", null, CommandFlags.Modal, InvokeBESettings);
         HostCore.AddCommand(NativeCommandGroup, "XCLIP", null, CommandFlags.Modal | CommandFlags.UsePickSet, XClipCommand);
         HostCore.AddCommand(NativeCommandGroup, "VPCLIP", null, CommandFlags.Modal | CommandFlags.UsePickSet, VPClipCommand);
+        RXObject.RegisterWrapper(typeof(HostDocument), Autodesk.AutoCAD.ApplicationServices.Document.Create);
     }
 
     internal static void idk()
