@@ -78,7 +78,7 @@ namespace TestPlugin
                 return;
             if (s_reported.Count == 1)
             {
-                Application.DocumentWindowCollection.CollectionChanged += (s, e) => Report("window " + e.Action + " " + ((Autodesk.AutoCAD.Windows.DocumentWindow)e.NewItems[0]).Title);
+                Application.DocumentWindowCollection.CollectionChanged += (s, e) => Report("window " + e.Action + " " + ((Autodesk.AutoCAD.Windows.DocumentWindow)(e.NewItems ?? e.OldItems)[0]).Title);
                 Application.DocumentManager.DocumentActivationChanged += (s, e) => Report("activation " + e.NewValue);
             }
             doc.BeginDwgOpen += (s, e) => Report("begin open " + e.FileName);
