@@ -25,6 +25,8 @@ namespace Tests
                 HostCore.Out = new StringWriter();
                 Program.Start(null);
                 ExtensionLoader.Load("TestPlugin.dll");
+                // The tests type file names at file prompts; the file dialog's test turns FILEDIA back on.
+                Run("SETVAR", "FILEDIA", "0");
             }
         }
 

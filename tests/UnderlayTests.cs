@@ -178,6 +178,41 @@ namespace Tests
         }
 
         [Fact]
+        public void AttachWithFiledia1ShowsTheFileDialogWithItsFilters_AndAttachesTheFileChosen()
+        {
+            HostSession.Run("NEW");
+            string png = Png;
+            string[] filters = null;
+            OnDialog("DialogForm", f =>
+            {
+                ComboBox[] boxes = f.Controls.OfType<ComboBox>().Where(c => c.GetType() == typeof(ComboBox)).ToArray();
+                ComboBox types = boxes.Single(c => c.DropDownStyle == ComboBoxStyle.DropDownList);
+                filters = types.Items.Cast<object>().Select(o => o.ToString().Split('(')[0].Trim()).ToArray();
+                types.SelectedIndex = 0;
+                boxes.Single(c => c != types).Text = png;
+                f.Controls.OfType<Button>().Single(b => b.Text == "Open").PerformClick();
+            });
+            try
+            {
+                HostSession.Run("SETVAR", "FILEDIA", "1", "ATTACH", "2,3", "1", "0");
+            }
+            finally
+            {
+                HostSession.Run("SETVAR", "FILEDIA", "0");
+            }
+            Assert.Equal(new[] { "All image files", "DWF files", "DGN files", "All DGN files", "PDF files", "Drawing files", "All files" }, filters);
+            Assert.EndsWith("pic.png", InSpace<RasterImage>().Single().Path);
+        }
+
+        [Fact]
+        public void AFileOfAnotherKindShowsTheInvalidFileTaskDialogsText()
+        {
+            HostSession.Run("NEW");
+            string output = HostSession.Run("PDFATTACH", Png, "*Cancel*");
+            Assert.Contains("PDFATTACH - Not a valid file" + Environment.NewLine + "The file cannot be attached.", output);
+        }
+
+        [Fact]
         public void DashPdfAttachAddsAnUnderlayWithTheScaleGiven()
         {
             NewDrawingWithPdf();

@@ -1,7 +1,8 @@
 // Stand-in for the host program's executable: sets up the stand-in native core with a drawing,
 // starts 008 (acmgd.dll) through its own ExtensionApplication_App, demand-loads the parts, adds the
-// host's own drawing commands, and reads the command line from standard input until QUIT.
+// host's own drawing commands and SETVAR, and reads the command line from standard input until QUIT.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using Autodesk.AutoCAD.Runtime;
@@ -43,6 +44,12 @@ namespace StandIn
             HostCore.AddCommand("HOST", "CLOSE", null, CommandFlags.Session, () => HostCore.CloseDocument(HostCore.Current, null));
             HostCore.AddCommand("HOST", "NETLOAD", null, CommandFlags.Modal, () =>
                 ExtensionLoader.Load(Path.GetFullPath(Ask("Assembly file name: "))));
+            HostCore.AddCommand("HOST", "SETVAR", null, CommandFlags.Modal, () =>
+            {
+                string name = Ask("Enter variable name: ");
+                object value = HostCore.GetVariable(name) ?? throw new ArgumentException("Unknown variable name " + name.ToUpperInvariant() + ".");
+                HostCore.SetVariable(name, Convert.ChangeType(Ask("Enter new value for " + name.ToUpperInvariant() + " <" + value + ">: "), value.GetType(), CultureInfo.InvariantCulture));
+            });
         }
 
         private static string Ask(string prompt)

@@ -1,7 +1,7 @@
 // Stand-in for the host's task dialog library (namespace Autodesk.Windows): task dialogs made in
 // code or loaded by name from a definitions resource, shown on the stand-in host's command line.
 // A definitions resource ("/Assembly;component/Name.xaml") is read from a loose file Name.xaml or
-// Name.xml beside the program, in a plain XML form of the stand-in's own:
+// Name.xml beside the program (TaskDialogs.xml holds the host's), in a plain XML form of the stand-in's own:
 //   <TaskDialogs>
 //     <TaskDialog Name="AutoCAD.ChangesNotSaved" WindowTitle="…" MainInstruction="…" Content="… {FileName} …"
 //                 Footer="…" CommonButtons="Cancel" DefaultButton="1001">

@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
+using WinForms = System.Windows.Forms;
 
 namespace Autodesk.AutoCAD.EditorInput
 {
@@ -367,13 +368,30 @@ namespace Autodesk.AutoCAD.EditorInput
 
 	public abstract partial class PromptFileOptions
 	{
+		/// <summary>Whether the file dialog is shown (FILEDIA 1 and the command line not preferred).</summary>
+		internal bool ShowsDialog => !PreferCommandLine && Convert.ToInt32(ApplicationServices.Application.GetSystemVariable("FILEDIA")) == 1;
+
 		/// <summary>
-		/// Asks for the file name on the command line: the initial file name is the default, a
-		/// relative name is taken in the initial directory, a name without extension gets the
-		/// filter's first one (unless it names an existing file to open); a file to open must exist.
+		/// Shows the open or save file dialog where ShowsDialog, and keeps the filter chosen in it.
+		/// Otherwise asks for the file name on the command line: the initial file name is the
+		/// default, a relative name is taken in the initial directory, a name without extension gets
+		/// the filter's first one (unless it names an existing file to open); a file to open must exist.
 		/// </summary>
 		internal PromptFileNameResult DoIt()
 		{
+			if (ShowsDialog)
+				using (WinForms.FileDialog dialog = this is PromptOpenFileOptions ? new WinForms.OpenFileDialog() : (WinForms.FileDialog)new WinForms.SaveFileDialog())
+				{
+					dialog.Title = DialogCaption?.Trim();
+					dialog.Filter = Filter;
+					dialog.FilterIndex = FilterIndex + 1;
+					dialog.InitialDirectory = InitialDirectory;
+					dialog.FileName = InitialFileName;
+					if (dialog.ShowDialog() != WinForms.DialogResult.OK)
+						return new PromptFileNameResult(PromptStatus.Cancel, null);
+					FilterIndex = dialog.FilterIndex - 1;
+					return new PromptFileNameResult(PromptStatus.OK, dialog.FileName);
+				}
 			string prompt = (GetCommandLinePrompt() ?? "").TrimEnd(' ', ':') + (string.IsNullOrEmpty(InitialFileName) ? "" : " <" + InitialFileName + ">") + ": ";
 			for (;;)
 			{

@@ -21,8 +21,9 @@ namespace Autodesk.AutoCAD.Internal
 
         /// <summary>
         /// Asks for the files to attach. Several may be picked, quoted and separated by spaces, when
-        /// the first one has an extension of multiSelectExts ("*.dwg"). FilterIndex is set to the
-        /// filter that the first file's extension belongs to. Null when the user cancels.
+        /// the first one has an extension of multiSelectExts ("*.dwg"). FilterIndex is the filter
+        /// chosen in the file dialog; on the command line it is set to the filter that the first
+        /// file's extension belongs to. Null when the user cancels.
         /// </summary>
         public static string[] GetOpenFilesResult(PromptOpenFileOptions options, string[] multiSelectExts)
         {
@@ -44,7 +45,7 @@ namespace Autodesk.AutoCAD.Internal
             string ext = "*" + Path.GetExtension(files[0]).ToLowerInvariant();
             if (files.Count > 1 && (multiSelectExts == null || Array.IndexOf(multiSelectExts, ext) < 0))
                 files.RemoveRange(1, files.Count - 1);
-            string[] filter = (options.Filter ?? "").Split('|');
+            string[] filter = (options.ShowsDialog ? "" : options.Filter ?? "").Split('|');
             for (int i = 1; i < filter.Length; i += 2)
             {
                 if (Array.IndexOf(filter[i].ToLowerInvariant().Split(';'), ext) >= 0)
