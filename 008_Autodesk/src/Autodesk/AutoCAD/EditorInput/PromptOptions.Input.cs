@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
+using Microsoft.Win32;
 using WinForms = System.Windows.Forms;
 
 namespace Autodesk.AutoCAD.EditorInput
@@ -372,8 +373,9 @@ namespace Autodesk.AutoCAD.EditorInput
 		internal bool ShowsDialog => !PreferCommandLine && Convert.ToInt32(ApplicationServices.Application.GetSystemVariable("FILEDIA")) == 1;
 
 		/// <summary>
-		/// Shows the open or save file dialog where ShowsDialog, and keeps the filter chosen in it.
-		/// Otherwise asks for the file name on the command line: the initial file name is the
+		/// Shows the open or save file dialog where ShowsDialog, and keeps the filter chosen in it;
+		/// the dialog opens in the folder kept under its DialogName, and keeps the folder and filter
+		/// chosen there (Profiles\&lt;CPROFILE&gt;\Dialogs\&lt;name&gt;). Otherwise asks for the file name on the command line: the initial file name is the
 		/// default, a relative name is taken in the initial directory, a name without extension gets
 		/// the filter's first one (unless it names an existing file to open); a file to open must exist.
 		/// </summary>
@@ -381,15 +383,19 @@ namespace Autodesk.AutoCAD.EditorInput
 		{
 			if (ShowsDialog)
 				using (WinForms.FileDialog dialog = this is PromptOpenFileOptions ? new WinForms.OpenFileDialog() : (WinForms.FileDialog)new WinForms.SaveFileDialog())
+				using (RegistryKey kept = DialogName == null ? null : Registry.CurrentUser.CreateSubKey(Runtime.SystemObjects.DynamicLinker.ProductKey
+					+ "\\Profiles\\" + ApplicationServices.Application.GetSystemVariable("CPROFILE") + "\\Dialogs\\" + DialogName))
 				{
 					dialog.Title = DialogCaption?.Trim();
 					dialog.Filter = Filter;
 					dialog.FilterIndex = FilterIndex + 1;
-					dialog.InitialDirectory = InitialDirectory;
+					dialog.InitialDirectory = kept?.GetValue("InitialDirectory") as string ?? InitialDirectory;
 					dialog.FileName = InitialFileName;
 					if (dialog.ShowDialog() != WinForms.DialogResult.OK)
 						return new PromptFileNameResult(PromptStatus.Cancel, null);
 					FilterIndex = dialog.FilterIndex - 1;
+					kept?.SetValue("InitialDirectory", Path.GetDirectoryName(dialog.FileName));
+					kept?.SetValue("InitialFilterIndex", FilterIndex);
 					return new PromptFileNameResult(PromptStatus.OK, dialog.FileName);
 				}
 			string prompt = (GetCommandLinePrompt() ?? "").TrimEnd(' ', ':') + (string.IsNullOrEmpty(InitialFileName) ? "" : " <" + InitialFileName + ">") + ": ";
