@@ -1,8 +1,9 @@
 // Stand-in for the host program's executable: sets up the stand-in native core with a drawing,
 // starts 008 (acmgd.dll) through its own ExtensionApplication_App, demand-loads the parts, adds the
-// host's own drawing commands, reads the command line from standard input until QUIT, then ends
-// as the host does: begin-quit, then 008's own end (which ends the parts it initialized).
+// host's own drawing commands and SETVAR, reads the command line from standard input until QUIT,
+// then ends as the host does: begin-quit, then 008's own end (which ends the parts it initialized).
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -69,6 +70,12 @@ namespace StandIn
             HostCore.AddCommand("HOST", "QVLAYOUT", null, CommandFlags.Modal, () => QuickView("Autodesk.AutoCAD.Ribbon.LayoutsQuickViewManager"));
             HostCore.AddCommand("HOST", "NETLOAD", null, CommandFlags.Modal, () =>
                 ExtensionLoader.Load(Path.GetFullPath(Ask("Assembly file name: "))));
+            HostCore.AddCommand("HOST", "SETVAR", null, CommandFlags.Modal, () =>
+            {
+                string name = Ask("Enter variable name: ");
+                object value = HostCore.GetVariable(name) ?? throw new ArgumentException("Unknown variable name " + name.ToUpperInvariant() + ".");
+                HostCore.SetVariable(name, Convert.ChangeType(Ask("Enter new value for " + name.ToUpperInvariant() + " <" + value + ">: "), value.GetType(), CultureInfo.InvariantCulture));
+            });
         }
 
         private static string Ask(string prompt)
