@@ -14,7 +14,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         private TransactionManager m_manager;
         private Database m_database;          // whose stack holds this transaction (null: not stacked)
-        private bool m_started, m_ended;
+        private bool m_ended;
         private readonly Dictionary<DBObject, string> m_snapshots = new Dictionary<DBObject, string>();
         private readonly List<DBObject> m_opened = new List<DBObject>();
         private readonly HashSet<DBObject> m_new = new HashSet<DBObject>();
@@ -26,7 +26,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         /// <summary>Another wrapper of an open transaction (what TopTransaction gives): it shares the
         /// transaction's records, and disposing it leaves the transaction open, as the host's does.</summary>
-        private Transaction(Transaction open) { m_manager = open.m_manager; m_started = true; m_open = open; m_snapshots = open.m_snapshots; m_opened = open.m_opened; m_new = open.m_new; }
+        private Transaction(Transaction open) { m_manager = open.m_manager; m_open = open; m_snapshots = open.m_snapshots; m_opened = open.m_opened; m_new = open.m_new; }
         private readonly Transaction m_open;
         private bool m_borrowed => m_open != null;
         internal Transaction Borrow() => m_borrowed ? this : new Transaction(this);
@@ -36,25 +36,19 @@ namespace Autodesk.AutoCAD.DatabaseServices
         /// <summary>Puts the transaction on its database's stack.</summary>
         private void Start(bool stacked)
         {
-            if (m_started) return;
-            m_started = true;
             if (stacked && (m_database = TransactionManager?.Database) != null) m_database.Transactions.Add(this);
         }
-
-        private void EnsureStarted() { if (!m_started) Start(true); }
 
         internal bool IsNew(DBObject obj) => m_new.Contains(obj);
 
         internal void Snapshot(DBObject obj)
         {
-            EnsureStarted();
             if (m_ended || m_new.Contains(obj) || m_snapshots.ContainsKey(obj)) return;
             m_snapshots[obj] = DrawingFiler.Snapshot(obj);
         }
 
         internal void Added(DBObject obj)
         {
-            EnsureStarted();
             if (!m_ended) m_new.Add(obj);
         }
 
@@ -63,7 +57,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public virtual DBObject GetObject(ObjectId id, OpenMode mode, bool openErased, bool forceOpenOnLockedLayer)
         {
-            EnsureStarted();
             if (id.IsNull) throw new Runtime.Exception(ErrorStatus.NullObjectId);
             DBObject obj = id.Target ?? throw new Runtime.Exception(ErrorStatus.WasErased);
             if (obj.IsErased && !openErased) throw new Runtime.Exception(ErrorStatus.WasErased);
@@ -74,7 +67,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public virtual void AddNewlyCreatedDBObject(DBObject obj, bool add)
         {
-            EnsureStarted();
             if (add) { if (obj.m_slot == null) throw new Runtime.Exception(ErrorStatus.NotInDatabase); m_new.Add(obj); m_opened.Add(obj); }
             else m_new.Remove(obj);
         }
@@ -89,7 +81,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public virtual void Commit()
         {
             if (m_borrowed) { m_open.Commit(); return; }
-            EnsureStarted();
             if (m_ended) throw new Runtime.Exception(ErrorStatus.InvalidInput);
             Transaction outer = End();
             if (outer != null)
@@ -107,7 +98,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public virtual void Abort()
         {
             if (m_borrowed) { m_open.Abort(); return; }
-            EnsureStarted();
             if (m_ended) return;
             Transaction outer = End();
             foreach (KeyValuePair<DBObject, string> s in m_snapshots) DrawingFiler.Restore(s.Key, s.Value);
@@ -128,7 +118,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         protected override void Dispose(bool disposing)
         {
-            if (!m_ended && m_started && !m_borrowed) Abort();
+            if (!m_ended && !m_borrowed) Abort();
             base.Dispose(disposing);
         }
 
