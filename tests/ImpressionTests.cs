@@ -184,6 +184,7 @@ namespace Tests
                 using (RegistryKey key = Registry.ClassesRoot.CreateSubKey(release1 + @"\LocalServer32"))
                     key.SetValue(null, "\"" + Path.Combine(folder, "Impression.exe") + "\" /Automation");
                 string output = HostSession.Run("NEW", "EXPORTTOIMPRESSION", "Learn about newer versions", "Use the installed version");
+                Assert.Contains("Help: #GetInfoImpression", output);
                 Assert.Contains("Impression has no valid license", output);
             }
             finally
