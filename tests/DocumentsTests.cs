@@ -51,7 +51,8 @@ namespace Tests
         [Fact]
         public void DocumentWindowGivesItsDocument()
         {
-            string[] windows = HostSession.Run("TESTWINDOWS").Split('\n').Where(l => l.StartsWith("window ")).ToArray();
+            string saved = Path.Combine(Path.GetTempPath(), "windows-" + Guid.NewGuid().ToString("N") + ".dwg");
+            string[] windows = HostSession.Run("NEW", "TESTWINDOWS", "SAVEAS", saved, "TESTWINDOWS").Split('\n').Where(l => l.StartsWith("window ")).ToArray();
             Assert.NotEmpty(windows);
             Assert.All(windows, l => Assert.Equal(l.Substring(7, l.IndexOf(" of ") - 7), l.Substring(l.IndexOf(" of ") + 4).Trim()));
         }

@@ -42,14 +42,14 @@ internal sealed unsafe class DocumentWindowForm : Form
         return form;
     }
 
-    /// <summary>The title as native text, kept until the title changes or the window goes.</summary>
+    /// <summary>The title (the document's file name, which a save changes) as native text, kept until the title changes or the window goes.</summary>
     internal char* Title
     {
         get
         {
             if (m_title != IntPtr.Zero)
                 Marshal.FreeHGlobal(m_title);
-            m_title = Marshal.StringToHGlobalUni(Text);
+            m_title = Marshal.StringToHGlobalUni(Text = Document.FileName);
             return (char*)m_title;
         }
     }
