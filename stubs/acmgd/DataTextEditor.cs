@@ -328,11 +328,11 @@ internal unsafe partial class Module1
             IpeSession.Current.Replace("{\\C" + c.ColorIndex + ";" + IpeSession.Current.Selected + "}");
     }
 
-    internal static void fin__FindReplace__StartFindReplace(AcEdInplaceTextEditor* editor) { }
+    internal static void fin__FindReplace__StartFindReplace(AcEdInplaceTextEditor* editor) => NotShown(editor, "find and replace dialog");
     internal static void fin__FindReplace__FindNext(AcEdInplaceTextEditor* editor, string text) => IpeSession.Of(editor).FindNext(text);
-    internal static void fin__TXTEXT__Import(AcEdInplaceTextEditor* editor) { }
-    internal static void fin__TXTEXT__RunParagraphDialog(AcEdInplaceTextEditor* editor) { }
-    internal static void fnmask(AcEdInplaceTextEditor* editor) { }
+    internal static void fin__TXTEXT__Import(AcEdInplaceTextEditor* editor) => NotShown(editor, "import text dialog");
+    internal static void fin__TXTEXT__RunParagraphDialog(AcEdInplaceTextEditor* editor) => NotShown(editor, "paragraph dialog");
+    internal static void fnmask(AcEdInplaceTextEditor* editor) => NotShown(editor, "background mask dialog");
     internal static void fncolumns(AcEdInplaceTextEditor* editor, AcEdInplaceTextEditor.TextColumnType type) { }
     internal static void fnuppercase(AcEdInplaceTextEditor* editor) => IpeSession.Of(editor).ChangeCase(true);
     internal static void fnlowercase(AcEdInplaceTextEditor* editor) => IpeSession.Of(editor).ChangeCase(false);
