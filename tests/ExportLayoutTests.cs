@@ -193,24 +193,31 @@ namespace Tests
             }
         }
 
+        /// <summary>A new drawing whose model space holds the entity, exported from Layout1 with one viewport
+        /// (60 x 40 at (200,100), showing the model from its origin at 1:1).</summary>
+        private static List<Entity> ExportThroughOneViewport(Entity entity, string name)
+        {
+            HostSession.Run("NEW");
+            Database db = HostCore.Current.Database;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForWrite);
+                ms.AppendEntity(entity);
+                LayoutManager.Current.CurrentLayout = "Layout1";
+                var layout = (Layout)tr.GetObject(LayoutManager.Current.GetLayoutId("Layout1"), OpenMode.ForRead);
+                var ps = (BlockTableRecord)tr.GetObject(layout.BlockTableRecordId, OpenMode.ForWrite);
+                ps.AppendEntity(new Viewport { CenterPoint = new Point3d(200, 100, 0), Width = 60, Height = 40, ViewCenter = new Point2d(0, 0), ViewHeight = 40, Number = 2 });
+                tr.Commit();
+            }
+            return Export(name, out _);
+        }
+
         [Fact]
         public void ALineAcrossAViewportEdgeIsCutThere()
         {
             try
             {
-                HostSession.Run("NEW");
-                Database db = HostCore.Current.Database;
-                using (Transaction tr = db.TransactionManager.StartTransaction())
-                {
-                    var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForWrite);
-                    ms.AppendEntity(new Line(new Point3d(-80, 10, 0), new Point3d(20, 10, 0)));
-                    LayoutManager.Current.CurrentLayout = "Layout1";
-                    var layout = (Layout)tr.GetObject(LayoutManager.Current.GetLayoutId("Layout1"), OpenMode.ForRead);
-                    var ps = (BlockTableRecord)tr.GetObject(layout.BlockTableRecordId, OpenMode.ForWrite);
-                    ps.AppendEntity(new Viewport { CenterPoint = new Point3d(200, 100, 0), Width = 60, Height = 40, ViewCenter = new Point2d(0, 0), ViewHeight = 40, Number = 2 });
-                    tr.Commit();
-                }
-                List<Entity> es = Export("cut", out _);
+                List<Entity> es = ExportThroughOneViewport(new Line(new Point3d(-80, 10, 0), new Point3d(20, 10, 0)), "cut");
                 // the view shows x from -30 to 30: the line from -80 is cut at the left edge (170 on the sheet)
                 Assert.True(HasLine(es, new Point3d(170, 110, 0), new Point3d(220, 110, 0)), Describe(es));
                 Assert.Single(es.OfType<Line>());
@@ -226,19 +233,7 @@ namespace Tests
         {
             try
             {
-                HostSession.Run("NEW");
-                Database db = HostCore.Current.Database;
-                using (Transaction tr = db.TransactionManager.StartTransaction())
-                {
-                    var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForWrite);
-                    ms.AppendEntity(new Ellipse(new Point3d(-25, 0, 0), Vector3d.ZAxis, new Vector3d(20, 0, 0), 0.5, 0, 2 * Math.PI));
-                    LayoutManager.Current.CurrentLayout = "Layout1";
-                    var layout = (Layout)tr.GetObject(LayoutManager.Current.GetLayoutId("Layout1"), OpenMode.ForRead);
-                    var ps = (BlockTableRecord)tr.GetObject(layout.BlockTableRecordId, OpenMode.ForWrite);
-                    ps.AppendEntity(new Viewport { CenterPoint = new Point3d(200, 100, 0), Width = 60, Height = 40, ViewCenter = new Point2d(0, 0), ViewHeight = 40, Number = 2 });
-                    tr.Commit();
-                }
-                List<Entity> es = Export("ellipse", out _);
+                List<Entity> es = ExportThroughOneViewport(new Ellipse(new Point3d(-25, 0, 0), Vector3d.ZAxis, new Vector3d(20, 0, 0), 0.5, 0, 2 * Math.PI), "ellipse");
                 // the view shows x from -30 (170 on the sheet): the arc right of it, from below to above
                 Ellipse arc = Assert.Single(es.OfType<Ellipse>());
                 double y = 10 * Math.Sqrt(15.0 / 16.0);
