@@ -123,9 +123,9 @@ namespace Autodesk.AutoCAD.ExportLayout
             if (clonedEnt is BlockReference)
             {
                 BlockReference br = clonedEnt as BlockReference;
-                // References that are still annotative are left alone; only a non-annotative
-                // reference has its annotative attributes flattened.
-                if (br != null && !IsObjectAnnotative(br))
+                // The reference keeps its own annotative state; only its annotative attributes
+                // are flattened.
+                if (br != null)
                 {
                     // Iterate through attributes to find annotative ones...
                     if (br.AttributeCollection.Count > 0)
