@@ -517,7 +517,7 @@ namespace Autodesk.AutoCAD.ExportLayout
                     if (bFilled)
                     {
                         Autodesk.AutoCAD.DatabaseServices.Solid solid = new Autodesk.AutoCAD.DatabaseServices.Solid(
-                            points[faces[faceCount]], points[faces[faceCount + 1]], points[faces[faceCount + 2]], points[faces[faceCount + 3]]);
+                            points[faces[faceCount]], points[faces[faceCount + 1]], points[faces[faceCount + 3]], points[faces[faceCount + 2]]);
                         solid.TransformBy(ModelToWorldTransform);
                         _ingredients.Append(solid);
                     }
@@ -617,9 +617,9 @@ namespace Autodesk.AutoCAD.ExportLayout
 
                 if (oldText != null && oldText.TextStyleName != null && oldText.TextStyleName.Length > 0)
                     strTextStyleName = oldText.TextStyleName;
-                else
+                else if (_worldDraw.SourceEntity != null)
                 {
-                    // If the source is not DBText, or has no style name, a matching text style
+                    // If there is a source entity that is not DBText, or has no style name, a matching text style
                     // record is found in the source database. If none exists, one is created
                     // there.
                     TextStyleTableRecord ttr = DatabaseUtilities.FindCorrespondingTextStyleTableRecord(textStyle, _worldDraw.SourceEntity.Database);
@@ -773,10 +773,12 @@ namespace Autodesk.AutoCAD.ExportLayout
             polygon.Plinegen = true;
             polygon.Normal = normal;
             polygon.ConstantWidth = radius;
-            // Only X and Y are used, as polyline vertices lie in the plane of the normal. The Z of
-            // the center is not carried into this polyline.
-            polygon.AddVertexAt(0, new Autodesk.AutoCAD.Geometry.Point2d(center.X - dHalfRadius, center.Y), 1.0, -1, -1);
-            polygon.AddVertexAt(1, new Autodesk.AutoCAD.Geometry.Point2d(center.X + dHalfRadius, center.Y), 1.0, -1, -1);
+            // Polyline vertices lie in the plane of the normal, so the center is first taken into
+            // that plane. Its X and Y give the vertices and its Z the elevation.
+            Autodesk.AutoCAD.Geometry.Point3d planeCenter = center.TransformBy(Autodesk.AutoCAD.Geometry.Matrix3d.WorldToPlane(normal));
+            polygon.Elevation = planeCenter.Z;
+            polygon.AddVertexAt(0, new Autodesk.AutoCAD.Geometry.Point2d(planeCenter.X - dHalfRadius, planeCenter.Y), 1.0, -1, -1);
+            polygon.AddVertexAt(1, new Autodesk.AutoCAD.Geometry.Point2d(planeCenter.X + dHalfRadius, planeCenter.Y), 1.0, -1, -1);
             polygon.TransformBy(ModelToWorldTransform);
             _ingredients.Append(polygon);
         }
@@ -924,12 +926,12 @@ namespace Autodesk.AutoCAD.ExportLayout
             } 
             else 
             {
-                // A Solid joins its corners in the order 1-2-4-3. Passing end-1 third and end
+                // A Solid joins its corners in the order 1-2-4-3. Passing end third and end-1
                 // fourth therefore traces start, start+1, end-1, end around the outline without
                 // crossing.
                 Autodesk.AutoCAD.DatabaseServices.Solid solid =
                     new Autodesk.AutoCAD.DatabaseServices.Solid(
-                    points[start], points[start + 1], points[end - 1], points[end]);
+                    points[start], points[start + 1], points[end], points[end - 1]);
                 solid.TransformBy(ModelToWorldTransform);
                 _ingredients.Append(solid);
             }

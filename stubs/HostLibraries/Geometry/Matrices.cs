@@ -140,6 +140,7 @@ namespace Autodesk.AutoCAD.Geometry
             return FromAxes(plane.PointOnPlane, x, z.CrossProduct(x), z);
         }
 
+        public static Matrix3d WorldToPlane(Vector3d normal) => PlaneToWorld(normal).Inverse();
         public static Matrix3d WorldToPlane(Plane plane) => PlaneToWorld(plane).Inverse();
 
         private bool IsEqualTo(Matrix3d other, Tolerance tol)
