@@ -620,7 +620,7 @@ namespace Autodesk.AutoCAD.Underlay
             Database db = Application.DocumentManager.MdiActiveDocument.Database;
             // This uses the transaction that AttachDialog started, so nothing here is committed
             // until AttachDialog commits after this returns true.
-            using (Transaction trans = db.TransactionManager.TopTransaction)
+            Transaction trans = db.TransactionManager.TopTransaction;
             {
                 // Definitions are looked up in the named objects dictionary under the key for the
                 // definition type; the dialog is expected to have created an entry for each
