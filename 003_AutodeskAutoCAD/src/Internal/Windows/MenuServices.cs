@@ -292,7 +292,8 @@ namespace Autodesk.AutoCAD.Internal.Windows
 			int count = 0;
 			foreach (Autodesk.AutoCAD.ApplicationServices.RecentDocument recDoc in docList)
 			{
-				using (recDoc)
+				bool bHandedOff = false;
+				try
 				{
 					// The count is raised before the test, so at most maxCount items are listed;
 					// with maxCount 0 none are.
@@ -340,6 +341,7 @@ namespace Autodesk.AutoCAD.Internal.Windows
 								// icons; its size, dates and owner fields are filled in later by
 								// UpdateRecentDocuments, matched on FullName.
 								remoteDocList.Add(recDoc);
+								bHandedOff = true;
 							}
 						}
 						#region catch
@@ -352,6 +354,12 @@ namespace Autodesk.AutoCAD.Internal.Windows
 					}
 
 					recentDocs.Add(item);
+				}
+				finally
+				{
+					// Entries passed to the worker thread are disposed there.
+					if (!bHandedOff)
+						((IDisposable)recDoc).Dispose();
 				}
 			}
 
