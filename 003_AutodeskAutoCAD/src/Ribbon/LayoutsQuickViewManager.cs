@@ -231,7 +231,7 @@ namespace Autodesk.AutoCAD.Ribbon
             // The listener's state is sampled once per idle and cleared at the end. A layout edit
             // only refreshes thumbnails, while a change to the layout dictionary (add, remove or
             // rename) rebuilds the list and the margins.
-            switch (mEventsListener.State)
+            switch (mEventsListener?.State)
             {
                 case QuickViewLayoutUpdateState.eLayoutModified:
                     mUpdateLayout = true;
@@ -259,7 +259,8 @@ namespace Autodesk.AutoCAD.Ribbon
                 }
             }
 
-            mEventsListener.ResetState();
+            if (mEventsListener != null)
+                mEventsListener.ResetState();
         }
         #endregion
 
