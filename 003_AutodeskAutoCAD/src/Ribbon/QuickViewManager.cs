@@ -130,6 +130,9 @@ namespace Autodesk.AutoCAD.Ribbon
             // exists before the new one is assigned.
             CloseHiddenQVWindow();
 
+            if (mPlotReactorManager == null)
+                AddAcadEventHandlers();
+
             mQVFrame = new QuickViewFrame(mMaxLevel);
             // Only the width follows the content. The height and position come from
             // UpdateQuickViewPlacement.
@@ -523,7 +526,7 @@ namespace Autodesk.AutoCAD.Ribbon
         {
             // Idle work is skipped while the control animates. Closing, updating or re-enabling
             // then would disturb the animation, and the flags are kept for a later pass.
-            if (mQVFrame != null && ((QuickViewControl)mQVFrame.Content).AnimationON)
+            if (mQVFrame != null && (QuickViewControl)mQVFrame.Content != null && ((QuickViewControl)mQVFrame.Content).AnimationON)
                 return;
 
             CloseHiddenQVWindow();
