@@ -740,6 +740,7 @@ namespace Autodesk.AutoCAD.Ribbon
 								Layout layout = (Layout)transaction.GetObject(dBDictionaryEntry.Value, OpenMode.ForRead);
 								if (dBDictionaryEntry.Key.CompareTo(quickViewDatum.ImageName) == 0)
 								{
+									layout.UpgradeOpen();
 									if (quickViewDatum.Active)
 									{
 										layout.TabSelected = true;
@@ -751,6 +752,7 @@ namespace Autodesk.AutoCAD.Ribbon
 								}
 							}
 						}
+						transaction.Commit();
 					}
 				}
 			}
