@@ -758,9 +758,11 @@ namespace Autodesk.AutoCAD.Ribbon {
                 }
             }
 
-            RibbonControl.ShowPanelTitleInHorizontalRibbon = ribbonWorkspace.WorkspaceRibbonRoot.ShowPanelTitleInHorizontalOrientation;
-            RibbonControl.ShowPanelTitleInVerticalRibbon = ribbonWorkspace.WorkspaceRibbonRoot.ShowPanelTitleInVerticalOrientation;            
-            RibbonControl.AutoHideMode = RibbonUtil.ConvertRibbonAutoHideMode(ribbonWorkspace.WorkspaceRibbonRoot.AutoHideMode);
+            if (null != ribbonWorkspace.WorkspaceRibbonRoot) {
+                RibbonControl.ShowPanelTitleInHorizontalRibbon = ribbonWorkspace.WorkspaceRibbonRoot.ShowPanelTitleInHorizontalOrientation;
+                RibbonControl.ShowPanelTitleInVerticalRibbon = ribbonWorkspace.WorkspaceRibbonRoot.ShowPanelTitleInVerticalOrientation;            
+                RibbonControl.AutoHideMode = RibbonUtil.ConvertRibbonAutoHideMode(ribbonWorkspace.WorkspaceRibbonRoot.AutoHideMode);
+            }
 
 
             // The 150 minimum width applies only when the ribbon is docked left or right with
@@ -780,7 +782,9 @@ namespace Autodesk.AutoCAD.Ribbon {
                                 ((int)Style | (int)PaletteSetStyles.ShowAutoHideButton) : 
                                 ((int)Style & ~(int)PaletteSetStyles.ShowAutoHideButton));
 
-            RibbonControl.LockMode = RibbonUtil.ConvertRibbonLockModes(ribbonWorkspace.WorkspaceRibbonRoot.LockMode);
+            if (null != ribbonWorkspace.WorkspaceRibbonRoot) {
+                RibbonControl.LockMode = RibbonUtil.ConvertRibbonLockModes(ribbonWorkspace.WorkspaceRibbonRoot.LockMode);
+            }
 
             mCurrWorkspace = ribbonWorkspace;
 
@@ -1117,9 +1121,9 @@ namespace Autodesk.AutoCAD.Ribbon {
                 }
             }
 
-            // Without a workspace, or for contextual tabs, panels keep the order of the tab
-            // source.
-            if (null == mCurrWorkspace || ribbonTab.IsContextualTab)
+            // Without a workspace or its ribbon root, or for contextual tabs, panels keep the
+            // order of the tab source.
+            if (null == mCurrWorkspace || null == mCurrWorkspace.WorkspaceRibbonRoot || ribbonTab.IsContextualTab)
             {
                 foreach (RibbonPanel ribbonPanel in loadedPanelContents){
 
@@ -2089,7 +2093,7 @@ namespace Autodesk.AutoCAD.Ribbon {
                 ribbonWorkspace.CopyFrom(mCurrWorkspace);
                 mWorkspaces.Add(e.Name, ribbonWorkspace);
             } else {
-                ribbonWorkspace = mCurrWorkspace;
+                ribbonWorkspace = mWorkspaces[e.Name];
             }
 
             ribbonWorkspace.SaveWorkspace(RibbonControl);
