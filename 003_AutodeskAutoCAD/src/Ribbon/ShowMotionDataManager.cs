@@ -40,11 +40,13 @@ namespace Autodesk.AutoCAD.Ribbon
                 Boolean bNeedToRecache = true;
 
                 // If a cached id turns out to have been erased, the cache is refreshed and the
-                // whole list is rebuilt. Entries added before the failure stay in listData, so a
-                // rebuild appends after them.
+                // whole list is rebuilt. Entries added before the failure are cleared, so a
+                // rebuild starts from an empty list.
                 while (bNeedToRecache)
                 {
                     bNeedToRecache = false;
+                    listData.Clear();
+                    categoryNameList.Clear();
 
                     int i = 0;
                     Array sequenceIds = SMManager.GetSequenceIds();
@@ -162,6 +164,7 @@ namespace Autodesk.AutoCAD.Ribbon
                 {
                     bNeedToRecache = false;
 
+                    listData.Clear();
                     int i = 0;
                     foreach (ObjectId id in aIDs)
                     {
@@ -250,6 +253,7 @@ namespace Autodesk.AutoCAD.Ribbon
                             if (e.ErrorStatus == ErrorStatus.WasErased)
                             {
                                 SMManager.UpdateCachedData();
+                                aIDs = SMManager.GetShotIds(control.ActiveCategoryName);
                                 bNeedToRecache = true;
                                 break;
                             }
