@@ -2530,6 +2530,9 @@ namespace ConDataGrid {
                         // On success the cache takes ownership of the buffer. The local is cleared
                         // so the buffer is not disposed here.
                         this.cachePage = curPage;
+                        if (this.cacheGraphics != null) {
+                            this.cacheGraphics.Dispose();
+                        }
                         this.cacheGraphics = bufferedGraphics;
                         bufferedGraphics = null;
                     }
