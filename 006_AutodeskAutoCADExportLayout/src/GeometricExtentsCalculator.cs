@@ -71,9 +71,12 @@ namespace Autodesk.AutoCAD.ExportLayout
                             MText mTextPart = res as MText;
                             if (mTextPart != null)
                             {
-                                isFirst = false;
                                 Extents3d colExtents = AccurateMTextExtents(mTextPart);
-                                columnarExtents.AddExtents(colExtents);
+                                if (isFirst)
+                                    columnarExtents = colExtents;
+                                else
+                                    columnarExtents.AddExtents(colExtents);
+                                isFirst = false;
                             }
                             // Exploded pieces are not database-resident, so each one is disposed
                             // here whether or not it was used.
@@ -108,12 +111,12 @@ namespace Autodesk.AutoCAD.ExportLayout
                 double w = mtext.ActualWidth;
                 double h = mtext.ActualHeight;
                 Point3d origin = mtext.Location;
-                // The corners run from the location down by the height and right by the width, so
-                // the location is treated as the top-left corner.
+                // The corners run from the top-left corner, found from the location and the
+                // attachment point, down by the height and right by the width.
                 if (true)
                 {
-                    Point3d lowerLeft = origin;
-                    accurateExtents.AddPoint(lowerLeft);
+                    Point3d lowerLeft = origin + AttachmentOffset(mtext.Attachment, w, h);
+                    accurateExtents = new Extents3d(lowerLeft, lowerLeft);
 
                     Point3d lowerRight = new Point3d(lowerLeft.X, lowerLeft.Y - h, lowerLeft.Z);
                     accurateExtents.AddPoint(lowerRight);
@@ -138,6 +141,39 @@ namespace Autodesk.AutoCAD.ExportLayout
                 }
             }
             return accurateExtents;
+        }
+
+        private static Vector3d AttachmentOffset(AttachmentPoint attachment, double w, double h)
+        {
+            double dx = 0.0;
+            double dy = 0.0;
+            switch (attachment)
+            {
+                case AttachmentPoint.TopCenter:
+                case AttachmentPoint.MiddleCenter:
+                case AttachmentPoint.BottomCenter:
+                    dx = -w / 2.0;
+                    break;
+                case AttachmentPoint.TopRight:
+                case AttachmentPoint.MiddleRight:
+                case AttachmentPoint.BottomRight:
+                    dx = -w;
+                    break;
+            }
+            switch (attachment)
+            {
+                case AttachmentPoint.MiddleLeft:
+                case AttachmentPoint.MiddleCenter:
+                case AttachmentPoint.MiddleRight:
+                    dy = h / 2.0;
+                    break;
+                case AttachmentPoint.BottomLeft:
+                case AttachmentPoint.BottomCenter:
+                case AttachmentPoint.BottomRight:
+                    dy = h;
+                    break;
+            }
+            return new Vector3d(dx, dy, 0.0);
         }
     }
 }
