@@ -44,11 +44,11 @@ namespace Autodesk.AutoCAD.AcMultiLineUi
                 {
                     components.Dispose();
                 }
-            }
 
-            // Assigning through the property rather than the field disposes any style still held,
-            // and runs on both the disposing and finalizer paths.
-            PreviewStyle = null;
+                // Assigning through the property rather than the field disposes any style still
+                // held.
+                PreviewStyle = null;
+            }
 
             base.Dispose( disposing );
         }
