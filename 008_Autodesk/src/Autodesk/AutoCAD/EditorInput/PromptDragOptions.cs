@@ -13,7 +13,7 @@ namespace Autodesk.AutoCAD.EditorInput
   ///   removed in future releases.
   /// </summary>
 
-  public sealed class PromptDragOptions : PromptEditorOptions
+  public sealed partial class PromptDragOptions : PromptEditorOptions
   {
     private SelectionSet m_selection;
     /// <summary>
