@@ -431,13 +431,6 @@ namespace Autodesk.AutoCAD.EditorInput
 		}
 	}
 
-	public partial class PromptFileNameResult
-	{
-		internal PromptFileNameResult(PromptStatus status, string fileName) : base(status, fileName)
-		{
-		}
-	}
-
 	public sealed partial class PromptPointResult
 	{
 		internal override void SetValue(object value)

@@ -389,6 +389,12 @@ namespace Autodesk.AutoCAD.EditorInput
 		private bool m_readOnly;
 		private string[] m_files;
 
+
+		internal PromptFileNameResult( PromptStatus status, string result )
+		: base( status, result )
+		{
+		}
+
 		public bool ReadOnly
 		{
 			[return: System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.U1)]
