@@ -184,7 +184,7 @@ namespace Autodesk.AutoCAD.EditorInput
 	/// Represents a selection set with lazily marshalled SelectedObjects.
 	/// </summary>
 	/// <internal />
-	internal sealed partial class SelectionSetDelayMarshalled : SelectionSet
+	sealed partial class SelectionSetDelayMarshalled : SelectionSet
 	{
 		/// <summary>
 		/// After this runs, Count and GetObjectIds no longer work, because the id array has been
