@@ -26,12 +26,12 @@ namespace Autodesk.AutoCAD.Internal.DatabaseServices
     }   
         
     /// <summary>
-    /// Walks array.Length items, not Count, and writes each at index + size, so the target needs
-    /// Length + size slots and this collection needs at least array.Length items.
+    /// Walks Count items and writes each at index + size, so the target needs
+    /// Count + size slots.
     /// </summary>
     public virtual void ICollectionCopyTo(Array array, int size)
     { 
-      for (int index = 0; index < array.Length; ++index)
+      for (int index = 0; index < Count; ++index)
       {
         array.SetValue(this[index], index + size);
       }
@@ -75,7 +75,7 @@ namespace Autodesk.AutoCAD.Internal.DatabaseServices
     #region Extra methods
     public virtual void CopyTo(BlockParameterPropertyDescriptor[] array, int size)
     { 
-      for (int index = 0; index < array.Length; ++index)
+      for (int index = 0; index < Count; ++index)
       {
         BlockParameterPropertyDescriptor blkParamPropDesc = this[index];
         array[index + size] = blkParamPropDesc;
