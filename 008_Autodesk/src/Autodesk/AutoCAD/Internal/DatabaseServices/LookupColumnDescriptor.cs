@@ -25,12 +25,12 @@ namespace Autodesk.AutoCAD.Internal.DatabaseServices
     }
     
     /// <summary>
-    /// Copies array.Length items starting at index 0 into array at index + size; the indexer throws
-    /// if this collection has fewer items than that.
+    /// Copies Count items starting at index 0 into array at index + size; the array must have room
+    /// for them.
     /// </summary>
     public void CopyTo(LookupColumnDescriptor[] array, int size)
     {
-     for (int index = 0; index < array.Length; ++index)
+     for (int index = 0; index < Count; ++index)
 	   {
 	     LookupColumnDescriptor lookupColumnDesc = this[index];
 	     array[index + size] = lookupColumnDesc;
@@ -39,7 +39,7 @@ namespace Autodesk.AutoCAD.Internal.DatabaseServices
     
     public virtual void ICollectionCopyTo(Array array, int size)
     { 
-      for (int index = 0; index < array.Length; ++index)
+      for (int index = 0; index < Count; ++index)
       {
         array.SetValue(this[index], index + size);
       }
