@@ -321,10 +321,14 @@ namespace Autodesk.AutoCAD.Internal.Forms
                     ScrollBarRenderer renderer = Data.Create<ScrollBarRenderer>(control, false);
                     if (renderer != null)
                     {
-                        // The current HScroll and VScroll values are saved before both are forced
-                        // to false, so that Revert can put them back later.
-                        renderer._hOld = _scrollableControlHScroll.GetValue(control);
-                        renderer._vOld = _scrollableControlVScroll.GetValue(control);
+                        // The current HScroll and VScroll values are saved, unless earlier values
+                        // are still waiting for Revert, before both are forced to false, so that
+                        // Revert can put them back later.
+                        if (renderer._hOld == null || renderer._vOld == null)
+                        {
+                            renderer._hOld = _scrollableControlHScroll.GetValue(control);
+                            renderer._vOld = _scrollableControlVScroll.GetValue(control);
+                        }
                         _scrollableControlHScroll.SetValue(control, false);
                         _scrollableControlVScroll.SetValue(control, false);
                         {
