@@ -55,6 +55,8 @@ namespace Autodesk.AutoCAD.Internal
       this.m_pClickHandler = (EventHandler) null;
       this.m_sToolTip = (string) null;
       this.m_pBitmap = (Bitmap) null;
+      if ((IntPtr) this.m_pBMPHolder != IntPtr.Zero)
+        Module1.nmd((CGdiObject*) this.m_pBMPHolder);
       this.m_pBMPHolder = (CBitmap*) null;
     }
 
