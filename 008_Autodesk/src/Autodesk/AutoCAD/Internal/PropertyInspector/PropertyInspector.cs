@@ -106,7 +106,7 @@ namespace Autodesk.AutoCAD.Internal.PropertyInspector
         o = null;
       }
       PropertyInspectorEventArgs eventArgs = new PropertyInspectorEventArgs(o, obj, pParent);
-      m_propertyWillChangeEvent(this, eventArgs);
+      m_propertyWillChangeEvent?.Invoke(this, eventArgs);
     }
 
     internal unsafe void FirepropertyChanged(IUnknown* pProp, tagVARIANT* pValue, IntPtr pParent)
@@ -132,7 +132,7 @@ namespace Autodesk.AutoCAD.Internal.PropertyInspector
         o = null;
       }
       PropertyInspectorEventArgs eventArgs = new PropertyInspectorEventArgs(o, obj, pParent);
-      m_propertyChangedEvent(this, eventArgs);
+      m_propertyChangedEvent?.Invoke(this, eventArgs);
     }
 
     /// <summary>
@@ -161,7 +161,7 @@ namespace Autodesk.AutoCAD.Internal.PropertyInspector
         o = null;
       }
       PropertyInspectorEventArgs eventArgs = new PropertyInspectorEventArgs(o, obj, pParent, mode);
-      m_propertyDialogInvokedEvent(this, eventArgs);
+      m_propertyDialogInvokedEvent?.Invoke(this, eventArgs);
     }
 
     internal unsafe void FirepropertyDialogDismissed(IUnknown* pProp, tagVARIANT* pValue, IntPtr pParent, int mode)
@@ -187,7 +187,7 @@ namespace Autodesk.AutoCAD.Internal.PropertyInspector
         o = null;
       }
       PropertyInspectorEventArgs eventArgs = new PropertyInspectorEventArgs(o, obj, pParent, mode);
-      m_propertyDialogDismissedEvent(this, eventArgs);
+      m_propertyDialogDismissedEvent?.Invoke(this, eventArgs);
     }
 
     /// <summary>
