@@ -66,14 +66,16 @@ namespace Autodesk.AutoCAD.Internal.Reactors
 			// The starting event always reports Quit with a null entity, because no edit has
 			// finished yet.
 			IPEEventArgs args = new IPEEventArgs (IPEEventArgs.IPEExitStatus.Quit, null);
-			// Throws NullReferenceException if no handler has been added.
-			m_IPEWillStartEvent (this, args);
+			// Does nothing if no handler has been added.
+			if (m_IPEWillStartEvent != null)
+				m_IPEWillStartEvent (this, args);
 		}
 
 		internal void FireIPEEnded (IPEEventArgs.IPEExitStatus exitStatus, Entity ent)
 		{
 			IPEEventArgs args = new IPEEventArgs (exitStatus, ent);
-			m_IPEEndedEvent (this, args);
+			if (m_IPEEndedEvent != null)
+				m_IPEEndedEvent (this, args);
 		}	
 
 		// This function stops the handler from being called...
