@@ -84,20 +84,21 @@ namespace Autodesk.AutoCAD.Internal.Reactors
             }
         }
         /// <summary>
-        /// Raising the event with no subscribers throws NullReferenceException, so fire it only
-        /// after a handler has been added.
+        /// Raising the event with no subscribers does nothing.
         /// </summary>
         internal void triggerUcsChanged()
         {
             // Always sends a default matrix; the new coordinate system is not passed to handlers.
             UcsEventArgs args = new UcsEventArgs();
-            m_ucsChangedEvent(this, args);
+            if (m_ucsChangedEvent != null)
+                m_ucsChangedEvent(this, args);
         }
 
         internal void triggerUcsChangeWasDynamicOriginUpdate()
         {
             UcsEventArgs args = new UcsEventArgs();
-            m_ucsDynamicOriginEvent(this, args);
+            if (m_ucsDynamicOriginEvent != null)
+                m_ucsDynamicOriginEvent(this, args);
         }
 		private unsafe UcsEventManager ()
 		{
