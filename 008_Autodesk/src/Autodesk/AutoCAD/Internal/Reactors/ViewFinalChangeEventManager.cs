@@ -138,7 +138,7 @@ namespace Autodesk.AutoCAD.Internal.Reactors
 
         unsafe private ViewFinalChangeEventManager()
         {
-            // Starts with no native reactor, so remove calls do nothing until a reactor is set.
+            // Starts with no native reactor; the first handler added makes one.
             m_reactorImpl = (AcEdViewFinalChangeReactorImpl*)0;
         }
 
@@ -148,15 +148,14 @@ namespace Autodesk.AutoCAD.Internal.Reactors
             // tell the events apart by the value.
             ViewChangeEventArgs e = new ViewChangeEventArgs(-1, 0);
 
-            // The delegate is invoked without a null check, so firing with no subscribers throws
-            // NullReferenceException.
-            m_SendViewFinalChangeEvent(this, e);
+            // The delegate is invoked only when at least one handler is subscribed.
+            m_SendViewFinalChangeEvent?.Invoke(this, e);
         }
 
         internal void FireSendViewportChanged(int x, int y)
         {
             ViewChangeEventArgs e = new ViewChangeEventArgs(x, y);
-            m_SendViewportChangedEvent(this, e);
+            m_SendViewportChangedEvent?.Invoke(this, e);
         }
 
          internal void FireSendViewportsResized(double sx, double sy, double ex, double ey, [MarshalAs(UnmanagedType.U1)]bool split)
@@ -165,7 +164,7 @@ namespace Autodesk.AutoCAD.Internal.Reactors
              // float is lost; 0.1 comes back as about 0.100000001.
              ViewResizeEventArgs e = new ViewResizeEventArgs((float)sx, (float)sy, (float)ex, (float)ey, split);
 
-             m_SendViewportsResizedEvent(this, e);
+             m_SendViewportsResizedEvent?.Invoke(this, e);
          }
 
 
@@ -175,28 +174,20 @@ namespace Autodesk.AutoCAD.Internal.Reactors
             // marker and from real coordinates.
             ViewChangeEventArgs e = new ViewChangeEventArgs(-2, 0);
 
-            m_SendViewportCycledEvent(this, e);
+            m_SendViewportCycledEvent?.Invoke(this, e);
         }
 
         internal unsafe ViewResizeEventHandler removeHandler(ViewResizeEventHandler internalhandler, ViewResizeEventHandler handler)
         {
-            // With no native reactor nothing is removed, and the handler list comes back
-            // unchanged.
-            if (m_reactorImpl == null)
-            {
-            }
-            else
-            {
-                internalhandler = (ViewResizeEventHandler)Delegate.Remove(internalhandler, handler);
+            internalhandler = (ViewResizeEventHandler)Delegate.Remove(internalhandler, handler);
 
-                // Once the last handler is gone the native viewport reactor is deleted, so later
-                // events need a new reactor.
-                if (internalhandler == null)
-                {
-                    // m_reactorImpl is not cleared after deletion, so a later remove still sees a
-                    // non-null pointer.
-                    Module1.MgdFinalView_deleteViewportReactor(m_reactorImpl);
-                }
+            // Once the last handler is gone the native viewport reactor is deleted, so later
+            // events need a new reactor. m_reactorImpl is cleared after deletion, so the reactor
+            // is deleted only once.
+            if (internalhandler == null && m_reactorImpl != null)
+            {
+                Module1.MgdFinalView_deleteViewportReactor(m_reactorImpl);
+                m_reactorImpl = (AcEdViewFinalChangeReactorImpl*)0;
             }
 
             // Keeps this instance reachable until the native call has returned.
@@ -206,17 +197,12 @@ namespace Autodesk.AutoCAD.Internal.Reactors
 
         unsafe internal ViewFinalChangeEventHandler removeHandler(ViewFinalChangeEventHandler internalhandler, ViewFinalChangeEventHandler handler)
         {
-            if (m_reactorImpl == null)
-            {
-            }
-            else
-            {
-                internalhandler = (ViewFinalChangeEventHandler)Delegate.Remove(internalhandler, handler);
+            internalhandler = (ViewFinalChangeEventHandler)Delegate.Remove(internalhandler, handler);
 
-                if (internalhandler == null)
-                {
-                    Module1.MgdFinalView_deleteViewportReactor(m_reactorImpl);
-                }
+            if (internalhandler == null && m_reactorImpl != null)
+            {
+                Module1.MgdFinalView_deleteViewportReactor(m_reactorImpl);
+                m_reactorImpl = (AcEdViewFinalChangeReactorImpl*)0;
             }
 
             GC.KeepAlive(this);
