@@ -61,7 +61,7 @@ namespace Autodesk.AutoCAD.Internal {
       // The body looks like "a=1&b=x%40y". An empty dictionary produces an empty body.
       string request = string.Join("&", keyValuePairs);
 
-      using (StreamWriter writer = new StreamWriter(mRequest.GetRequestStream(), System.Text.Encoding.UTF8, 4096, false)) {
+      using (StreamWriter writer = new StreamWriter(mRequest.GetRequestStream(), new System.Text.UTF8Encoding(false), 4096, false)) {
         writer.Write(request);
       }
     }
