@@ -31,11 +31,9 @@ public class CommandThroat
 		}
 		remove
 		{
-			// Until a reactor exists, removal is ignored and the handler stays subscribed.
-			if (m_pReactor == null)
-				return;
-
-			global::Module1.ljp(m_pReactor);
+			// Until a reactor exists, the handler is removed without notifying the native side.
+			if (m_pReactor != null)
+				global::Module1.ljp(m_pReactor);
 			m_inputCharactersQueued = (InputCharactersQueuedEventHandler)Delegate.Remove(m_inputCharactersQueued, value);
 		}
 	}
