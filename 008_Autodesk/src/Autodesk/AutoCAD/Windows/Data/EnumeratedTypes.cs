@@ -27,14 +27,14 @@ namespace Autodesk.AutoCAD.Windows.Data
             get
             {
                 // The key is "TypeName" or "TypeName:AssemblyName"; for example "Color:MyLib"
-                // becomes "MyLib,Color" before being passed to Type.GetType.
+                // becomes "Color,MyLib" before being passed to Type.GetType.
                 string[] typeAlias = type.Split(':');
                 string assemblyQualifiedName = "";
                 if (typeAlias.Length > 1)
                 {
-                    assemblyQualifiedName = typeAlias[1] + ',';
+                    assemblyQualifiedName = ',' + typeAlias[1];
                 }
-                assemblyQualifiedName = assemblyQualifiedName + typeAlias[0];
+                assemblyQualifiedName = typeAlias[0] + assemblyQualifiedName;
                 // Type.GetType returns null for a name it cannot resolve, and a null type then
                 // fails at the dictionary lookup below.
                 IList<NewDataItem> newDataItemList = this.GetEnumeratedType(System.Type.GetType(assemblyQualifiedName));
