@@ -396,6 +396,7 @@ namespace Autodesk.AutoCAD.Windows.Data
                         AcCmColor* acm_p = (AcCmColor*)p.ToPointer();
                         Module1.IPESendCommand(IPETools.COLOR, acm_p, 0);
                     }
+                    GC.KeepAlive(value);
                 }
             }
         }
