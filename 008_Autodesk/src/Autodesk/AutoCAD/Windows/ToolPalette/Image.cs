@@ -78,12 +78,18 @@ namespace Autodesk.AutoCAD.Windows.ToolPalette
     {
       if (graphics == (Graphics) null)
         throw new ArgumentNullException();
-      // The device context from GetHdc is never passed back to ReleaseHdc here, so the Graphics
-      // object stays locked to that handle afterwards.
+      // The device context from GetHdc is passed back to ReleaseHdc once drawing finishes.
       IntPtr hdc = graphics.GetHdc();
-      // Rectangle.Bottom is passed as the vertical coordinate, so the native call receives the
-      // lower edge, not the top.
-      Interop.CheckBoolean(Module1.dmv(GetImpObj(), (HDC__*) hdc.ToPointer(), rectangle.Left, rectangle.Bottom, rectangle.Width, rectangle.Height, (uint) drawOption, transparent ? 1 : 0));
+      try
+      {
+        // Rectangle.Bottom is passed as the vertical coordinate, so the native call receives the
+        // lower edge, not the top.
+        Interop.CheckBoolean(Module1.dmv(GetImpObj(), (HDC__*) hdc.ToPointer(), rectangle.Left, rectangle.Bottom, rectangle.Width, rectangle.Height, (uint) drawOption, transparent ? 1 : 0));
+      }
+      finally
+      {
+        graphics.ReleaseHdc(hdc);
+      }
     }
 	}
 }
