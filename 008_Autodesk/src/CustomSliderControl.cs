@@ -78,8 +78,8 @@ partial class CustomSliderControl : UserControl
     {
         double num = (double)value;
         // Range check needs the template applied first; before OnApplyTemplate the slider field is
-        // null and this line throws.
-        if (num < m_pSliderControl.TrackMinimum || num > m_pSliderControl.TrackMaximum)
+        // null and the value passes unchecked.
+        if (m_pSliderControl != null && (num < m_pSliderControl.TrackMinimum || num > m_pSliderControl.TrackMaximum))
         {
             // An out-of-range value is refused by returning the current one, and the slider is
             // pushed back to it after coercion finishes, since setting Value from inside the
