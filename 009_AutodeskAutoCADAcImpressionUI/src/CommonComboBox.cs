@@ -85,11 +85,12 @@ namespace Autodesk.AutoCAD.AcImpressionUI
             get
             {
                 object value = null;
-                if(mComboBox.SelectedItem != null)
+                ComboBoxItem wpfItem = mComboBox.SelectedItem as ComboBoxItem;
+                if(wpfItem != null)
                 {
                     // Non-separator WPF entries carry their CommonComboBoxItem in Tag, so this
                     // returns that item and not the WPF container.
-                    value = ((ComboBoxItem)mComboBox.SelectedItem).Tag;
+                    value = wpfItem.Tag;
                 }
                 return value;
             }
