@@ -258,9 +258,9 @@ namespace Autodesk.AutoCAD.AcImpressionUI
                 return items;
             }
             Guid[] iid = new Guid[1]; 
-            // This loop runs while Next returns nonzero, so it collects items only while fetching
-            // fails and stops on the first successful fetch.
-            while (enumCLSID.Next(1, iid) != 0) 
+            // This loop runs while Next returns zero, so it collects one class ID per successful
+            // fetch and stops when the enumerator has no more.
+            while (enumCLSID.Next(1, iid) == 0) 
             {
                 items.Add(iid[0]);
             }
