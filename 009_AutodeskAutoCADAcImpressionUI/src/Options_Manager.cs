@@ -121,7 +121,7 @@ namespace Autodesk.AutoCAD.AcImpressionUI
 			if (mgr == null)
 			{
 				mgr = InitializeExportAreaCollection(id);
-				current.Add(id, mgr);
+				current[id] = mgr;
 			}
 
 			return mgr;
