@@ -247,6 +247,7 @@ namespace Autodesk.AutoCAD.AcImpressionUI
             }
 
             // recreate the tooltip when the owner control gets disposed
+            control.Disposed -= OwnerControlDisposed;
             control.Disposed += OwnerControlDisposed;
 
             // Duration is in milliseconds; TipInfo passes 5000.
@@ -278,6 +279,21 @@ namespace Autodesk.AutoCAD.AcImpressionUI
             }
             mOwner = null;
             CreateNewTip();
+        }
+
+        // releases the native tooltip and stops listening to the owner control
+        private void ReleaseTip()
+        {
+            Control owner = mOwner as Control;
+            if (owner != null)
+            {
+                owner.Disposed -= OwnerControlDisposed;
+            }
+            if (mTip != null)
+            {
+                mTip.Dispose();
+                mTip = null;
+            }
         }
         #endregion
         //**************************************************************
@@ -390,6 +406,7 @@ namespace Autodesk.AutoCAD.AcImpressionUI
                     // fires.
                     mTip.Hide();
                     mTip.Active = false;
+                    mTip.ReleaseTip();
                     mTip = null;
                 }
 
@@ -413,6 +430,7 @@ namespace Autodesk.AutoCAD.AcImpressionUI
                 {
                     mTip.Hide();
                     mTip.Active = false;
+                    mTip.ReleaseTip();
                     mTip = null;
                 }
             }
