@@ -247,14 +247,21 @@ namespace Tests
             }
         }
 
-        // An object of a class the host doesn't know (a custom object): it draws a circle.
+        // An object of a class the host doesn't know (a custom object): it draws a circle and, beside
+        // it, a filled square.
         public class CustomMarker : Entity
         {
             private Point3d m_center;
             public CustomMarker() { }
             public CustomMarker(Point3d center) { m_center = center; }
             public override void TransformBy(Matrix3d transform) => m_center = m_center.TransformBy(transform);
-            protected override bool SubWorldDraw(Autodesk.AutoCAD.GraphicsInterface.WorldDraw wd) => wd.Geometry.Circle(m_center, 4, Vector3d.ZAxis) || true;
+            protected override bool SubWorldDraw(Autodesk.AutoCAD.GraphicsInterface.WorldDraw wd)
+            {
+                wd.Geometry.Circle(m_center, 4, Vector3d.ZAxis);
+                wd.SubEntityTraits.FillType = Autodesk.AutoCAD.GraphicsInterface.FillType.FillAlways;
+                wd.Geometry.Polygon(new Point3dCollection { m_center + new Vector3d(5, 0, 0), m_center + new Vector3d(9, 0, 0), m_center + new Vector3d(9, 4, 0), m_center + new Vector3d(5, 4, 0) });
+                return true;
+            }
         }
 
         [Fact]
@@ -283,6 +290,9 @@ namespace Tests
                 Assert.True(HasCircle(shown, new Point3d(105, 155, 0), 2), all);
                 Assert.True(HasCircle(shown, ThroughB(new Point3d(60, 60, 0)), 4), all);
                 Assert.Equal(2, shown.OfType<Circle>().Count());
+                // a solid runs its corners 1-2-4-3: the third is beside the first, not across the square
+                Assert.Equal(2, shown.OfType<Solid>().Count());
+                Assert.All(shown.OfType<Solid>(), q => Assert.True(Near(q.GetPointAt(0).DistanceTo(q.GetPointAt(2)), q.GetPointAt(0).DistanceTo(q.GetPointAt(1))), all));
 
                 // the drawing itself is left as it was: the custom object in place, no layers added
                 using (Transaction tr = db.TransactionManager.StartTransaction())
@@ -353,6 +363,12 @@ namespace Tests
             // turned a quarter about its location: the box's width runs up, its height to the right
             Assert.True(Near(ext.MinPoint, new Point3d(10, 20, 0)), ext.ToString());
             Assert.True(Near(ext.MaxPoint, new Point3d(10 + h, 20 + w, 0)), ext.ToString());
+
+            // set by its middle centre away from the origin, the box lies around the location
+            text = new MText { Location = new Point3d(10, 20, 0), Contents = "ABCD", TextHeight = 2, Attachment = AttachmentPoint.MiddleCenter };
+            ext = (Extents3d)calculator.GetMethod("GetGeometricExtents").Invoke(null, new object[] { text });
+            Assert.True(Near(ext.MinPoint, new Point3d(10 - w / 2, 20 - h / 2, 0)), ext.ToString());
+            Assert.True(Near(ext.MaxPoint, new Point3d(10 + w / 2, 20 + h / 2, 0)), ext.ToString());
         }
     }
 }

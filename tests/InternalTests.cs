@@ -59,10 +59,8 @@ namespace Tests
             Assert.Equal(11, calls);
         }
 
-        // The multipart body as a local listener receives it: the boundary line before each part,
-        // the part headers, and the closing boundary.
-        [Fact]
-        public void MultipartRequest_WritesEachPartBetweenBoundaries()
+        // The body of a request as a listener on this machine receives it, byte for byte.
+        private static string ReceivedBody(Action<HttpWebRequest> send)
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -76,24 +74,50 @@ namespace Tests
                 Task<string> received = Task.Run(() =>
                 {
                     HttpListenerContext context = listener.GetContext();
-                    string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
+                    MemoryStream body = new MemoryStream();
+                    context.Request.InputStream.CopyTo(body);
                     context.Response.Close();
-                    return body;
+                    return Encoding.UTF8.GetString(body.ToArray());
                 });
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
                 request.Method = "POST";
+                send(request);
+                request.GetResponse().Close();
+                Assert.True(received.Wait(10000));
+                return received.Result;
+            }
+        }
+
+        // The multipart body: the boundary line before each part, the part headers, and the
+        // closing boundary.
+        [Fact]
+        public void MultipartRequest_WritesEachPartBetweenBoundaries()
+        {
+            string body = ReceivedBody(request =>
+            {
                 WebServiceMultipartRequest multipart = new WebServiceMultipartRequest(request, "XyZ");
                 multipart.Parameters["title"] = "Plan";
                 multipart.BeginMultipartContent();
                 multipart.AddFileContentPart(new MemoryStream(Encoding.UTF8.GetBytes("abc")), "file", "a.txt", "text/plain");
                 multipart.EndMultipartContent();
-                request.GetResponse().Close();
-                Assert.True(received.Wait(10000));
-                Assert.Equal(
-                    "--XyZ\r\nContent-Disposition: form-data; name=\"title\"\r\n\r\nPlan\r\n" +
-                    "--XyZ\r\nContent-Disposition: form-data;name=\"file\";filename=\"a.txt\"\r\nContent-Type: text/plain\r\nContent-Length: 3\r\n\r\nabc\r\n" +
-                    "--XyZ--", received.Result);
-            }
+            });
+            Assert.Equal(
+                "--XyZ\r\nContent-Disposition: form-data; name=\"title\"\r\n\r\nPlan\r\n" +
+                "--XyZ\r\nContent-Disposition: form-data;name=\"file\";filename=\"a.txt\"\r\nContent-Type: text/plain\r\nContent-Length: 3\r\n\r\nabc\r\n" +
+                "--XyZ--", body);
+        }
+
+        // The form body starts with its first key, with no byte-order mark before it.
+        [Fact]
+        public void PostRequest_WritesTheEncodedPairs()
+        {
+            string body = ReceivedBody(request =>
+            {
+                WebServicePostRequest post = new WebServicePostRequest(request);
+                post.Parameters["title"] = "Plan A";
+                post.UpdateRequestContent();
+            });
+            Assert.Equal("title=Plan+A", body);
         }
 
         // Tasks leave the thumbnail queue in the order they came, and one taken out of the middle
