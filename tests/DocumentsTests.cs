@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Documents, locks, transactions, settings and conversions of 008 (J3, J4, J5).</summary>
+    /// <summary>Documents, locks, transactions, settings and conversions of 008.</summary>
     public class DocumentsTests
     {
         private static void InOrder(string output, params string[] parts)

@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Editor input (J2, issue 4): prompts, selections and drags answered from typed lines, through the
+    /// Editor input: prompts, selections and drags answered from typed lines, through the
     /// test plug-in's commands (tests/plugin/EditorInputCommands.cs), which write each result as "=> …".
     /// </summary>
     public class EditorInputTests

@@ -12,7 +12,7 @@ using WinApp = System.Windows.Forms.Application;
 namespace Tests
 {
     /// <summary>
-    /// Part 009, the export plug-in (J26, J27): IMPRESSION's dialog driven through its controls, the
+    /// Part 009, the export plug-in: IMPRESSION's dialog driven through its controls, the
     /// options it keeps per layout in the drawing, and EXPORTTOIMPRESSION on a machine where the tool
     /// is missing or unlicensed. Each test works in a new drawing.
     /// </summary>

@@ -16,7 +16,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>008's internal services that parts call (J8): monitors, event managers, web request bodies, thumbnails, layers.</summary>
+    /// <summary>008's internal services that parts call: monitors, event managers, web request bodies, thumbnails, layers.</summary>
     public class InternalTests
     {
         // The command-line monitor of the active document hears an unknown command typed at the

@@ -15,7 +15,7 @@ using WinApp = System.Windows.Forms.Application;
 namespace Tests
 {
     /// <summary>
-    /// Part 007, MLSTYLE and MLEDIT (J24, J25), run from the program's start; their dialogs are
+    /// Part 007, MLSTYLE and MLEDIT, run from the program's start; their dialogs are
     /// driven through their controls. Each test works in a new drawing.
     /// </summary>
     public class MultilineTests

@@ -12,7 +12,7 @@ using Application = Autodesk.AutoCAD.ApplicationServices.Application;
 
 namespace Tests
 {
-    /// <summary>008's native glue (J10): Module1's entry points as the stand-in core calls them.</summary>
+    /// <summary>008's native glue: Module1's entry points as the stand-in core calls them.</summary>
     public class NativeGlueTests
     {
         public NativeGlueTests()

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Plotting and publishing (J9) on the stand-in plot device, after the program's start.</summary>
+    /// <summary>Plotting and publishing on the stand-in plot device, after the program's start.</summary>
     public class PlotTests
     {
         /// <summary>Records the plot reactors' events by name while it lives.</summary>

@@ -15,7 +15,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// 003's shell UI (J11, J14, J15) where it is reached without WPF: the feedback command, the
+    /// 003's shell UI where it is reached without WPF: the feedback command, the
     /// product profile, the ribbon's command macros and the quick view's commands.
     /// </summary>
     public class ShellUiTests

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The program's start and its command line (J1), with the test plug-in loaded as a part.</summary>
+    /// <summary>The program's start and its command line, with the test plug-in loaded as a part.</summary>
     public class StartTests
     {
         [Fact]

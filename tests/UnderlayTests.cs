@@ -17,7 +17,7 @@ using WinApp = System.Windows.Forms.Application;
 namespace Tests
 {
     /// <summary>
-    /// Part 002, the underlay commands (J17–J21), run from the program's start with typed input; their
+    /// Part 002, the underlay commands, run from the program's start with typed input; their
     /// dialogs are driven through their controls. Each test works in a new drawing.
     /// </summary>
     public class UnderlayTests

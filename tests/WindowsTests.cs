@@ -13,7 +13,7 @@ using WinForms = System.Windows.Forms;
 
 namespace Tests
 {
-    /// <summary>008's windows (J6): palette sets, the status bar, the dialogs of Visuals and the tool-palette catalogs.</summary>
+    /// <summary>008's windows: palette sets, the status bar, the dialogs of Visuals and the tool-palette catalogs.</summary>
     public class WindowsTests
     {
         public WindowsTests()

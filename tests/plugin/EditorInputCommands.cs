@@ -10,7 +10,7 @@ using Autodesk.AutoCAD.Runtime;
 
 namespace TestPlugin
 {
-    /// <summary>Commands that ask through the Editor as a part would and write what they got (issue 4).</summary>
+    /// <summary>Commands that ask through the Editor as a part would and write what they got.</summary>
     public class EditorInputCommands
     {
         private static Editor Ed => Application.DocumentManager.MdiActiveDocument.Editor;
