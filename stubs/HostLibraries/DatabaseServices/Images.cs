@@ -198,8 +198,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
     /// <summary>PDF: one item per page (its media box, in inches), pages found in the file's objects and its compressed object streams.</summary>
     internal sealed class PdfFileHost : UnderlayHost
     {
-        internal override List<UnderlayItem> ReadItems(byte[] file) => P002PdfFile.ReadPages(file);
-        internal override UnderlayLayer[] ReadLayers(byte[] file) => P002PdfFile.ReadLayers(file);
+        internal override List<UnderlayItem> ReadItems(byte[] file) => PdfFile.ReadPages(file);
+        internal override UnderlayLayer[] ReadLayers(byte[] file) => PdfFile.ReadLayers(file);
     }
 
     /// <summary>DWF (a zip package): one item per plot section its manifest names, its paper's size and units

@@ -1,6 +1,6 @@
 // Stand-in for the native half of part 006 (ExportLayout.dll's mixed-mode code): the native
 // functions and types that 006's wrappers reach through pointers (the plug-in's start and its
-// command are in P001ExportLayoutCommand.cs). Functions without work for the stand-in do the
+// command are in ExportLayoutCommand.cs). Functions without work for the stand-in do the
 // plain thing.
 using System;
 using System.Collections.Generic;

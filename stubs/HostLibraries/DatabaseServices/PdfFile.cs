@@ -12,7 +12,7 @@ using UglyToad.PdfPig.Tokens;
 
 namespace Autodesk.AutoCAD.DatabaseServices
 {
-    internal static class P002PdfFile
+    internal static class PdfFile
     {
         internal static List<UnderlayItem> ReadPages(byte[] file)
         {
