@@ -10,7 +10,7 @@ namespace Autodesk.AutoCAD.EditorInput
   internal class AllowedClass
   {
     public bool ExactMatch = false;
-    public RXClass ClassToMatch = (RXClass) null;
+    public RXClass ClassToMatch = null;
 
     public AllowedClass(RXClass classToMatch, [MarshalAs(UnmanagedType.U1)] bool exactMatch)
     {

@@ -26,8 +26,8 @@ namespace Autodesk.AutoCAD.EditorInput
     {
       this.m_pResultParams = pResultParams;
       this.m_pInputParams = pInputParams;
-      this.m_context = (InputPointContext) null;
-      this.m_result = (PointFilterResult) null;
+      this.m_context = null;
+      this.m_result = null;
       this.m_pFilter = pFilter;
     }
 

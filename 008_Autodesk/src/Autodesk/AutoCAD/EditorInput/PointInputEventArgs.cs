@@ -37,8 +37,8 @@ namespace Autodesk.AutoCAD.EditorInput
     internal PointInputEventArgs()
     {
       this.m_gsMarker = IntPtr.Zero;
-      this.m_context = (InputPointContext) null;
-      this.m_result = (PointFilterResult) null;
+      this.m_context = null;
+      this.m_result = null;
     }
 
     /// <summary>

@@ -20,7 +20,7 @@ namespace Autodesk.AutoCAD.EditorInput
     {
       this.m_pResultParams = pResultParams;
       this.m_pInputParams = pInputParams;
-      this.m_context = (InputPointContext) null;
+      this.m_context = null;
       this.m_pMonitor = pMonitor;
     }
 

@@ -28,7 +28,7 @@ namespace Autodesk.AutoCAD.Internal
   /// </summary>
   public class DMFileUtil
   {
-    private static GetDMFileItemCallback m_getDMFileItemCallback = (GetDMFileItemCallback) null;
+    private static GetDMFileItemCallback m_getDMFileItemCallback = null;
 
     public static GetDMFileItemCallback GetDMFileCallback
     {

@@ -78,7 +78,7 @@ namespace Autodesk.AutoCAD.Internal
         // cached height is returned instead of throwing.
         if (this.m_pControl != null)
           this.mRestoreHeight = Module1.kne(this.GetImpObj());
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
         return this.mRestoreHeight;
       }
       set
@@ -86,7 +86,7 @@ namespace Autodesk.AutoCAD.Internal
         // Throws ObjectDisposedException once the native object is gone. The cache is only updated
         // by the next read.
         Module1.knf(this.GetImpObj(), value);
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
       }
     }
 
@@ -102,7 +102,7 @@ namespace Autodesk.AutoCAD.Internal
     public unsafe void SetActive([MarshalAs(UnmanagedType.U1)] bool bActive)
     {
       Module1.nmg((CAdUiGroupCtrl*) this.GetImpObj(), bActive);
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     /// <summary>
@@ -118,7 +118,7 @@ namespace Autodesk.AutoCAD.Internal
         // only then.
         if (d == null)
           Module1.knd(this.GetImpObj(), 4);
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
       }
       remove
       {
@@ -127,7 +127,7 @@ namespace Autodesk.AutoCAD.Internal
         // Runs when the last handler is removed, or when removing from an empty list.
         if (handler == null)
           Module1.knd(this.GetImpObj(), 4);
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
       }
     }
 
@@ -142,7 +142,7 @@ namespace Autodesk.AutoCAD.Internal
         this.m_pReSizeEvent = (GroupControlEventHandler) d;
         if (d == null)
           Module1.knd(this.GetImpObj(), 2);
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
       }
       remove
       {
@@ -150,7 +150,7 @@ namespace Autodesk.AutoCAD.Internal
         this.m_pReSizeEvent = (GroupControlEventHandler) handler;
         if (handler == null)
           Module1.knd(this.GetImpObj(), 2);
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
       }
     }
 
@@ -165,7 +165,7 @@ namespace Autodesk.AutoCAD.Internal
         this.m_pFocusChangedEvent = (FocusChangedEventHandler) d;
         if (d == null)
           Module1.knd(this.GetImpObj(), 1);
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
       }
       remove
       {
@@ -173,7 +173,7 @@ namespace Autodesk.AutoCAD.Internal
         this.m_pFocusChangedEvent = (FocusChangedEventHandler) handler;
         if (handler == null)
           Module1.knd(this.GetImpObj(), 1);
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
       }
     }
 
@@ -221,7 +221,7 @@ namespace Autodesk.AutoCAD.Internal
           Debug.Assert(false, "Invalid Event Index.");
           break;
       }
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -233,7 +233,7 @@ namespace Autodesk.AutoCAD.Internal
       if (pControl == null)
         return false;
       bool flag = Module1.kni(pControl, dwCookie, bEnable);
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return flag;
     }
 
@@ -263,7 +263,7 @@ namespace Autodesk.AutoCAD.Internal
           createParams.Style = 1342177280;
           createParams.ExStyle = 65536;
         }
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
         return createParams;
       }
     }

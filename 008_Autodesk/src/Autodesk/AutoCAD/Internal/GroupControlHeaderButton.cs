@@ -29,7 +29,7 @@ namespace Autodesk.AutoCAD.Internal
       // The finalizer would only repeat the same release, so it is suppressed once Dispose has
       // run.
       GC.SuppressFinalize((object) this);
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     ~GroupControlHeaderButton()
@@ -52,12 +52,12 @@ namespace Autodesk.AutoCAD.Internal
 
     private unsafe void ReleaseResources()
     {
-      this.m_pClickHandler = (EventHandler) null;
-      this.m_sToolTip = (string) null;
-      this.m_pBitmap = (Bitmap) null;
+      this.m_pClickHandler = null;
+      this.m_sToolTip = null;
+      this.m_pBitmap = null;
       if ((IntPtr) this.m_pBMPHolder != IntPtr.Zero)
         Module1.nmd((CGdiObject*) this.m_pBMPHolder);
-      this.m_pBMPHolder = (CBitmap*) null;
+      this.m_pBMPHolder = null;
     }
 
     public unsafe Bitmap Bitmap
@@ -78,7 +78,7 @@ namespace Autodesk.AutoCAD.Internal
           handle = hbitmap.ToPointer();
           Module1.nmb((CGdiObject*) bmpHolder, handle);
         }
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
       }
     }
 
@@ -105,12 +105,12 @@ namespace Autodesk.AutoCAD.Internal
       add
       {
         this.m_pClickHandler += value;
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
       }
       remove
       {
         this.m_pClickHandler -= value;
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
       }
     }
 
@@ -135,7 +135,7 @@ namespace Autodesk.AutoCAD.Internal
       // The returned pointer stays callable only while m_invoker keeps its delegate reachable.
       IntPtr functionPointerForDelegate = Marshal.GetFunctionPointerForDelegate((Delegate) this.m_invoker);
       void* pointer = functionPointerForDelegate.ToPointer();
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return pointer;
     }
 

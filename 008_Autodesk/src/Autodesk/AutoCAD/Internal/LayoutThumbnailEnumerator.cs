@@ -20,7 +20,7 @@ namespace Autodesk.AutoCAD.Internal
       }
       finally
       {
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
       }
     }
 

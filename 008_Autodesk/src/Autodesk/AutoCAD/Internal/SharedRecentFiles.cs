@@ -49,8 +49,8 @@ namespace Autodesk.AutoCAD.Internal
   /// </summary>
   public class SharedRecentFiles
   {
-    private static ShareRecentFileCallback m_recentFileCallback = (ShareRecentFileCallback) null;
-    private static GetSharedRecentFilesCallback m_getRecentFilesCallback = (GetSharedRecentFilesCallback) null;
+    private static ShareRecentFileCallback m_recentFileCallback = null;
+    private static GetSharedRecentFilesCallback m_getRecentFilesCallback = null;
 
     public static ShareRecentFileCallback RecentFileCallback
     {

@@ -135,14 +135,14 @@ namespace Autodesk.AutoCAD.PlottingServices
         }
 
         #region Fields
-        private static BeginPlotEventHandler m_beginPlot = (BeginPlotEventHandler) null;
-        private static BeginDocumentEventHandler m_beginDocument = (BeginDocumentEventHandler) null;
-        private static BeginPageEventHandler m_beginPage = (BeginPageEventHandler) null;
-        private static EndPageEventHandler m_endPage = (EndPageEventHandler) null;
-        private static EndDocumentEventHandler m_endDocument = (EndDocumentEventHandler) null;
-        private static EndPlotEventHandler m_endPlot = (EndPlotEventHandler) null;
-        private static PlotCancelledEventHandler m_plotCancelled = (PlotCancelledEventHandler) null;
-        private static PageCancelledEventHandler m_pageCancelled = (PageCancelledEventHandler) null;
+        private static BeginPlotEventHandler m_beginPlot = null;
+        private static BeginDocumentEventHandler m_beginDocument = null;
+        private static BeginPageEventHandler m_beginPage = null;
+        private static EndPageEventHandler m_endPage = null;
+        private static EndDocumentEventHandler m_endDocument = null;
+        private static EndPlotEventHandler m_endPlot = null;
+        private static PlotCancelledEventHandler m_plotCancelled = null;
+        private static PageCancelledEventHandler m_pageCancelled = null;
         private static int m_nHandlers = 0;
         #endregion
     }

@@ -22,7 +22,7 @@ namespace Autodesk.AutoCAD.Windows
       }
       finally
       {
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
       }
     }
 
@@ -46,7 +46,7 @@ namespace Autodesk.AutoCAD.Windows
       }
       finally
       {
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
       }
     }
   }

@@ -390,7 +390,7 @@ namespace Autodesk.AutoCAD.Internal.Calculator
                 // Copies the name into a managed string; KeepAlive stops the wrapper being
                 // collected while the native call runs.
                 string result = new string(global::Module1.GetGlobalVarName((global::AcCalGlobalVar*)GetImpObj()));
-                GC.KeepAlive((object)this);
+                GC.KeepAlive(this);
                 return result;
             }
         }
@@ -428,7 +428,7 @@ namespace Autodesk.AutoCAD.Internal.Calculator
             { 
                 // Each read wraps the current native entry in a new non-owning GlobalVariable.
                 global::AcCalGlobalVar* calGlobalVarPtr = global::Module1.GetCurrentGlobalVar((global::AcCalGlobalVarCollection*)GetImpObj());
-                GC.KeepAlive((object)this);
+                GC.KeepAlive(this);
                 return (object)new GlobalVariable((IntPtr)(void*)calGlobalVarPtr, false);
             }
         }
@@ -439,13 +439,13 @@ namespace Autodesk.AutoCAD.Internal.Calculator
         public virtual unsafe bool MoveNext()
         {
             bool result = global::Module1.MoveNextGlobalVar((global::AcCalGlobalVarCollection*)GetImpObj());
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
             return result;
         }
         public virtual unsafe void Reset()
         {
             global::Module1.ResetGlobalVars((global::AcCalGlobalVarCollection*)GetImpObj());
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
         }
         protected override unsafe void DeleteUnmanagedObject()
         {
@@ -589,7 +589,7 @@ namespace Autodesk.AutoCAD.Internal.Calculator
                         result = global::Autodesk.AutoCAD.Internal.Calculator.AngleUnitsEnum.Surveyor;
                         break;
                 }
-                GC.KeepAlive((object)this);
+                GC.KeepAlive(this);
                 return result;
             }
             set
@@ -615,7 +615,7 @@ namespace Autodesk.AutoCAD.Internal.Calculator
                         break;
                 }
                 global::Module1.SetAngleUnits((global::AcCalcContext*)GetImpObj(), angleUnits);
-                GC.KeepAlive((object)this);
+                GC.KeepAlive(this);
             }
         }
         /// <summary>
@@ -625,7 +625,7 @@ namespace Autodesk.AutoCAD.Internal.Calculator
         protected override unsafe void DeleteUnmanagedObject()
         {
             global::Module1.delete((void*)GetImpObj(), (ulong)32);
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
         }
     }
 }

@@ -89,7 +89,7 @@ namespace Autodesk.AutoCAD.Internal.Forms
       ToolTip.SetToolTip(comp, content);
       if (includeChildItems)
         ToolTip.SetToolTipForChildItems(comp);
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     public void SetToolTip(object comp, object content)
@@ -101,13 +101,13 @@ namespace Autodesk.AutoCAD.Internal.Forms
     {
       ToolTip.SetToolTip(comp);
       ToolTip.SetToolTipForChildItems(comp);
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     public void Remove(object comp)
     {
       this.mControlHelpMap.Remove(comp);
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     public void ctrl_HelpRequested(object sender, HelpEventArgs hlpevent)
@@ -122,13 +122,13 @@ namespace Autodesk.AutoCAD.Internal.Forms
     public void InvokeHelp(string topicToDisplay)
     {
       Autodesk.AutoCAD.ApplicationServices.Application.InvokeHelp(this.helpFileName, topicToDisplay);
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     public void InvokeHelp()
     {
       Autodesk.AutoCAD.ApplicationServices.Application.InvokeHelp(this.helpFileName, this.topic);
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     public string HelpTopic
@@ -171,19 +171,19 @@ namespace Autodesk.AutoCAD.Internal.Forms
           // Created lazily so the NeedToolTip handler is attached exactly once.
           this.mToolTip.NeedToolTip += new EventHandler<NeedToolTipEventArgs>(this.ToolTip_NeedToolTip);
         }
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
         return this.mToolTip;
       }
     }
 
     private void ToolTip_NeedToolTip(object sender, NeedToolTipEventArgs e)
     {
-      string s = (string) null;
+      string s = null;
       // Rich tooltips are built only when the ToolTips system variable is "1"; otherwise the
       // default tooltip content is left as it is.
       if (!(Autodesk.AutoCAD.ApplicationServices.Core.Application.GetSystemVariable("ToolTips") is object systemVariable) || systemVariable.ToString() != "1")
       {
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
       }
       else
       {
@@ -195,13 +195,13 @@ namespace Autodesk.AutoCAD.Internal.Forms
           };
         }
         else
-          this.mWthContent.Content = (object) null;
-        s = (string) null;
+          this.mWthContent.Content = null;
+        s = null;
         // A child item takes precedence over its owner control when looking up the help id.
         object owner = e.OwnerItem == null ? (object) e.Owner : (object) e.OwnerItem;
         if (!this.mControlHelpMap.TryGetValue(owner, out s))
         {
-          GC.KeepAlive((object) this);
+          GC.KeepAlive(this);
         }
         else
         {
@@ -216,14 +216,14 @@ namespace Autodesk.AutoCAD.Internal.Forms
             string stackTrace = ex.StackTrace;
             string str = "\n";
             Debug.WriteLine(ex.Message + str + stackTrace);
-            this.mWthContent.Content = (object) null;
+            this.mWthContent.Content = null;
           }
         }
         if (this.mWthContent.Content == null)
         {
           if (e.Content is string content)
             e.Content = (object) this.FilterPrefix(content);
-          GC.KeepAlive((object) this);
+          GC.KeepAlive(this);
         }
         else
         {
@@ -234,14 +234,14 @@ namespace Autodesk.AutoCAD.Internal.Forms
             // Content is detached and set again, apparently to refresh the tooltip's visual tree;
             // keep this order.
             object content3 = content1.Content;
-            content1.Content = (object) null;
+            content1.Content = null;
             content1.Content = content3;
             e.Content = (object) content1;
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
           }
           else if (this.mWthContent.Content == null)
           {
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
           }
           else
           {
@@ -272,7 +272,7 @@ namespace Autodesk.AutoCAD.Internal.Forms
               }
             }
             e.Content = (object) this.mWthStackPanel;
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
           }
         }
       }
@@ -286,12 +286,12 @@ namespace Autodesk.AutoCAD.Internal.Forms
     {
       if (text == null)
       {
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
         return (string) null;
       }
       if (!text.Contains("&"))
       {
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
         return text;
       }
       StringBuilder stringBuilder = new StringBuilder();
@@ -304,7 +304,7 @@ namespace Autodesk.AutoCAD.Internal.Forms
         stringBuilder.Append(text[index]);
       }
       string str = stringBuilder.ToString();
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return str;
     }
 
@@ -312,7 +312,7 @@ namespace Autodesk.AutoCAD.Internal.Forms
     {
       if (this.mControlHelpMap.TryGetValue(obj, out contextId))
         return true;
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return false;
     }
   }

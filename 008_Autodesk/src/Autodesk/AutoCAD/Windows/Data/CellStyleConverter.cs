@@ -10,8 +10,8 @@ namespace Autodesk.AutoCAD.Windows.Data
     /// <summary>
     /// Shared display strings for all instances; null until assigned.
     /// </summary>
-    private static string mVaries = (string) null;
-    private static string mByRowColumn = (string) null;
+    private static string mVaries = null;
+    private static string mByRowColumn = null;
 
     [return: MarshalAs(UnmanagedType.U1)]
     private static unsafe bool IsCellStyleReservedString(char* pLocalName)

@@ -56,7 +56,7 @@ namespace Autodesk.AutoCAD.Windows.Data
       AcCmColor* pValue = (AcCmColor*) num.ToPointer();
       AcDiDynamicObject* obj = NativeMethods.AddColorIfNotContain((AcDiColorCollection*) this.mpDataItemCollection, pValue);
       // Keeps this collection alive until the native call that uses its pointer has returned.
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return obj;
     }
 
@@ -106,18 +106,18 @@ namespace Autodesk.AutoCAD.Windows.Data
         if (color.HasColorName)
         {
           NewDataItem newDataItem = new NewDataItem(color.ColorName, (object) color);
-          GC.KeepAlive((object) this);
+          GC.KeepAlive(this);
           return (object) newDataItem;
         }
         if (color.IsByAci)
         {
           string str = NativeMethods.LoadStringW(NativeMethods.hResDll, 4257u);
           NewDataItem newDataItem = new NewDataItem(string.Format("{0} {1}", (object) str, (object) color.ColorIndex), (object) color);
-          GC.KeepAlive((object) this);
+          GC.KeepAlive(this);
           return (object) newDataItem;
         }
         NewDataItem newDataItem1 = new NewDataItem(TypeDescriptor.GetConverter(value).ConvertToString(value), (object) color);
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
         return (object) newDataItem1;
       }
       throw new NotSupportedException();
@@ -132,7 +132,7 @@ namespace Autodesk.AutoCAD.Windows.Data
       if (null == (object) newDataItem)
         throw new NotSupportedException();
       object obj = newDataItem.Value;
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return obj;
     }
   }

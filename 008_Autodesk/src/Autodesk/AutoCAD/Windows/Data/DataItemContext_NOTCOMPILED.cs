@@ -49,7 +49,7 @@ namespace Autodesk.AutoCAD.Windows.Data
           NativeMethods.AddContextReactor(contextManager, (AcDiContextReactor*)mpReactor);
         }
         // Keeps this object reachable until the native registration above has finished using it.
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
         flag = true;
       }
       finally

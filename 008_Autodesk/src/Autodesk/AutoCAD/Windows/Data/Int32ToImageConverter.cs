@@ -35,7 +35,7 @@ namespace Autodesk.AutoCAD.Windows.Data
         }
         finally
         {
-          GC.KeepAlive((object) this);
+          GC.KeepAlive(this);
         }
       }
       else

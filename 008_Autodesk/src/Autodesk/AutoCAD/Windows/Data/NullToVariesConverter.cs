@@ -9,7 +9,7 @@ namespace Autodesk.AutoCAD.Windows.Data
     /// <summary>
     /// Shared by every instance; stays null until set elsewhere.
     /// </summary>
-    private static object g_VariesValue = (object) null;
+    private static object g_VariesValue = null;
 
     public virtual object Convert(
       object value,
@@ -27,7 +27,7 @@ namespace Autodesk.AutoCAD.Windows.Data
         }
         finally
         {
-          GC.KeepAlive((object) this);
+          GC.KeepAlive(this);
         }
       }
       else

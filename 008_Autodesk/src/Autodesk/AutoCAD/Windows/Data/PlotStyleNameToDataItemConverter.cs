@@ -22,7 +22,7 @@ namespace Autodesk.AutoCAD.Windows.Data
           }
           finally
           {
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
           }
         default:
           throw new NotSupportedException();

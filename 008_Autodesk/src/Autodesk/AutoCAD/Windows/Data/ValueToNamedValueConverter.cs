@@ -24,7 +24,7 @@ namespace Autodesk.AutoCAD.Windows.Data
       }
       finally
       {
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
       }
     }
 
