@@ -115,17 +115,17 @@ namespace Autodesk.AutoCAD.ExportLayout
                 // attachment point, down by the height and right by the width.
                 if (true)
                 {
-                    Point3d lowerLeft = origin + AttachmentOffset(mtext.Attachment, w, h);
-                    accurateExtents = new Extents3d(lowerLeft, lowerLeft);
+                    Point3d topLeft = origin + AttachmentOffset(mtext.Attachment, w, h);
+                    accurateExtents = new Extents3d(topLeft, topLeft);
 
-                    Point3d lowerRight = new Point3d(lowerLeft.X, lowerLeft.Y - h, lowerLeft.Z);
-                    accurateExtents.AddPoint(lowerRight);
+                    Point3d bottomLeft = new Point3d(topLeft.X, topLeft.Y - h, topLeft.Z);
+                    accurateExtents.AddPoint(bottomLeft);
 
-                    Point3d upperLeft = new Point3d(lowerLeft.X + w, lowerLeft.Y, lowerLeft.Z);
-                    accurateExtents.AddPoint(upperLeft);
+                    Point3d topRight = new Point3d(topLeft.X + w, topLeft.Y, topLeft.Z);
+                    accurateExtents.AddPoint(topRight);
 
-                    Point3d upperRight = new Point3d(lowerLeft.X + w, lowerLeft.Y - h, lowerLeft.Z);
-                    accurateExtents.AddPoint(upperRight);
+                    Point3d bottomRight = new Point3d(topLeft.X + w, topLeft.Y - h, topLeft.Z);
+                    accurateExtents.AddPoint(bottomRight);
                 }
                 double rot = mtext.Rotation;
                 // Rotations within 1e-6 radians of zero skip the transform and keep the box
