@@ -21,8 +21,7 @@ namespace Autodesk.AutoCAD.EditorInput
 				 case Interop.RTNONE:
 					 m_status = PromptStatus.None;
 					 break;
-				 // This numeric return code maps to Modeless.
-				 case 5027:
+				 case (int)PromptStatus.Modeless:
 					 m_status = PromptStatus.Modeless;
 					 break;
 				 default:
