@@ -244,7 +244,7 @@ namespace Autodesk.AutoCAD.Ribbon
         /// </summary>
         protected void UpdateQuickViewUI( bool bUpdateData, bool bUpdateMargin)
         {
-            if (mQVFrame != null && (QuickViewControl)mQVFrame.Content != null)
+            if (mQVFrame != null && mQVFrame.Content != null)
             {
                 ((QuickViewControl)mQVFrame.Content).UpdateQuickViewUI(bUpdateData,bUpdateMargin);
             }
@@ -503,7 +503,7 @@ namespace Autodesk.AutoCAD.Ribbon
         private void CloseHiddenQVWindow()
         {
             if (mQVFrame != null
-                && (QuickViewControl)mQVFrame.Content != null
+                && mQVFrame.Content != null
                 && !((QuickViewControl)mQVFrame.Content).IsPinned
                 && !mQVFrame.IsVisible)
             {
@@ -526,7 +526,7 @@ namespace Autodesk.AutoCAD.Ribbon
         {
             // Idle work is skipped while the control animates. Closing, updating or re-enabling
             // then would disturb the animation, and the flags are kept for a later pass.
-            if (mQVFrame != null && (QuickViewControl)mQVFrame.Content != null && ((QuickViewControl)mQVFrame.Content).AnimationON)
+            if (mQVFrame != null && mQVFrame.Content != null && ((QuickViewControl)mQVFrame.Content).AnimationON)
                 return;
 
             CloseHiddenQVWindow();
