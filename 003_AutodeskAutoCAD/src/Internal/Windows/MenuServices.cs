@@ -359,7 +359,7 @@ namespace Autodesk.AutoCAD.Internal.Windows
 				{
 					// Entries passed to the worker thread are disposed there.
 					if (!bHandedOff)
-						((IDisposable)recDoc).Dispose();
+						recDoc.Dispose();
 				}
 			}
 
