@@ -55,7 +55,7 @@ namespace Autodesk.AutoCAD.Internal
       this.m_pClickHandler = null;
       this.m_sToolTip = null;
       this.m_pBitmap = null;
-      if ((IntPtr) this.m_pBMPHolder != IntPtr.Zero)
+      if (this.m_pBMPHolder != null)
         Module1.nmd((CGdiObject*) this.m_pBMPHolder);
       this.m_pBMPHolder = null;
     }
