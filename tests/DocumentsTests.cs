@@ -171,8 +171,8 @@ namespace Tests
         {
             string file = Path.Combine(Path.GetTempPath(), "units.dwg");
             HostSession.Run("NEW");
-            Application.SetSystemVariable("LUNITS", (short)4);
-            Application.SetSystemVariable("AUNITS", (short)3);
+            Application.SetSystemVariable("LUNITS", (short)DistanceUnitFormat.Architectural);
+            Application.SetSystemVariable("AUNITS", (short)AngularUnitFormat.Radians);
             HostSession.Run("SAVEAS", file, "NEW");
             return file;
         }
