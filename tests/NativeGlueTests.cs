@@ -72,7 +72,7 @@ namespace Tests
         [Fact]
         public void ImageAttachAttachesTheFileThroughTheUnderlayPart()
         {
-            string file = Path.Combine(Path.GetTempPath(), "t006-attach.png");
+            string file = Path.Combine(Path.GetTempPath(), "imageattach.png");
             using (Bitmap bitmap = new Bitmap(4, 2))
                 bitmap.Save(file, ImageFormat.Png);
             HostSession.Run("NEW", "IMAGEATTACH", file, "1,2", "3", "0");

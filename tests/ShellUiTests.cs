@@ -37,7 +37,7 @@ namespace Tests
         public void SendFeedbackOpensTheAddressFromTheResources()
         {
             string address = new ResourceManager("Autodesk.AutoCAD.Windows.ResxResource", AcWindows).GetString("FEEDBACK_URL");
-            string folder = Path.Combine(Path.GetTempPath(), "t006-feedback-" + Guid.NewGuid().ToString("N"));
+            string folder = Path.Combine(Path.GetTempPath(), "feedback-" + Guid.NewGuid().ToString("N"));
             string document = Path.Combine(folder, address), mark = Path.Combine(folder, "opened");
             Directory.CreateDirectory(folder);
             File.WriteAllText(document, "#!/bin/sh\necho \"$0\" > '" + mark + "'\n");

@@ -119,7 +119,7 @@ namespace Tests
         [Fact]
         public void ToolAddedToACatalogIsSavedAndReadBack()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "t006-catalogs-" + Guid.NewGuid().ToString("N"));
+            string folder = Path.Combine(Path.GetTempPath(), "catalogs-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             Guid stockId = Guid.NewGuid(), catalogId = Guid.NewGuid();
             File.WriteAllText(Path.Combine(folder, "stock.atc"), "<Catalog Set=\"StockToolCatalog\"><Item Type=\"ItemCatalog\" Id=\"" + Guid.NewGuid() +
