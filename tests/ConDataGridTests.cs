@@ -109,8 +109,7 @@ namespace Tests {
         public void ReadOnlyColumn_RefusesEditWithItsMessage() {
             using (Form form = new Form())
             using (Timer closer = new Timer()) {
-                string[][] table = Table("Door", "Window");
-                TestGrid grid = ShowGrid(form, table);
+                TestGrid grid = ShowGrid(form, Table("Door", "Window"));
                 List<string> shown = new List<string>();
                 // The message box runs its own loop; the timer reads and closes it.
                 closer.Interval = 100;

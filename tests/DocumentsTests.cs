@@ -60,8 +60,7 @@ namespace Tests
         [Fact]
         public void NewDrawingAddsItsWindow()
         {
-            string output = HostSession.Run("TESTEVENTS", "NEW", "TESTEVENTS");
-            Assert.Contains("window Add Drawing", output);
+            Assert.Contains("window Add Drawing", HostSession.Run("TESTEVENTS", "NEW", "TESTEVENTS"));
         }
 
         [Fact]
