@@ -165,7 +165,7 @@ namespace Tests
         [Fact]
         public void DsdFileWrittenAndReadBack_IsEqual()
         {
-            Document doc = DrawingWithALine(out ObjectId layoutId);
+            Document doc = DrawingWithALine(out _);
             string folder = Folder("dsd"), file = Path.Combine(folder, "sheets.dsd");
             DsdData written = TwoSheets(doc, Path.Combine(folder, "all.pdf"));
             written.WriteDsd(file);
@@ -184,7 +184,7 @@ namespace Tests
         [Fact]
         public void TwoSheetPublish_RaisesThePublisherAndReactorEventsInOrder_AndJoinsTheSheets()
         {
-            Document doc = DrawingWithALine(out ObjectId layoutId);
+            Document doc = DrawingWithALine(out _);
             string destination = Path.Combine(Folder("publish"), "all.pdf");
             Publisher publisher = Application.Publisher;
             using (Recorder recorder = new Recorder())
