@@ -50,13 +50,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
         /// <summary>Each segment as a line or arc in WCS.</summary>
         internal override IEnumerable<Curve3d> Pieces(bool extend)
         {
-            Matrix3d ocs = Geo.Ocs(m_normal);
             for (int i = 0; i < SegmentCount; i++)
             {
                 Point2d a = Ocs2d(i), b = Ocs2d((i + 1) % m_vertices.Count);
                 double bulge = m_vertices[i].Bulge;
                 if (Math.Abs(bulge) < 1e-12 || a.IsEqualTo(b, Tolerance.Global)) { yield return new LineSegment3d(ToWcs(a), ToWcs(b)); continue; }
-                Geo.BulgeArc(a, b, bulge, out Point2d c, out double r, out double start, out double sweep);
+                Geo.BulgeArc(a, b, bulge, out Point2d c, out double r, out _, out double sweep);
                 Vector3d n = sweep > 0 ? m_normal : Geo.Neg(m_normal);
                 Vector3d refv = (ToWcs(a) - ToWcs(c)).GetNormal();
                 yield return new CircularArc3d(ToWcs(c), n, refv, r, 0, Math.Abs(sweep));
