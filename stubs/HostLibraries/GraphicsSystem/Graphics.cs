@@ -76,7 +76,7 @@ namespace Autodesk.AutoCAD.GraphicsSystem
         /// <summary>Fits the box to the view, looking the same way.</summary>
         public void ZoomExtents(Point3d minPoint, Point3d maxPoint)
         {
-            Axes(out Vector3d x, out Vector3d y, out Vector3d z);
+            Axes(out Vector3d x, out Vector3d y, out _);
             double x0 = double.MaxValue, y0 = double.MaxValue, x1 = double.MinValue, y1 = double.MinValue;
             for (int i = 0; i < 8; i++)
             {
@@ -93,7 +93,7 @@ namespace Autodesk.AutoCAD.GraphicsSystem
             Matrix3d deviceToWorld = WorldToDeviceMatrix.Inverse();
             Point3d a = new Point3d(lowerLeft.X, lowerLeft.Y, 0).TransformBy(deviceToWorld);
             Point3d b = new Point3d(upperRight.X, upperRight.Y, 0).TransformBy(deviceToWorld);
-            Axes(out Vector3d x, out Vector3d y, out Vector3d z);
+            Axes(out Vector3d x, out Vector3d y, out _);
             MoveTo(a + (b - a) / 2, Math.Abs((b - a).DotProduct(x)), Math.Abs((b - a).DotProduct(y)));
         }
 
