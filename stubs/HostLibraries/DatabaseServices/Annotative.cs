@@ -432,7 +432,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         {
             foreach (Matrix3d m in Copies())
             {
-                var copy = (BlockReference)Piece(new BlockReference(Position, BlockTableRecord) { ScaleFactors = ScaleFactors, Rotation = Rotation, Normal = Normal });
+                var copy = Piece(new BlockReference(Position, BlockTableRecord) { ScaleFactors = ScaleFactors, Rotation = Rotation, Normal = Normal });
                 copy.TransformBy(m);
                 yield return copy;
             }
