@@ -28,8 +28,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         /// transaction's records, and disposing it leaves the transaction open, as the host's does.</summary>
         private Transaction(Transaction open) { m_manager = open.m_manager; m_open = open; m_snapshots = open.m_snapshots; m_opened = open.m_opened; m_new = open.m_new; }
         private readonly Transaction m_open;
-        private bool m_borrowed => m_open != null;
-        internal Transaction Borrow() => m_borrowed ? this : new Transaction(this);
+        private bool IsBorrowed => m_open != null;
+        internal Transaction Borrow() => IsBorrowed ? this : new Transaction(this);
 
         public virtual TransactionManager TransactionManager => m_manager;
 
@@ -80,7 +80,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public virtual void Commit()
         {
-            if (m_borrowed) { m_open.Commit(); return; }
+            if (IsBorrowed) { m_open.Commit(); return; }
             if (m_ended) throw new Runtime.Exception(ErrorStatus.InvalidInput);
             Transaction outer = End();
             if (outer != null)
@@ -97,7 +97,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public virtual void Abort()
         {
-            if (m_borrowed) { m_open.Abort(); return; }
+            if (IsBorrowed) { m_open.Abort(); return; }
             if (m_ended) return;
             Transaction outer = End();
             foreach (KeyValuePair<DBObject, string> s in m_snapshots) DrawingFiler.Restore(s.Key, s.Value);
@@ -118,7 +118,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         protected override void Dispose(bool disposing)
         {
-            if (!m_ended && !m_borrowed) Abort();
+            if (!m_ended && !IsBorrowed) Abort();
             base.Dispose(disposing);
         }
 
