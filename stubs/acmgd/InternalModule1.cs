@@ -2,8 +2,8 @@
 // NativeMethods.x: process-wide settings of the layer and text editors, the command state of the
 // stand-in's command line, the input monitor of a document, the layout iterator, the calculator's
 // variables, the property-inspector collections and the in-place editor state records. Where a
-// function does work a job needs it hands on to StandIn.HostCore or to the drawing database; the
-// rest do the plain thing.
+// function does work it hands it on to StandIn.HostCore or to the drawing database; the rest do
+// the plain thing.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,8 +2,8 @@
 // Module1/NativeMethods functions: menu groups and macros, layout iteration, the command-line
 // monitor, layer and table flags, the reactors behind the event managers, the calculator, the
 // property-inspector collections and the in-place editor states. Each native object is a managed
-// stand-in object whose pointer StandIn.Native made; a function that does work a job needs hands
-// on to that object, to StandIn.HostCore or to the drawing database.
+// stand-in object whose pointer StandIn.Native made; a function that does work hands it on to
+// that object, to StandIn.HostCore or to the drawing database.
 using System;
 using System.Collections.Generic;
 using System.Linq;
