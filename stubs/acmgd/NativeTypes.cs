@@ -1,8 +1,7 @@
 // Stand-in for the native core's types that 008's Module1 and the other files directly in 008/src
 // reach only through pointers (std.*, ATL.*, the short global names, the native Ac*/C* classes):
 // opaque structs with no members, since nothing here reads them but through casts. Also the
-// namespaces of absent libraries that Module1.cs imports without using a type from them, and one
-// class of the absent COM interop library.
+// namespaces of absent libraries that Module1.cs imports without using a type from them.
 using System;
 
 namespace std
@@ -262,9 +261,6 @@ internal unsafe partial struct _variant_t { }
 internal unsafe partial struct resbuf { }
 internal unsafe partial struct tagVARIANT { }
 internal unsafe partial struct type_info { }
-
-// A class of the absent COM interop library: CalcDialogCreator.cs names it in an alias, and calls
-// nothing of it.
 
 // Namespaces of absent libraries that Module1.cs imports; it names none of their types.
 namespace AcInet { }
