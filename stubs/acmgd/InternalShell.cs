@@ -191,7 +191,6 @@ internal static unsafe partial class NativeMethods
     }
 }
 
-/// <summary>The process's recent-documents list: whether new entries are added to it.</summary>
 /// <summary>A lookup action's table: counts of its input and output columns and of its rows.</summary>
 internal unsafe partial struct AcDbBlockLookupAction
 {
@@ -204,6 +203,7 @@ internal unsafe partial struct AcDbBlockLookupAction
     }
 }
 
+/// <summary>The process's recent-documents list: whether new entries are added to it.</summary>
 internal static partial class NativeModule
 {
     internal static bool RecentDocumentsSuppressed;
