@@ -216,7 +216,7 @@ namespace Autodesk.AutoCAD.PlottingServices
             if (info.IsValidated)
                 return;
             PlotSettings settings = info.OverrideSettings ?? (Layout)info.Layout.GetObject(OpenMode.ForRead);
-            info.Validate(settings, info.DeviceOverride ?? new PlotConfig((IntPtr)Native.ToPointer(FindConfig(settings.PlotConfigurationName)), false));
+            info.Validate(settings, info.DeviceOverride ?? new PlotConfig(Native.PointerOf(FindConfig(settings.PlotConfigurationName)), false));
         }
 
         internal static void AcPlPlotEngine_BeginPage(AcPlPlotEngine* engine, PlotPageInfo pageInfo, PlotInfo info, bool lastPage)
