@@ -396,10 +396,10 @@ namespace Autodesk.AutoCAD.ApplicationServices
         private static unsafe int InplaceTextEditor_redo(AcEdInplaceTextEditor* p) => Do(p, s => s.Redo());
         private static unsafe bool InplaceTextEditor_get_annotative(AcEdInplaceTextEditor* p) => S(p).Annotative;
         private static unsafe int InplaceTextEditor_set_annotative(AcEdInplaceTextEditor* p, bool value) => Do(p, s => s.Annotative = value);
-        private static unsafe bool InplaceTextEditor_get_tableCell(AcEdInplaceTextEditor* p) => S(p).Settings.Type == 1;
+        private static unsafe bool InplaceTextEditor_get_tableCell(AcEdInplaceTextEditor* p) => S(p).Settings.Type == (int)AcEdInplaceTextEditorSettings.EntityType.kTableCell;
         private static unsafe bool InplaceTextEditor_get_simpleMText(AcEdInplaceTextEditor* p) => S(p).Settings.SimpleMText;
         private static unsafe bool InplaceTextEditor_get_text(AcEdInplaceTextEditor* p) => !(S(p).Text is MText);
-        private static unsafe bool InplaceTextEditor_get_multiAttribute(AcEdInplaceTextEditor* p) => S(p).Settings.Type == 2;
+        private static unsafe bool InplaceTextEditor_get_multiAttribute(AcEdInplaceTextEditor* p) => S(p).Settings.Type == (int)AcEdInplaceTextEditorSettings.EntityType.kMultiAttribute;
         private static unsafe bool InplaceTextEditor_get_paragraphSupported(AcEdInplaceTextEditor* p) => !S(p).Settings.SimpleMText;
         private static unsafe bool InplaceTextEditor_get_spellerEnabled(AcEdInplaceTextEditor* p) => S(p).SpellerEnabled;
         private static unsafe void InplaceTextEditor_toggleSpeller(AcEdInplaceTextEditor* p) => S(p).Send(IPETools.SETTINGS, 25, 0);
