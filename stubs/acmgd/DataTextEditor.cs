@@ -229,7 +229,7 @@ internal sealed class IpeSession
             return;
         Record();
         Text.ColumnType = (ColumnType)mode;
-        if (mode == 1)
+        if (mode == (int)ColumnType.StaticColumns)
             Text.ColumnCount = count;
         Changed();
     }
@@ -431,7 +431,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
         private static unsafe void InplaceTextEditor_drawHightlight(AcEdInplaceTextEditor* p) { }
         private static unsafe void InplaceTextEditor_removeHightlight(AcEdInplaceTextEditor* p) { }
         private static unsafe void InplaceTextEditor_otherSymbol(AcEdInplaceTextEditor* p) { }
-        private static unsafe int InplaceTextEditor_set_staticColumnsWithCount(AcEdInplaceTextEditor* p, int count) => Do(p, s => s.SetColumns(1, count));
+        private static unsafe int InplaceTextEditor_set_staticColumnsWithCount(AcEdInplaceTextEditor* p, int count) => Do(p, s => s.SetColumns((int)ColumnType.StaticColumns, count));
 
         // The editor's dialogs are native; here they open nothing and report success.
         private static unsafe int InplaceTextEditor_paragraphDialog(AcEdInplaceTextEditor* p) => Do(p, s => { });
