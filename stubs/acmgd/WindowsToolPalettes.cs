@@ -249,7 +249,7 @@ namespace Autodesk.AutoCAD.Windows.ToolPalette
         internal static uint dhl(AcTcCatalogItem* p) => (uint)I(p).TargetProducts.Count;
         internal static uint dkj(AcTcCatalogItem* p) => (uint)I(p).Children.Count;
         internal static uint dkj(AcTcCatalogItem* p, AcTc.CatalogItemType type) =>
-            (uint)I(p).Children.Count(c => (int)type == 0 || ((int)c.Type & (int)type) != 0);
+            (uint)I(p).Children.Count(c => type == 0 || ((int)c.Type & (int)type) != 0);
         internal static uint dhg(AcTcCatalogItem* p) => I(p).Options;
         internal static bool dhf(AcTcCatalogItem* p, AcTc.ItemOption value) { I(p).Options = (uint)value; return true; }
 
@@ -299,7 +299,7 @@ namespace Autodesk.AutoCAD.Windows.ToolPalette
         {
             List<TcItem> children = I(p).Children;
             for (int i = Math.Max(0, index + 1); i < children.Count; i++)
-                if ((int)type == 0 || ((int)children[i].Type & (int)type) != 0)
+                if (type == 0 || ((int)children[i].Type & (int)type) != 0)
                     return P(children[i]);
             return null;
         }
