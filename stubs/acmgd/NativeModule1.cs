@@ -301,7 +301,7 @@ internal static unsafe partial class Module
     /// <summary>Opens, or unless readOnly creates, a key under HKEY_CURRENT_USER (0x80000001) or HKEY_LOCAL_MACHINE.</summary>
     internal static HKEY__* OpenKey(int hive, string path, bool readOnly)
     {
-        Microsoft.Win32.RegistryKey root = hive == unchecked((int)0x80000001) ? Microsoft.Win32.Registry.CurrentUser : Microsoft.Win32.Registry.LocalMachine;
+        Microsoft.Win32.RegistryKey root = hive == (int)Microsoft.Win32.RegistryHive.CurrentUser ? Microsoft.Win32.Registry.CurrentUser : Microsoft.Win32.Registry.LocalMachine;
         return HandleOf(readOnly ? root.OpenSubKey(path, false) : root.CreateSubKey(path));
     }
 
