@@ -100,7 +100,7 @@ internal static unsafe partial class Module1
     internal static void nmb(CGdiObject* holder, void* handle) { }
     internal static void getCurrentItemColor(CAcUiTrueColorComboBoxEx* combo, AcCmColor* color) { }
     /// <summary>DrawItemState.ComboBoxEdit: the item drawn is the edit part of the box.</summary>
-    internal static bool nlv(uint state) => (state & 0x1000) != 0;
+    internal static bool nlv(uint state) => (state & (uint)System.Windows.Forms.DrawItemState.ComboBoxEdit) != 0;
     internal static bool nlu() => Environment.OSVersion.Platform == PlatformID.Win32NT && Environment.OSVersion.Version.Major >= 6;
     internal static void ljp(MyCmdThroatReactor* reactor) { }
 
