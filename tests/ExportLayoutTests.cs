@@ -279,13 +279,7 @@ namespace Tests
                 List<Entity> es = Export("custom", out string transcript);
                 Assert.DoesNotContain(es, e => e is CustomMarker);
                 // drawn once for each viewport, in a block of its own: what each block reference shows
-                var shown = new List<Entity>();
-                foreach (BlockReference br in es.OfType<BlockReference>())
-                {
-                    var pieces = new DBObjectCollection();
-                    br.Explode(pieces);
-                    shown.AddRange(pieces.Cast<Entity>());
-                }
+                List<Entity> shown = es.OfType<BlockReference>().SelectMany(Leaves).ToList();
                 string all = Describe(shown) + "\n----\n" + Describe(es) + "\n----\n" + transcript;
                 Assert.True(HasCircle(shown, new Point3d(105, 155, 0), 2), all);
                 Assert.True(HasCircle(shown, ThroughB(new Point3d(60, 60, 0)), 4), all);
