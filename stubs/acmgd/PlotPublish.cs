@@ -46,8 +46,12 @@ namespace Autodesk.AutoCAD.PlottingServices
         internal static void* MgReactor_Add(void* reactor, Publisher owner, int group, int flag)
         {
             ReactorRecord record = Native.Get<ReactorRecord>(reactor);
-            if (record == null && (record = new ReactorRecord { Owner = owner, Group = group }).Group != 0)
-                s_publishReactors.Add(record);
+            if (record == null)
+            {
+                record = new ReactorRecord { Owner = owner, Group = group };
+                if (group != 0)
+                    s_publishReactors.Add(record);
+            }
             record.Mask |= flag;
             return Native.ToPointer(record);
         }
