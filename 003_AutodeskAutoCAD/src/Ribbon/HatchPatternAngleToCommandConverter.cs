@@ -26,7 +26,8 @@ namespace Autodesk.AutoCAD.Ribbon
                 // given.
                 string commandString = string.Format("^R^C^C_-hatchedit\n_p\n\n\n{0}\n", value.ToString());
 
-                // The finally block always resets IsContinuing, even when sending throws.
+                // IsContinuing stays set for the queued command, which clears it when it ends; it
+                // is reset here only when sending throws.
                 try
                 {
                     // The selection is kept only when the ribbon select mode is on.
@@ -37,9 +38,10 @@ namespace Autodesk.AutoCAD.Ribbon
 
                     RibbonUtil.SendStringToExecute(commandString, true, false, false, true, null, SenderType.Ribbon, true);
                 }
-                finally
+                catch
                 {
                     Autodesk.AutoCAD.ApplicationServices.Application.UIBindings.Collections.Selection.IsContinuing = false;
+                    throw;
                 }
             }               
             return DependencyProperty.UnsetValue;
