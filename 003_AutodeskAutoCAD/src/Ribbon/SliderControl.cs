@@ -61,7 +61,7 @@ namespace Autodesk.AutoCAD.Ribbon
 			return fIntVal.ToString();
 		}
 
-		protected virtual double ConvertFromText(string sText)
+		protected virtual object ConvertFromText(string sText)
 		{
 			double fTempVal = 0;
 			bool bSuccess = true;
@@ -78,9 +78,7 @@ namespace Autodesk.AutoCAD.Ribbon
 			}
 			if(!bSuccess)
 			{
-				// Binding.DoNothing is not a double, so this cast throws rather than leaving the
-				// source unchanged.
-				return (double)System.Windows.Data.Binding.DoNothing;
+				return System.Windows.Data.Binding.DoNothing;
 			}
 			return fTempVal;
 		}
@@ -143,10 +141,13 @@ namespace Autodesk.AutoCAD.Ribbon
 		{
 			return fVal.ToString("F2");
 		}
-		protected override double ConvertFromText(string sText)
+		protected override object ConvertFromText(string sText)
 		{
 			double fValue;
-			TryParse(sText,out fValue);
+			if(!TryParse(sText,out fValue))
+			{
+				return System.Windows.Data.Binding.DoNothing;
+			}
 			return fValue;
 		}
 
