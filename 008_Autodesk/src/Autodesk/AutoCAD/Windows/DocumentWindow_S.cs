@@ -15,12 +15,9 @@ namespace Autodesk.AutoCAD.Windows
         private DocumentWindowUpdatedEventHandler m_documentWindowUpdatedEvent;
         private unsafe DocWindowReactor* m_pDocWindowReactor;
 
-        /// <summary>
-        /// Uses the same native call as CanUpdate, so both properties always return the same value.
-        /// </summary>
         public unsafe bool CanClose
         {
-            get { bool ret = Module1.mba(GetImpObj()); GC.KeepAlive(this); return ret; }
+            get { bool ret = Module1.acedDocWindowCanClose(GetImpObj()); GC.KeepAlive(this); return ret; }
         }
 
         public unsafe string Title
