@@ -446,6 +446,5 @@ namespace Autodesk.AutoCAD.Windows.ToolPalette
     internal sealed partial class SchemeEnumeratorImpl
     {
         private static unsafe uint AcTcManagerSchemeCount(AcTcManager* m) => Module1.dnk(m);
-        private static unsafe AcTcCatalogItem* AcTcManagerCatalogAt(AcTcManager* m, int i) => Module1.dgv(m, i);
     }
 }

@@ -94,8 +94,8 @@ namespace Autodesk.AutoCAD.Windows.ToolPalette {
         private int m_index;
 
         /// <summary>
-        /// Schemes are counted from the manager, while each item is fetched with the catalog
-        /// accessor at the same index.
+        /// Schemes are counted from the manager, and each is fetched with the scheme accessor at
+        /// the same index.
         /// </summary>
         internal unsafe SchemeEnumeratorImpl(AcTcManager* mgr) {
             m_mgr = mgr;
@@ -109,7 +109,7 @@ namespace Autodesk.AutoCAD.Windows.ToolPalette {
                     // The count is re-checked here so a shrinking scheme list throws instead of
                     // returning a stale entry.
                     if (i < (int)AcTcManagerSchemeCount(m_mgr)) {
-                        AcTcCatalogItem* item = AcTcManagerCatalogAt(m_mgr, i);
+                        AcTcScheme* item = Module1.dnh(m_mgr, i);
                         if (item == null)
                             throw new InvalidOperationException();
                         return Scheme.Create(new IntPtr(item), false);
