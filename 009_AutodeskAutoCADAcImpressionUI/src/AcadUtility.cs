@@ -695,14 +695,14 @@ namespace Autodesk.AutoCAD.AcImpressionUI
                             if (handler != null)
                             {
                                 handler(view);
-                                // A renderRectangle passed in by the caller always wins. Clip
-                                // points are only turned into a rectangle after the handler has
-                                // adjusted the view, so the rectangle matches the view that will
-                                // actually be drawn.
-                                if (renderRectangle.IsEmpty && clipPoints != null)
-                                {
-                                    renderRectangle = GetScreenRect(clipPoints[0], clipPoints[1], view);
-                                }
+                            }
+                            // A renderRectangle passed in by the caller always wins. Clip
+                            // points are only turned into a rectangle after the handler has
+                            // adjusted the view, so the rectangle matches the view that will
+                            // actually be drawn.
+                            if (renderRectangle.IsEmpty && clipPoints != null)
+                            {
+                                renderRectangle = GetScreenRect(clipPoints[0], clipPoints[1], view);
                             }
                         }
                         else
@@ -736,10 +736,10 @@ namespace Autodesk.AutoCAD.AcImpressionUI
                                         if (handler != null)
                                         {
                                             handler(view);
-                                            if (renderRectangle.IsEmpty && clipPoints != null)
-                                            {
-                                                renderRectangle = GetScreenRect(clipPoints[0], clipPoints[1], view);
-                                            }
+                                        }
+                                        if (renderRectangle.IsEmpty && clipPoints != null)
+                                        {
+                                            renderRectangle = GetScreenRect(clipPoints[0], clipPoints[1], view);
                                         }
                                     }
                                     else
