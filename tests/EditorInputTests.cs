@@ -130,5 +130,13 @@ namespace Tests
             Assert.Equal(new[] { "Cancel (0,0,0)", "Cancel" },
                 Answers(HostSession.Run("EIPOINT", "*Cancel*", "EISELECT", "*Cancel*")));
         }
+
+        [Fact]
+        public void SelectionDetailsWithNoContainersPrintTheirMatrixAlone()
+        {
+            var details = new Autodesk.AutoCAD.EditorInput.SelectionDetails();
+            Assert.Empty(details.GetContainers());
+            Assert.Equal("(" + details.Transform.ToString() + ")", details.ToString());
+        }
     }
 }

@@ -29,7 +29,6 @@ namespace Autodesk.AutoCAD.EditorInput
 			StringBuilder buf = new StringBuilder();
 			buf.Append("(");
 			buf.Append(m_mat.ToString( provider ));
-			// Requires m_containers to be non-null.
 			for (int i = 0; i < m_containers.Length; i++) 
 			{
 				buf.Append(m_containers[i].ToString());
@@ -44,6 +43,6 @@ namespace Autodesk.AutoCAD.EditorInput
 
    		// Member data
     	private Matrix3d m_mat;
-		private ObjectId[] m_containers;
+		private ObjectId[] m_containers = new ObjectId[0];
 	}
 }
