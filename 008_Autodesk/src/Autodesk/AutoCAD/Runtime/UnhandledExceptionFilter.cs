@@ -36,7 +36,7 @@ namespace Autodesk.AutoCAD.Runtime
     /// - returns true if the Exception was thrown from managed code or mscorlib.
     /// - returns false if the Exception was thrown from unmanaged code.
     /// </summary>
-    private static bool IsManagedException(System.Exception e)
+    internal static bool IsManagedException(System.Exception e)
     {
       // These two exception types are classed as unmanaged before TargetSite is looked at.
       if (e is System.Runtime.InteropServices.SEHException)
